@@ -1,0 +1,102 @@
+namespace SoltaRix.Helpers
+{
+    using LanleVel.Log;
+    using RecordVideoDemo.Helper;
+    using System;
+    using System.Text;
+    using System.Windows;
+
+    /// <summary>
+    /// Process-wide singleton wrapping the VideoRecord screen-capture library.
+    /// </summary>
+    public class RecordHelper
+    {
+        /// <summary>
+        /// 1 KB. It is not referenced in this class.
+        /// </summary>
+        private const int PackSize = 0x400;
+        private const int ErrorPackSize = 0x800;
+        private volatile bool IsEnableds;
+        private static RecordHelper instance = new RecordHelper();
+
+        public static RecordHelper Instance =>
+            instance;
+
+        /// <summary>
+        /// Registers the licence and checks the components. A failure is only logged and does not
+        /// stop later Start calls.
+        /// </summary>
+        public void Init()
+        {
+            VideoRecord.ScnLib_SetLicenseA("Garvetia", "rd@vendor.example", "YOUR-LICENSE-KEY");
+            if (!VideoRecord.ScnLib_CheckComponents())
+            {
+                byte[] buffer = new byte[ErrorPackSize];
+                VideoRecord.ScnLib_GetErrorMessageA(buffer, ErrorPackSize);
+                // The buffer is decoded with the system ANSI code page, and its trailing NUL bytes
+                // stay in the logged text.
+                string str = Encoding.Default.GetString(buffer);
+                LogHelper.LogError("record init eror msg:" + str);
+            }
+        }
+
+        /// <summary>
+        /// Records the whole primary screen plus microphone audio to path. Calling it while already
+        /// recording does nothing.
+        /// </summary>
+        public void Start(string path)
+        {
+            if (!VideoRecord.ScnLib_IsRecording())
+            {
+                DateTime now = DateTime.Now;
+                // This timestamp string is built but never used below.
+                string str = string.Concat(new string[] { now.Year.ToString(), now.Month.ToString(), now.Day.ToString(), now.Hour.ToString(), now.Minute.ToString(), now.Second.ToString() });
+                if (!VideoRecord.ScnLib_Initialize(false))
+                {
+                    byte[] buffer = new byte[ErrorPackSize];
+                    VideoRecord.ScnLib_GetErrorMessageA(buffer, ErrorPackSize);
+                    string str2 = Encoding.Default.GetString(buffer);
+                    LogHelper.LogError("ScnLib_Initialize error msg:" + str2);
+                    // Uninitialize also runs on failure, so the next Start begins from a clean
+                    // state.
+                    VideoRecord.ScnLib_Uninitialize();
+                    return;
+                }
+                else
+                {
+                    int scnLib_AudioRecordRegionHeight;
+                    // WPF reports the screen size in device-independent units, so on a scaled
+                    // display this can be smaller than the physical pixel size.
+                    int scnLib_AudioRecordRegionWidth = (int) SystemParameters.PrimaryScreenWidth;
+                    int num3 = (int) SystemParameters.PrimaryScreenHeight;
+                    VideoRecord.ScnLib_SetRecordRegion(0, 0, scnLib_AudioRecordRegionWidth, num3);
+                    VideoRecord.ScnLib_SetVideoPathA(path);
+                    VideoRecord.ScnLib_RecordMicrophone(true);
+                    scnLib_AudioRecordRegionHeight = num3;
+                    VideoRecord.ScnLib_SetVideoResolution(scnLib_AudioRecordRegionWidth, scnLib_AudioRecordRegionHeight);
+                }
+                if (!VideoRecord.ScnLib_StartRecording())
+                {
+                    byte[] buffer2 = new byte[ErrorPackSize];
+                    VideoRecord.ScnLib_GetErrorMessageA(buffer2, ErrorPackSize);
+                    string str3 = Encoding.Default.GetString(buffer2);
+                    LogHelper.LogError("ScnLib_StartRecording error msg:" + str3);
+                    // Stop and uninitialize run even after a failed start, so nothing stays half
+                    // open.
+                    VideoRecord.ScnLib_StopRecording();
+                    VideoRecord.ScnLib_Uninitialize();
+                }
+            }
+        }
+
+        public void Stop()
+        {
+            if (VideoRecord.ScnLib_IsRecording())
+            {
+                this.IsEnableds = false;
+                VideoRecord.ScnLib_StopRecording();
+                VideoRecord.ScnLib_Uninitialize();
+            }
+        }
+    }
+}

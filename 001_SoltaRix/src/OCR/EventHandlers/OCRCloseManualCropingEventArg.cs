@@ -1,0 +1,12 @@
+using System;
+
+namespace SoltaRix.OCR.EventHandlers
+{
+    /// <summary>
+    /// No payload; raising the event is itself the whole signal.
+    /// </summary>
+    public class OCRCloseManualCropingEventArg : EventArgs
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoltaRix.OCR.EventHandlers
+{
+    /// <summary>
+    /// Adds nothing: it inherits history, option parameters and IsAsync from OCRSaveEventArg.
+    /// </summary>
+    public class OCRExportEventArg : OCRSaveEventArg
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System.Windows;
+using System.Windows.Media.Animation;
+using SoltaRix.ModelsTool;
+using SoltaRix.ProConfigs;
+using SoltaRix.Resources.Language;
+using SoltaRix.ViewModels.Services.NavigationBar;
+using SoltaRix.ViewModels.Services.SubWindows.FigTran;
+using ImageProcessing;
+using LanleVel.Controls.EmailManager;
+using LanleVel.Language;
+using LanleVel.MVVM;
+
+namespace SoltaRix.Views.SubWindows
+{
+    /// <summary>
+    /// FigTransWin.xaml 的交互逻辑
+    /// </summary>
+    public partial class FigTransWin : System.Windows.Window
+    {
+        public FigTransWin()
+        {           
+            InitializeComponent();
+        }
+
+        private void Browser_Navigated(object sender, System.Windows.Navigation.NavigationEventArgs e)
+        {
+            // Applied again after every navigation, so each newly loaded page in the embedded
+            // browser is also switched to silent mode.
+            AdvertViewModelService.SetSilent(this.browser, true);
+        }
+
+
+    }
+}
