@@ -17,14 +17,11 @@ namespace SoltaRix
     using LanleVel.Log;
     using SoltaRix.Enums;
     using SoltaRix.EventHandlers.VideoManager;
-    using Ionic.Zip;
     using System.Xml;
     using System.Collections.Generic;
-    using HttpService.Util;
     using LanleVel.MVVM.Framework;
     using SoltaRix.Models;
     using HttpService.Models;
-    using SoltaRix.Resources.Languages;
     using System.Linq;
     using SoltaRix.Views.Visualizer;
     using SoltaRix.ViewModels.Visualizer;

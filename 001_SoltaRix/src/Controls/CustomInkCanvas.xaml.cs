@@ -1,7 +1,6 @@
 namespace SoltaRix.Controls
 {
     using SoltaRix.Controls.CustomControls;
-    using SoltaRix.Controls.DataPool;
     using SoltaRix.Enums;
     using SoltaRix.Enums.VP;
     using SoltaRix.EventHandlers.VisualizerPanel;

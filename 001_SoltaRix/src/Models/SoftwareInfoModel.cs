@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using LanleVel.Log;
-using WinShell;
 
 namespace SoltaRix.Models
 {

@@ -5,7 +5,6 @@ using SoltaRix.Models.Visualizer;
 using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.VisualizerTool.Views;
-using SoltaRix.VP;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using System;

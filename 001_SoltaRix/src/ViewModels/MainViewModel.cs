@@ -13,34 +13,23 @@ using LanleVel.MVVM.Framework;
 using SoltaRix.Enums;
 using SoltaRix.Enums.VideoManager;
 using SoltaRix.EventHandlers;
-using SoltaRix.EventHandlers.CloudFile;
 using SoltaRix.EventHandlers.Folder;
 using SoltaRix.EventHandlers.IVideoManagerService;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.TempFile;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
-using SoltaRix.ServiceModel.Remote.CommandParameters;
-using SoltaRix.ServiceModel.Remote.Commands;
-using SoltaRix.ServiceModel.Remote.Entities;
-using SoltaRix.ServiceModel.Remote.Services;
 using SoltaRix.ViewModels.ToolBar;
-using SoltaRix.ViewModels.Visitor;
 using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.Services;
 using SoltaRix.Models;
-using SoltaRix.ViewModels.VisualizerPanel;
 using Microsoft.Win32;
 using SoltaRix.ViewModels.Visualizer;
 using System.Speech.Synthesis;
 using System.Windows.Shell;
-using SoltaRix.CropFileHelpers;
 using SoltaRix.EventHandlers.VisualizerPanel;
-using SoltaRix.ServiceModel.Services;
-using SoltaRix.Views.MainView;
 using System.Runtime.CompilerServices;
-using SoltaRix.Services.Model.ModeTacking;
 
 namespace SoltaRix.ViewModels
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using SoltaRix.Controls;
-using SoltaRix.EventHandlers.Browsers;
 using SoltaRix.EventHandlers.SubWindows;
 using SoltaRix.Helpers;
 using SoltaRix.Models;

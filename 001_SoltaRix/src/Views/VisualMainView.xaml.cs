@@ -12,9 +12,7 @@ using System.Windows.Media.Animation;
 
 
 
-using Model.Visualizer;
 
-using Model.Main;
 
 
 

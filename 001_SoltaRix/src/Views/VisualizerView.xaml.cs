@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using SoltaRix.Base;
 using SoltaRix.Controls;
 using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.Services.Visualizer;

@@ -10,9 +10,7 @@ using System.Windows.Controls;
 
 
 
-using Model.Visualizer;
 
-using Model.Main;
 
 
 
@@ -36,9 +34,7 @@ using SoltaRix.Models;
 
 using SoltaRix.Models.Visualizer;
 
-using PropertyTools;
 
-using SoltaRix.Helpers.Annotation;
 
 
 

@@ -1,4 +1,3 @@
-using SoltaRix.Enums.Options;
 namespace SoltaRix.Models.OptionItem
 {
     /// <summary>

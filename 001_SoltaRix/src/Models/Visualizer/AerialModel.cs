@@ -1,4 +1,3 @@
-using SoltaRix.Common;
 using LanleVel.MVVM.Framework;
 using System.Windows;
 using System.Windows.Media;

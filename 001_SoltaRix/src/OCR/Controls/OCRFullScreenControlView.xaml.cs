@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using SoltaRix.EventHandlers.SubWindows;
-using SoltaRix.Resources;
 
 namespace SoltaRix.OCR.Controls
 {

@@ -1,4 +1,3 @@
-using SoltaRix.Models.Widgets;
 using SoltaRix.OCR.Enums;
 using System;
 

@@ -3,9 +3,6 @@ namespace SoltaRix.OCR.ViewModels
     using SoltaRix.Helpers;
     using SoltaRix.OCR.Models.SubWindow;
     using SoltaRix.OCR.ViewModels.Services;
-    using SoltaRix.RepeatCapture.Models;
-    using SoltaRix.RepeatCapture.ViewModels.Services;
-    using SoltaRix.RepeatCapture.ViewModels.Services.RepeatCapture;
     using LanleVel.MVVM.Framework;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

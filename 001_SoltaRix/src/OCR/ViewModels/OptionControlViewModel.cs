@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using SoltaRix.Addin.ScanDevice.Enums;
 using SoltaRix.Consts;
 using SoltaRix.OCR.EventHandlers;
 using SoltaRix.OCR.Enums;

@@ -5,7 +5,6 @@ using System;
 using System.IO;
 using System.Threading;
 using LanleVel.Log;
-using HttpService.Common;
 using SoltaRix.Models;
 using System.Diagnostics;
 using LanleVel.MVVM.Framework;

@@ -5,7 +5,6 @@ namespace SoltaRix.Services.Navigation
     using SoltaRix.Helpers.CmImage;
     using SoltaRix.Helpers.ImageManager;
     using SoltaRix.Models.Services;
-    using SoltaRix.Models.Settings;
     using SoltaRix.ViewModels;
     using SoltaRix.ViewModels.VideoManager;
     using LanleVel.MVVM.Framework;

@@ -1,5 +1,4 @@
 using SoltaRix.Helpers;
-using SoltaRix.Helpers.CmCapability;
 using SoltaRix.Helpers.CmDecoder;
 using SoltaRix.Helpers.CmImage;
 using LanleVel.Log;

@@ -10,13 +10,9 @@ using SoltaRix.Enums.SubWindows;
 using SoltaRix.Helpers.CmOCR;
 using SoltaRix.Helpers.Export;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;
-using SoltaRix.ViewModels.Translator;
 using SoltaRix.ViewModels.VideoManager;
-using SoltaRix.Views.Windows.MicroScope;
-using SoltaRix.Views.Windows.Translator;
 using LanleVel.Log;
 using SoltaRix.Models.Services;
-using LanleVel.MVVM.Application.Utils;
 using System.IO;
 
 #endregion

@@ -7,9 +7,6 @@ using SoltaRix.ViewModels.VideoManager;
 using System.Windows;
 
 using SoltaRix.ViewModels.NavigationBar;
-using SoltaRix.DAL;
-using SoltaRix.ViewModels.SoftwareSetting;
-using SoltaRix.Models.SoftwareSetting;
 using SoltaRix.Models.NavigationBar;
 
 

@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using SoltaRix.Helpers.IRISUpdate;
 using SoltaRix.ViewModels.NavigationBar;
-using SoltaRix.Framework.Database;
-using SoltaRix.Models.Home;
 using LanleVel.Log;
 
 
@@ -16,8 +14,6 @@ using SoltaRix.Helpers;
 
 using SoltaRix.Models.NavigationBar;
 using LanleVel.MVVM.Framework;
-using SoltaRix.Framework;
-using SoltaRix.Framework.Configuration.Assistance;
 
 #endregion
 

@@ -16,11 +16,9 @@ using SoltaRix.ViewModels.Services;
 using SoltaRix.Converters;
 using LanleVel.Log;
 using SoltaRix.Services.SubWindows;
-using LanleVel.MVVM.ViewModelLocator;
 using Microsoft.VisualBasic.FileIO;
 using SoltaRix.Helpers;
 using System.Diagnostics;
-using SoltaRix.ViewModels.FileView;
 using SoltaRix.Services;
 using SoltaRix.Helpers.WindowsAPI;
 

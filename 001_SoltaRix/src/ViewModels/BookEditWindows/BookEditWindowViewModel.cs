@@ -17,13 +17,10 @@ using SoltaRix.Models.BookEditWindow;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Models.TempFile;
 using SoltaRix.ViewModels.NavigationBar;
-using SoltaRix.ViewModels.ThumbPreview;
 using SoltaRix.Views.BookEditWindows;
 using LanleVel.Controls.Transforms.Models;
 using SoltaRix.ViewModels.Services.BookEditWindows;
 using LanleVel.MVVM.Framework;
-using SoltaRix.ViewModels.Compares;
-using SoltaRix.Controls.ImagePreViews;
 using SoltaRix.Services;
 using SoltaRix.Controls;
 

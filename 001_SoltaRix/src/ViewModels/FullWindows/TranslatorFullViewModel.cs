@@ -1,5 +1,4 @@
 using SoltaRix.EventHandlers.NavigationBar;
-using SoltaRix.EventHandlers.ToolBar;
 using SoltaRix.Enums;
 using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.ViewModels.VideoManager;

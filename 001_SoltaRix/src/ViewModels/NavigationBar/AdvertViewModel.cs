@@ -12,10 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using SoltaRix.Utils;
-using SoltaRix.ViewModels.SubWindows.Message;
-using LanleVel.Utils.Log;
-using LanleVel.Utils.Messenger;
 
 namespace SoltaRix.ViewModels.NavigationBar
 {

@@ -7,26 +7,17 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using SoltaRix.Enums;
-using SoltaRix.EventHandlers.MainHandlers;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
-using SoltaRix.ImageProcess;
-using SoltaRix.Models.Common;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Models.NavigationBar;
-using SoltaRix.Models.Scan;
-using SoltaRix.Models.Scan.File;
-using SoltaRix.Models.Scan.Image;
 using SoltaRix.Models.Services;
 using SoltaRix.Models.TempFile;
-using SoltaRix.ViewModels.MonitorViewModels;
-using SoltaRix.ViewModels.OCR;
 using SoltaRix.ViewModels.Services;
 using SoltaRix.ViewModels.Services.NavigationBar;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using NPOI.SS.UserModel;
-using SoltaRix.CameraViewModels;
 
 namespace SoltaRix.ViewModels.NavigationBar
 {

@@ -1,4 +1,3 @@
-using SoltaRix.ViewModels.Navigation;
 using System;
 using System.Linq;
 using System.Windows;

@@ -1,5 +1,4 @@
 using SoltaRix.Helpers;
-using SoltaRix.Helpers.TempHelpers;
 using SoltaRix.Models.Services;
 using SoltaRix.Models.TempFile;
 using SoltaRix.Services;

@@ -1,4 +1,3 @@
-using SoltaRix.EventHandlers.ImageProcessing;
 using SoltaRix.EventHandlers.Navigation;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.VideoManager;

@@ -10,7 +10,6 @@ using SoltaRix.Services;
 using SoltaRix.Services.Navigation;
 using LanleVel.MVVM.Framework;
 using System.Windows;
-using SoltaRix.Helpers.OutputFormat;
 using SoltaRix.Models.Services;
 using SoltaRix.Models.TempFile;
 using SoltaRix.ViewModels.VideoManager;
@@ -19,7 +18,6 @@ using System.Windows.Threading;
 using SoltaRix.Enums;
 using SoltaRix.Enums.NavigationBar;
 using SoltaRix.Helpers.CapturePicture;
-using SoltaRix.Helpers.ImageHelper;
 using SoltaRix.ViewModels.Services.NavigationBar;
 
 

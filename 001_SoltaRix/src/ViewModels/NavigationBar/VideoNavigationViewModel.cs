@@ -9,7 +9,6 @@ using SoltaRix.Enums;
 using SoltaRix.Enums.NavigationBar;
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.CapturePicture;
-using SoltaRix.Helpers.OutputFormat;
 using SoltaRix.Models;
 using SoltaRix.Models.NavigationBar;
 using SoltaRix.Models.Navigation;

@@ -33,7 +33,6 @@ using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.ViewModels.Visualizer;
 using SoltaRix.Views.SubWindows;
 using LanleVel.MVVM.Framework;
-using LanleVel.Controls.EmailManager;
 using LanleVel.Log;
 using CompareWindowService = SoltaRix.ViewModels.Services.CompareWindows.CompareWindowService;
 using SoltaRix.Views.CompareWinodws;

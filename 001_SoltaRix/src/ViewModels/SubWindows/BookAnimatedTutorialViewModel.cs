@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using SoltaRix.Helpers;
-using SoltaRix.Properties;
 using SoltaRix.ViewModels.Services.SubWindows;
-using SoltaRix.Views.Controls;
 using LanleVel.MVVM.Framework;
 
 namespace SoltaRix.ViewModels.SubWindows

@@ -3,13 +3,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using SoltaRix.Helpers;
-using SoltaRix.Properties;
-using SoltaRix.ProSerialPort.DataOperation;
 using SoltaRix.ViewModels.Services.SubWindows;
 using LanleVel.MVVM.Framework;
-using SoltaRix.DataStore;
-using SoltaRix.ViewModels.SubWindows.Forms;
-using LanleVel.MVVM.Framework.Message;
 using System.Windows;
 
 namespace SoltaRix.ViewModels.SubWindows

@@ -1,13 +1,9 @@
 using SoltaRix.Consts;
 using SoltaRix.Models;
 using SoltaRix.Services.SubWindows;
-using SoltaRix.Services.Window;
 using SoltaRix.Services.VisualizerNavigation;
 using LanleVel.Controls;
-using LanleVel.Controls.PreView;
 using LanleVel.MVVM.Framework;
-using PreviewControl.Controls;
-using PreviewControl.DropUploadControl;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,16 +16,12 @@ using System.Windows.Media.Imaging;
 using SoltaRix.Helpers;
 using SoltaRix.Services;
 using SoltaRix.Models.SubWindows;
-using CamSDK;
 using SoltaRix.Helpers.Export;
 using SoltaRix.Enums.SubWindows;
 using SoltaRix.EventHandlers;
 using SoltaRix.EventHandlers.Folder;
-using SoltaRix.Helpers.MainWindow;
-using SoltaRix.Events;
 using SoltaRix.ViewModels;
 using System.IO;
-using Shell32;
 
 namespace SoltaRix.ViewModels.SubWindows
 {

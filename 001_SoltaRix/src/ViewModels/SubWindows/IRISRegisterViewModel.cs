@@ -1,11 +1,9 @@
 using SoltaRix.Consts;
-using SoltaRix.Global.PubCache;
 using SoltaRix.Helpers;
 using SoltaRix.Models.SubWindows;
 using SoltaRix.Views.SubWindows;
 using Microsoft.VisualBasic.Devices;
 using LanleVel.MVVM.Framework;
-using LanleVel.MVVM.Messaging;
 using LanleVel.Log;
 using Newtonsoft.Json;
 using System;

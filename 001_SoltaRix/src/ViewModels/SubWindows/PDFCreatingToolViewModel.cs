@@ -7,21 +7,15 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using SoltaRix.Helpers;
 using SoltaRix.ViewModels.Services.SubWindows;
-using SoltaRix.Services.Network;
 using SoltaRix.Models.Services;
 using LanleVel.MVVM.Framework;
-using SoltaRix.Model.SearchModels;
 using SoltaRix.Services.Navigation;
 using SoltaRix.Enums;
 using SoltaRix.Models.Navigation;
-using SoltaRix.WindowManager;
 using SoltaRix.Models.TempFile;
-using SoltaRix.Constants;
 using SoltaRix.ViewModels.HeaderBar;
 using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.Services;
-using SoltaRix.Services.KeyBoard;
-using SoltaRix.Commands;
 using SoltaRix.Models.FolderView;
 
 namespace SoltaRix.ViewModels.SubWindows

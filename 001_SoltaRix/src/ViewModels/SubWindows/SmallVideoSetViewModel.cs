@@ -2,7 +2,6 @@
 
 using SoltaRix.Enums.SubWindows;
 using SoltaRix.Helpers;
-using SoltaRix.Interface;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.Services;
 using SoltaRix.ViewModels.VideoManager;

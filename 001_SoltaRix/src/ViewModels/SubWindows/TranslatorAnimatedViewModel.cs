@@ -5,14 +5,11 @@ using LanleVel.MVVM.Framework;
 using System.Windows;
 using System.Windows.Input;
 using LanleVel.Log;
-using SoltaRix.Workflows;
 using SoltaRix.Services;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using SoltaRix.Models.Book;
 using NPOI.XSSF.UserModel;
 using System.Windows.Media.TextFormatting;
-using SoltaRix.Controls.Windows;
 using System.Xml.Serialization;
 
 namespace SoltaRix.ViewModels.SubWindows

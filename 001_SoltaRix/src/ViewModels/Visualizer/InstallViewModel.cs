@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using LanleVel.MVVM.Framework;
-using PreViewControl.Logic;
 using System.Xml;
 
 namespace SoltaRix.ViewModels.Visualizer

@@ -7,7 +7,6 @@ namespace SoltaRix.ViewModels.Visualizer {
     using SoltaRix.ViewModels.Services;
     using SoltaRix.ViewModels.Services.Visualizer;
     using SoltaRix.Views.Visualizer;
-    using LanleVel.Controls.Windows;
     using LanleVel.MVVM.Framework;
     using System;
     using System.Windows;

@@ -1,5 +1,3 @@
-using SoltaRix.ViewModels.VisualPreview;
-using SoltaRix.CInterOP.FileProcess;
 using SoltaRix.Models.Visualizer;
 using LanleVel.MVVM.Framework;
 

@@ -6,20 +6,16 @@ namespace SoltaRix.ViewModels.Visualizer
     using System.Windows;
     using System.Windows.Input;
     using SoltaRix.Consts;
-    using SoltaRix.Extensions;
     using SoltaRix.EventHandlers.NavigationBar;
     using SoltaRix.EventHandlers.VideoManager;
     using SoltaRix.EventHandlers.VisualizerPanel;
     using SoltaRix.Helpers;
     using SoltaRix.Models.Visualizer;
-    using SoltaRix.Providers.FlyoutService;
     using SoltaRix.Enums.VP;
     using SoltaRix.ViewModels.VideoManager;
     using LanleVel.Controls.Draw;
     using LanleVel.Controls.Transforms;
     using LanleVel.MVVM.Framework;
-    using SoltaRix.Enums.ToolBar;
-    using SoltaRix.EventHandlers.ToolBar;
     using Microsoft.Win32;
 
     public partial class VisualizerViewModel : BaseViewModel , ISizeOptionModel

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using SoltaRix.Common;
 using SoltaRix.Controls;
 using SoltaRix.Enums;
 using SoltaRix.Enums.VP;

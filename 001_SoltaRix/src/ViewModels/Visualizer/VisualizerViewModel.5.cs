@@ -5,7 +5,6 @@ using SoltaRix.ViewModels.ToolBar;
 using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.Views;
 using LanleVel.MVVM.Framework;
-using LanleVel.MVVM.WPF;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -18,16 +17,13 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using SoltaRix.Services.VisualizerNavigation;
 using SoltaRix.Models.VideoManager;
-using SoltaRix.Services.UVC;
 using LanleVel.Log;
 using System.Diagnostics;
 using SoltaRix.Enums;
-using SoltaRix.Plugin;
 using SoltaRix.Controls;
 using SoltaRix.Helpers;
 using SoltaRix.Enums.VP;
 using SoltaRix.Models;
-using SoltaRix.Helpers.Visualizer;
 
 namespace SoltaRix.ViewModels.Visualizer
 {

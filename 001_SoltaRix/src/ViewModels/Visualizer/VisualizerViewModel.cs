@@ -1,37 +1,10 @@
 namespace SoltaRix.ViewModels.Visualizer
 {
     using SoltaRix.Enums;
-    using SoltaRix.Enums.AnnotationPopup;
-    using SoltaRix.Enums.ShortHandViewer;
     using SoltaRix.Enums.VP;
-    using SoltaRix.Event.Visualizer;
-    using SoltaRix.Extensions;
-    using SoltaRix.Lang;
-    using SoltaRix.Models.AnnotationPopup;
-    using SoltaRix.Models.FolderSaveHistory;
-    using SoltaRix.Models.ShortHandViewer;
     using SoltaRix.Models.Visualizer;
     using SoltaRix.Models.VideoManager;
-    using SoltaRix.SyncViewModels.BackLight;
-    using SoltaRix.SyncViewModels.Brightness;
-    using SoltaRix.SyncViewModels.Contraste;
-    using SoltaRix.SyncViewModels.Gain;
-    using SoltaRix.SyncViewModels.Gamma;
-    using SoltaRix.SyncViewModels.Hue;
-    using SoltaRix.SyncViewModels.Image;
-    using SoltaRix.SyncViewModels.IrisControl;
-    using SoltaRix.SyncViewModels.Spot;
-    using SoltaRix.SyncViewModels.Zoom;
-    using SoltaRix.SyncViewModels.PictureMode;
-    using SoltaRix.SyncViewModels.AreaCaptureSetting;
-    using SoltaRix.ToolBarModel;
-    using SoltaRix.Utils;
 
-    using HW.MessageManager;
-    using HW.MessageManager.SwitchDevice;
-    using HW.MessageManager.SwitchDeviec;
-    using HW.MessageManager.VideoFreeze;
-    using LanleVel.MVVM.Command;
     using LanleVel.MVVM.Framework;
     using System.Collections.ObjectModel;
     using System.Timers;

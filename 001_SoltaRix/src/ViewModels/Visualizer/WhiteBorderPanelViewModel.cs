@@ -16,7 +16,6 @@ using SoltaRix.ViewModels.Services.Visualizer;
 using System.Windows.Controls;
 using SoltaRix.Helpers;
 using System.Windows.Media;
-using LanleVel.Controls.Draw.ViewModels;
 using SoltaRix.ViewModels.NavigationBar;
 using SoltaRix.Services.VisualizerNavigation;
 using SoltaRix.ViewModels.ToolBar;

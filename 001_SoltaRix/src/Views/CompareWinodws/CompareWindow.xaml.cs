@@ -1,9 +1,7 @@
 using SoltaRix.Views.SubWindows;
-using LanleVel.MVVM;
 using LanleVel.MVVM.Framework;
 using System.Windows;
 using System.Windows.Controls;
-using SoltaRix.ViewModels.Services.CompareWinodws;
 
 namespace SoltaRix.Views.CompareWinodws
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SoltaRix.Controls;
 using SoltaRix.Models;
-using LanleVel.MVVM;
 
 namespace SoltaRix.Views.NavigationBar
 {

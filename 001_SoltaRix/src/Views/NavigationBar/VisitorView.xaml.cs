@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using SoltaRix.Controls;
 using SoltaRix.Models;
 using LanleVel.Log;
-using LanleVel.MVVM;
 
 namespace SoltaRix.Views.NavigationBar
 {

@@ -1,7 +1,6 @@
 using SoltaRix.Helpers;
 using SoltaRix.Services;
 using SoltaRix.Views.BookEditWindows;
-using LanleVel.MVVM;
 using LanleVel.MVVM.Framework;
 using System.Windows;
 using System.Windows.Controls;

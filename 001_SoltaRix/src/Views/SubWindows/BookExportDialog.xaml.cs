@@ -3,12 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Shapes;
 using SoltaRix.Controls;
-using SoltaRix.ModelsTool;
-using SoltaRix.ProConfigs;
-using SoltaRix.Resources;
-using SoltaRix.Resources.Language;
 using SoltaRix.ViewModels;
-using LanleVel.MVVM;
 using Path = System.IO.Path;
 using Window = System.Windows.Window;
 

@@ -3,12 +3,7 @@ using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using SoltaRix.ModelsTool;
-using SoltaRix.Resources;
 using SoltaRix.ViewModels;
-using SoltaRix.ViewModels.Tools;
-using SoltaRix.ViewModels.Tools.HomeToolsViewModeService;
-using LanleVel.MVVM;
 
 namespace SoltaRix.Views.SubWindows
 {

@@ -4,9 +4,6 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Input;
 using SoltaRix.Models;
-using SoltaRix.Resources;
-using SoltaRix.Resources.Language;
-using LanleVel.Language;
 
 namespace SoltaRix.Views.SubWindows
 {

@@ -4,12 +4,6 @@ using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using SoltaRix.ModelsTool;
-using SoltaRix.ProConfigs;
-using SoltaRix.Resources;
-using SoltaRix.Resources.Language;
-using LanleVel.Language;
-using LanleVel.MVVM;
 using Timer = System.Windows.Forms.Timer;
 
 namespace SoltaRix.Views.SubWindows

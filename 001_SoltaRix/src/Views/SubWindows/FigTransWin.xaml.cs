@@ -1,14 +1,6 @@
 using System.Windows;
 using System.Windows.Media.Animation;
-using SoltaRix.ModelsTool;
-using SoltaRix.ProConfigs;
-using SoltaRix.Resources.Language;
 using SoltaRix.ViewModels.Services.NavigationBar;
-using SoltaRix.ViewModels.Services.SubWindows.FigTran;
-using ImageProcessing;
-using LanleVel.Controls.EmailManager;
-using LanleVel.Language;
-using LanleVel.MVVM;
 
 namespace SoltaRix.Views.SubWindows
 {

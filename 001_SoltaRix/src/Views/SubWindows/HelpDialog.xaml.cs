@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SoltaRix.ModelsTool;
-using SoltaRix.ProConfigs;
-using LanleVel.MVVM;
 
 namespace SoltaRix.Views.SubWindows
 {

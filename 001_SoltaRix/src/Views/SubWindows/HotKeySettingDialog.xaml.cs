@@ -1,12 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using SoltaRix.ModelsTool;
-using SoltaRix.ProConfigs;
-using SoltaRix.Resources.Language;
-using SoltaRix.ViewModels.Tools;
-using SoltaRix.ViewModels.Tools.HomeToolsViewModeService;
-using LanleVel.MVVM;
 
 namespace SoltaRix.Views.SubWindows
 {

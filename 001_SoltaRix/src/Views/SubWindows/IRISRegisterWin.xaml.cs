@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
-using SoltaRix.Utilitys;
-using SoltaRix.Resources;
-using SoltaRix.Resources.Language;
 using SoltaRix.Models;
 
 namespace SoltaRix.Views.SubWindows

@@ -13,7 +13,6 @@ using SoltaRix.Helpers;
 
 using SoltaRix.ViewModels;
 
-using SoltaRix.Class;
 
 using SoltaRix.Controls;
 

@@ -25,7 +25,6 @@ using LanleVel.MVVM.Framework;
 
 using Application = System.Windows.Application;
 using SoltaRix.Converters;
-using SoltaRix.Resources.Language;
 using Clipboard = System.Windows.Clipboard;
 using DataObject = System.Windows.DataObject;
 using DragEventArgs = System.Windows.DragEventArgs;
@@ -36,7 +35,6 @@ using System.Drawing.Imaging;
 using LanleVel.Log;
 using SoltaRix.Services.SubWindows;
 using SoltaRix.ViewModels.SubWindows;
-using LanleVel.UserHelper;
 
 namespace SoltaRix.OCR.ViewModels.Services
 {

@@ -1,7 +1,5 @@
 using SoltaRix.OCR.Enums;
 using SoltaRix.OCR.Helpers;
-using SoltaRix.Resources.Language;
-using SoltaRix.ViewModels.Settings;
 using SoltaRix.ViewModels;
 using LanleVel.MVVM.Framework;
 using System;
@@ -10,7 +8,6 @@ using System.Windows.Input;
 using SoltaRix.OCR.EventHandlers;
 using SoltaRix.OCR.Models.FolderView;
 using SoltaRix.OCR.Views;
-using LanleVel.Controls.Draw.Aotoghrphs;
 using SoltaRix.Helpers;
 using System.ComponentModel;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;

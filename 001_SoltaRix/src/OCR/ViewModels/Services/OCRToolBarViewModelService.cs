@@ -1,7 +1,6 @@
 using SoltaRix.OCR.EventHandlers;
 using SoltaRix.OCR.Helpers;
 using SoltaRix.OCR.Models.SubWindow;
-using SoltaRix.OCR.ViewModels.SubWindow;
 using SoltaRix.OCR.Views;
 using SoltaRix.ViewModels;
 using LanleVel.MVVM.Framework;

@@ -4,7 +4,6 @@ namespace SoltaRix.Services.Windows.ShareImage
     using SoltaRix.Helpers;
     using SoltaRix.Services.ShareImage;
     using SoltaRix.ViewModels.SubWindows;
-    using SoltaRix.ViewModels.ViewModelLocator;
     using SoltaRix.Views.SubWindows;
     using LanleVel.MVVM.Framework;
     using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Windows;
 using SoltaRix.ViewModels.FullWindows;
 using LanleVel.MVVM.Framework;
 using SoltaRix.Views;
-using SoltaRix.ViewModels.FullScreenViewModels;
 
 namespace SoltaRix.ViewModels.Services.FullWindows
 {

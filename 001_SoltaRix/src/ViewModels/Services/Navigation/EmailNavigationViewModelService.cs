@@ -12,7 +12,6 @@ namespace SoltaRix.ViewModels.Services.Navigation
     using SoltaRix.Models.TempFile;
     using SoltaRix.Services.Navigation;
     using SoltaRix.ViewModels.NavigationBar;
-    using LanleVel.Controls.EmailManager;
     using LanleVel.MVVM.Framework;
     using LanleVel.Log;
     using System;

@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LanleVel.MVVM;
 using System.Timers;
 using System.Windows.Threading;
 using SoltaRix.ViewModels.Core;
 using System.Windows.Controls;
 using SoltaRix.Models;
 using Newtonsoft.Json;
-using SoltaRix.Helpers.Language;
 using SoltaRix.Helpers;
 using System.Windows;
-using SoltaRix.Models.CamCollaborationCode;
 using LanleVel.Log;
-using LanleVel.Serialization.Json;
 using System.Reflection;
 
 namespace SoltaRix.ViewModels.Services.NavigationBar

@@ -20,7 +20,6 @@ using SoltaRix.Services.Navigation;
 using SoltaRix.Models.TempFile;
 using SoltaRix.Helpers.ImageManager;
 using LanleVel.MVVM.Framework;
-using SoltaRix.Resource.Strings;
 using SoltaRix.Helpers.CmOCR;
 using SoltaRix.Services.SubCamera;
 using System.Windows.Media.Imaging;
@@ -29,7 +28,6 @@ using SoltaRix.EventHandlers;
 using SoltaRix.EventHandlers.Navigation;
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.TempFile;
-using LanleVel.Controls.Driver;
 using System.Windows.Input;
 
 namespace SoltaRix.ViewModels.Services.NavigationBar

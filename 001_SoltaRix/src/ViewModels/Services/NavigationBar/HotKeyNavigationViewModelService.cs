@@ -20,7 +20,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using WinShell;
 using SoltaRix.Enums;
 using SoltaRix.Views.NavigationBar;
 

@@ -10,7 +10,6 @@ namespace SoltaRix.ViewModels.Services.SubWindows
     using LanleVel.Log;
     using LanleVel.MVVM.Framework;
 
-    using SoltaRix.Properties;
     using SoltaRix.ViewModels.SubWindows;
     using SoltaRix.ViewModels.SubWindows.CustomMessage;
     #endregion

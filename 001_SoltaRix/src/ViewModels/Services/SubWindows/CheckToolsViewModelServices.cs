@@ -1,7 +1,3 @@
-using SoltaRix.Helpers.Service;
-using SoltaRix.Language;
-using SoltaRix.ViewModels.Messages;
-using SoltaRix.ViewModels.Services.SubWindows.CustomMessage;
 using SoltaRix.ViewModels.SubWindows;
 using SoltaRix.Views.Messages;
 using SoltaRix.Views.SubWindows;

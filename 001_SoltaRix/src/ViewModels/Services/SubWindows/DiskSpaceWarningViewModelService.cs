@@ -1,13 +1,10 @@
 using SoltaRix.Helpers;
-using SoltaRix.Language;
-using SoltaRix.ViewModels.Messages;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;
 using SoltaRix.Views.Messages;
 using SoltaRix.Views.SubWindows.CustomMessage;
 using LanleVel.MVVM.Framework;
 using LanleVel.Log;
 using System.Windows;
-using WinShell;
 
 namespace SoltaRix.ViewModels.Services.SubWindows
 {

@@ -10,9 +10,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
     using LanleVel.MVVM.Framework;
 
     using SoltaRix.ViewModels.SubWindows;
-    using SoltaRix.Data.Log;
     using SoltaRix.Helpers;
-    using SoltaRix.Properties;
     using SoltaRix.Views.SubWindows;
     using System.Net.NetworkInformation;
     using System.Diagnostics;

@@ -9,7 +9,6 @@ using SoltaRix.Services.SubWindows;
 using SoltaRix.ViewModels.SubWindows;
 using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.Views.SubWindows;
-using LanleVel.Controls.EmailManager;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using System;

@@ -5,7 +5,6 @@ namespace SoltaRix.ViewModels.Services.ToolBar
     using SoltaRix.EventHandlers.IVideoManagerService;
     using SoltaRix.EventHandlers.Navigation;
     using SoltaRix.EventHandlers.NavigationBar;
-    using SoltaRix.EventHandlers.ToolBar;
     using SoltaRix.EventHandlers.VideoManager;
     using SoltaRix.Enums;
     using SoltaRix.Enums.NavigationBar;

@@ -2,12 +2,8 @@ using LanleVel.MVVM.Framework;
 using System.Collections.Generic;
 using System.Windows;
 using SoltaRix.Models;
-using SoltaRix.Utils;
 using SoltaRix.Enums;
 using SoltaRix.Views.SubWindows.CustomMessage;
-using LanleVel.Controls.Button;
-using SoltaRix.RegisterBootStrapper;
-using LanleVel.Utils.Messenger;
 
 namespace SoltaRix.ViewModels.SubWindows.CustomMessage
 {

@@ -1,7 +1,6 @@
 using SoltaRix.Enums;
 using SoltaRix.Models.SubWindows;
 using LanleVel.MVVM.Framework;
-using LanleVel.Utils.Messenger;
 using System.Windows;
 using System.Collections.Generic;
 
