@@ -94,7 +94,7 @@ namespace SoltaRix.ViewModels
 		{
 			// Title bar and visualizer choose by the same RenderMode test, so both follow the SDL
 			// path together or the image path together; change them as a pair.
-			if (App.RenderMode==RenderMode.SDLRenderer)
+			if (App.RenderMode==Enums.SRenderMode.SDL2)
 			{
 				IocContainer.Register<ITitleBarSvc, SDLRenderTitleBarSvc>();
 			}
@@ -106,7 +106,7 @@ namespace SoltaRix.ViewModels
 
 		private void RegisterRenderSvc()
 		{
-			if (App.RenderMode == RenderMode.SDLRenderer)
+			if (App.RenderMode == Enums.SRenderMode.SDL2)
 			{
 				IocContainer.Register<IRenderVisulizerOptionSvc,SDL2RenderVisualizerSvc>();
 			}

@@ -43,7 +43,7 @@ namespace SoltaRix.Models.Visualizer
             SDLWidth = App.SoftwareModel.SDLWidth;
             SDLHeight = App.SoftwareModel.SDLHeight;
             // IsWPFImageRender is true for every render mode except SDLControl.
-            if (App.RenderMode == RenderImageEnum.SDLControl)
+            if (App.RenderMode == Enums.SRenderMode.SDL2)
             {
                 IsWPFImageRender = false;
                 return;

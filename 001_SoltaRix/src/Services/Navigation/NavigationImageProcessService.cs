@@ -35,7 +35,7 @@ namespace SoltaRix.Services.Navigation
                 // rotated in place and reloaded, and the temp file is deleted.
                 string path = PathHelper.GenerateTempFileName(".jpg");
                 ImageProcessHelper.SaveImage(path, serviceModel.DstList[index], serviceModel.xDPI, serviceModel.yDPI, 100);
-                IocContainer.Resolve<IOCROrientationService>().DetectOrientation(path, path, serviceModel.Language, PathHelper.IsNeedOCRFormat(serviceModel.OutputInfo.OutputFormat) && ((serviceModel.ScanModel == ScanModelEnum.Normal) && !serviceModel.WatermarkParameter.IsEnable));
+                IocContainer.Resolve<IOCROrientationService>().DetectOrientation(path, path, serviceModel.Language, PathHelper.IsNeedOCRFormat(serviceModel.OutputInfo.OutputFormat) && ((serviceModel.ScanModel == ScanEnum.Single) && !serviceModel.WatermarkParameter.IsEnable));
                 IntPtr rotatedImage = ImageProcessHelper.LoadImage(path);
                 ImageProcessHelper.ReleaseImage(serviceModel.DstList[index]);
                 serviceModel.DstList[index] = rotatedImage;

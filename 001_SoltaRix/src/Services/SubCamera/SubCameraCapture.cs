@@ -41,7 +41,7 @@ namespace SoltaRix.Services.SubCamera
                     ImageProcessHelper.SaveImage(serviceModel.SubCameraSrcPath, watermarkedImage, serviceModel.xDPI, serviceModel.yDPI, 100);
                     ImageProcessHelper.ReleaseImage(watermarkedImage);
                 }
-                if (serviceModel.ScanModel == SoltaRix.Enums.ScanModelEnum.Normal)
+                if (serviceModel.ScanModel == SoltaRix.Enums.ScanEnum.Single)
                 {
                     if (serviceModel.IsImage || (serviceModel.OutputInfo.OutputFormat == SoltaRix.Enums.OutputFormatEnum.Excel_JPG))
                     {

@@ -713,7 +713,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                         Application.Current.Dispatcher.Invoke((Action)(() =>
                         {
                             processWindow.Close();
-                            EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs() { Operation = FolderView.OperationType.DeleteAll });
+                            EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs() { Operation = Enums.FolderView.OperationType.DeleteAll });
                         }));
                         IsMerging = false;
                         if (task.Result)

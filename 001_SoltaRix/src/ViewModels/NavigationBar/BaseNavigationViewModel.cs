@@ -3,6 +3,7 @@ using System.Windows;
 using LanleVel.MVVM.Framework;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Enums;
+using SoltaRix.Enums.VideoManager;
 using LanleVel.Log;
 using SoltaRix.Consts;
 using SoltaRix.Services;

@@ -670,7 +670,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             bool ret;
             // 书本拍照前检查
-            if (this.NavigationParameter.BookCaptureMode == BookCaptureMode.Book)
+            if (this.NavigationParameter.BookCaptureMode == Enums.NavigationBar.BookCaptureModeEnum.Normal)
             {
                 ret = BookNavigtionViewModelService.BeforeCapture(service);
             }
@@ -697,7 +697,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             // The after-capture step follows the same Book/Cover split as BeforeCapture, so both
             // must read the same BookCaptureMode.
-            if (this.NavigationParameter.BookCaptureMode == BookCaptureMode.Book)
+            if (this.NavigationParameter.BookCaptureMode == Enums.NavigationBar.BookCaptureModeEnum.Normal)
             {
                 BookNavigtionViewModelService.AfterCapture(service);
             }

@@ -406,7 +406,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
             // Reached only for image formats; clears the temporary file list once the files are
             // converted and the send has been started.
-            LanleVel.MVVM.Framework.EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs() { Operation = FolderView.OperationType.DeleteAll });
+            LanleVel.MVVM.Framework.EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs() { Operation = Enums.FolderView.OperationType.DeleteAll });
         }
 
         internal void HotKeyEmailExport(object arg1, HotKeyEmailExportEventArgs arg2)
@@ -429,7 +429,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             });
             // Clears the temporary file list after a PDF export, matching the clearing done at the
             // end of SendFunc for image formats.
-            LanleVel.MVVM.Framework.EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs() { Operation = FolderView.OperationType.DeleteAll });
+            LanleVel.MVVM.Framework.EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs() { Operation = Enums.FolderView.OperationType.DeleteAll });
         }
 
         public override void UpdateNavigationParameter(BaseNavigationViewModel srcVm)

@@ -424,7 +424,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             // destination paths and not the sources.
             EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs()
             {
-                Operation = FolderView.OperationType.DeleteAll
+                Operation = Enums.FolderView.OperationType.DeleteAll
             });
             
             
@@ -469,7 +469,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
             EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs()
             {
-                Operation = FolderView.OperationType.DeleteAll
+                Operation = Enums.FolderView.OperationType.DeleteAll
             });
 
             // The button is re-enabled on the locator's instance, not on this, so it reaches the

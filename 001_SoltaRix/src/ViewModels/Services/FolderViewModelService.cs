@@ -470,7 +470,7 @@ namespace SoltaRix.ViewModels.Services
             {
                 folderVm.CurrentFile = folderPreviewModel;
             }
-            else if (whiteBorderPanelViewModel != null && whiteBorderPanelViewModel.WhiteBorderState == WhiteBorderState.Confirm)
+            else if (whiteBorderPanelViewModel != null && whiteBorderPanelViewModel.WhiteBorderState == Enums.VP.WhiteBorderStateEnum.Confirm)
             {
                 folderVm.CurrentFile = folderPreviewModel;
             }

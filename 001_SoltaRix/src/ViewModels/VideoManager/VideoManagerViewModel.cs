@@ -7,6 +7,7 @@ using SoltaRix.Models.VideoManager;
 using SoltaRix.Services;
 using LanleVel.MVVM.Framework;
 using SoltaRix.Enums;
+using SoltaRix.Enums.VP;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -1118,7 +1119,7 @@ namespace SoltaRix.ViewModels.VideoManager
             // Picks the device by exact PID and VID match, case-sensitive, and gives null when
             // none matches. HD list mode opens the camera at 1920x1080.
             MainDeviceScene.CurrentDevice = MainDeviceScene.DeviceCollection.FirstOrDefault(o => o.PID == pid && o.VID == vid);
-            if (DeviceOpManager.DeviceListModel != DeviceListModel.HD)
+            if (DeviceOpManager.DeviceListModel != Enums.VideoManager.DeviceListModelEnum.HD)
                 MainDeviceScene.OpenCamera();
             else
                 MainDeviceScene.OpenCamera(1920, 1080);

@@ -717,7 +717,7 @@ namespace SoltaRix.ViewModels.Visualizer
                     EventAggregator<SplitStatusChangedEventArg>.Instance.Publish(this,
                         new SplitStatusChangedEventArg() { IsOpen = false });
                     toolBarViewModel.ToolBtnVisible = Visibility.Visible;
-                    if (App.DevieStateEnum == AppDevieStateEnum.Detected)
+                    if (App.DevieStateEnum == DevieStateEnum.Detected)
                     {
                         if (DeviceListOps.Instance.DeviceList != null)
                         {

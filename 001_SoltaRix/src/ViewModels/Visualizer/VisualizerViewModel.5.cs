@@ -275,7 +275,7 @@ namespace SoltaRix.ViewModels.Visualizer
 
                 // In View state the camera is closed and reopened at the new size. In any other
                 // state only the device's CurrentResolution is assigned.
-                if (App.DevieStateEnum == SystemStateEnum.View)
+                if (App.DevieStateEnum == DevieStateEnum.View)
                 {
                     mainDevice.CloseCamera();
 
@@ -375,7 +375,7 @@ namespace SoltaRix.ViewModels.Visualizer
 
             var mainDevice = DeviceListOps.Instance.DeviceList[curDevice.Key];
             // Outside View state the user must pass the login dialog for the chosen device.
-            if (App.DevieStateEnum != SystemStateEnum.View && DeviceListOps.Instance.ShowLoginDialog(mainDevice.CurrentDevice) == false)
+            if (App.DevieStateEnum != DevieStateEnum.View && DeviceListOps.Instance.ShowLoginDialog(mainDevice.CurrentDevice) == false)
             {
                 VMd.SDevie = preDevice;
                 VMd.Key = preDevice.Key;
@@ -416,7 +416,7 @@ namespace SoltaRix.ViewModels.Visualizer
             var width = LastSettingHelper.ReadValue<int>("Key_PreWidth");
             var height = LastSettingHelper.ReadValue<int>("Key_PreHeight");
             int format = 0;
-            if (App.DevieStateEnum == SystemStateEnum.View)
+            if (App.DevieStateEnum == DevieStateEnum.View)
             {
                 if (CurrentCaptureType == CaptureType.Record)
                 {

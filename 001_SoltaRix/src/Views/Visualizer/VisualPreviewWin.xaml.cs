@@ -22,7 +22,7 @@ namespace SoltaRix.Views.Visualizer
             this.Loaded += Window_Loaded;
             // Overlay mode hosts only the native video surface sized to the window; every other
             // mode hosts the full interface with drag-and-drop.
-            if (App.RenderMode == RenderMode.Overlay)
+            if (App.RenderMode == Enums.SRenderMode.Overlay)
             {
                 SDL2Grid grid = new SDL2Grid();
                 // Binds to the element named "Win", so the surface follows the window's actual

@@ -1,0 +1,7 @@
+namespace SoltaRix.Enums
+{
+    public enum ApiResCodeEnum
+    {
+        Success
+    }
+}

@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums
+{
+    public enum BarCodeFormatEnum
+    {
+        D2Barcode,
+        D1Barcode
+    }
+}

@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.BelsaNex
+{
+    public enum FrequencyType
+    {
+        FIVETYHZ,
+        SIXTYHZ
+    }
+}

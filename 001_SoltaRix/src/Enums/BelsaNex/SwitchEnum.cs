@@ -1,0 +1,6 @@
+namespace SoltaRix.Enums.BelsaNex
+{
+    public enum SwitchEnum
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRix.Enums
+{
+    public enum BuzzerSwitchEnum
+    {
+    }
+}

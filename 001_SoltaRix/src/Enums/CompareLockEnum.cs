@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums
+{
+    public enum CompareLockEnum
+    {
+        Locked,
+        UnLocked
+    }
+}

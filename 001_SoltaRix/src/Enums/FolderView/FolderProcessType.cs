@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.FolderView
+{
+    public enum FolderProcessType
+    {
+        BeginProcess,
+        EndProcess
+    }
+}

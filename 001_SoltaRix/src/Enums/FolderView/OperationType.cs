@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.FolderView
+{
+    public enum OperationType
+    {
+        Delete,
+        DeleteAll
+    }
+}

@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.FullScreenWindows
+{
+    public enum ZoomType
+    {
+        In,
+        Out
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums
+{
+    public enum MergeModeEnum
+    {
+        None,
+        DoubleHorizontal,
+        DoubleVertical,
+        BookAdjust
+    }
+}

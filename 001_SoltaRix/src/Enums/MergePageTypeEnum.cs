@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums
+{
+    public enum MergePageTypeEnum
+    {
+        MergePageType_A,
+        MergePageType_B
+    }
+}

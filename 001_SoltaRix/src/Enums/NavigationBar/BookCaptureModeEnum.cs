@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum BookCaptureModeEnum
+    {
+        Normal,
+        Cover,
+        Page
+    }
+}

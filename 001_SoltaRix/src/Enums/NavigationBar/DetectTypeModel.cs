@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum DetectTypeModel
+    {
+        NoneDetect,
+        NormalDetect,
+        BookDetect
+    }
+}

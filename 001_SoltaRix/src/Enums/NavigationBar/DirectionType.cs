@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum DirectionType
+    {
+        LeftTop,
+        RightTop,
+        RightBottom,
+        LeftBottom
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum ExportWordEnum
+    {
+        OnlyWord,
+        WordAndSimpleContent,
+        WordAndAllContent
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum PaperEnum
+    {
+        BlackAndWhite
+    }
+}

@@ -1,0 +1,14 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum PointPositionEnum
+    {
+        LeftTopX,
+        LeftTopY,
+        RightTopX,
+        RightTopY,
+        RightBottomX,
+        RightBottomY,
+        LeftBottomX,
+        LeftBottomY
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum ResolutionTypeEnum
+    {
+        None,
+        Normal,
+        VideoCapture,
+        VisualizerType
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum STRUploadImgError
+    {
+        None,
+        Mismatching,
+        NetDisConnected,
+        AnotherNetError
+    }
+}

@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum SubCameraMode
+    {
+        NoSubCameraPhoto,
+        HaveSubCameraPhoto
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums.NavigationBar
+{
+    public enum TicketGategoryEnum
+    {
+        Receipt,
+        Indentification,
+        NewTemplate
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums
+{
+    public enum NavigationGroupType
+    {
+        EducationModel,
+        OfficeModel,
+        BookScan
+    }
+}

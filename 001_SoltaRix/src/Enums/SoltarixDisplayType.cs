@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums
+{
+    public enum SoltarixDisplayType
+    {
+        Normal,
+        FullScreen
+    }
+}

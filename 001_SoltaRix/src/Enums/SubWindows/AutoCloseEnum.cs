@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums.SubWindows
+{
+    public enum AutoCloseEnum
+    {
+        OnlyInfo,
+        OnlyWarn,
+        WarnInfo
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoltaRix.Enums.SubWindows
+{
+    public enum DeviceType
+    {
+        TeraVoice
+    }
+}

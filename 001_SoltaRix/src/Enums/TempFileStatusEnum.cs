@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums
+{
+    public enum TempFileStatusEnum
+    {
+        Normal,
+        Book
+    }
+}

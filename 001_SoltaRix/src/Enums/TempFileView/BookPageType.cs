@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.TempFileView
+{
+    public enum BookPageType
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.TempFileView
+{
+    public enum TempImageFileTypeEnum
+    {
+        BookSinglePageType,
+        ProcessType,
+        SrcType,
+        DisplayType
+    }
+}

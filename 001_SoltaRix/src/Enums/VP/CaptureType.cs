@@ -1,0 +1,15 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum CaptureType
+    {
+        Record,
+        UICapture,
+        Normal,
+        StopMotion,
+        MagicWriting,
+        DesktopDetect,
+        ManualDetect,
+        TwoFingerZoom,
+        AeraCapture
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum DisappearinTimeEnum
+    {
+        Three,
+        Five,
+        Ten,
+        Twoty
+    }
+}

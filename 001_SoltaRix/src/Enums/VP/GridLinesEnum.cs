@@ -1,0 +1,6 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum GridLinesEnum
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum LassoAdornerState
+    {
+        None,
+        Copy,
+        CropMask,
+        Lock
+    }
+}

@@ -1,0 +1,11 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum MaskEnum
+    {
+        RectMask,
+        UpMask,
+        DownMask,
+        LeftMask,
+        RightMask
+    }
+}

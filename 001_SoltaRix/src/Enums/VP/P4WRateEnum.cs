@@ -1,0 +1,12 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum P4WRateEnum
+    {
+        Zero,
+        Ninety,
+        HundredEighty,
+        TwoHundredSeventy,
+        Mirror,
+        Flip
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum PenStateEnum
+    {
+        SmoothPen,
+        HighLightPen,
+        DisaperingInk
+    }
+}

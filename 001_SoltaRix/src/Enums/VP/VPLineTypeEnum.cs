@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum VPLineTypeEnum
+    {
+        Line,
+        VirtualLine,
+        Arrow,
+        TwoDirectionArrow
+    }
+}

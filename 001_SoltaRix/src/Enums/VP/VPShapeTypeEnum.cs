@@ -1,0 +1,16 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum VPShapeTypeEnum
+    {
+        Rect,
+        SolidRect,
+        Ellipse,
+        SolidEllipse,
+        SolidTriangle,
+        Triangle,
+        StraightLine,
+        VirtualLine,
+        TwoDirectionArrow,
+        Arrow
+    }
+}

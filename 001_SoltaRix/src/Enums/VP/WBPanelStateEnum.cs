@@ -1,0 +1,7 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum WBPanelStateEnum
+    {
+        Start
+    }
+}

@@ -1,0 +1,10 @@
+namespace SoltaRix.Enums.VP
+{
+    public enum WhiteBorderStateEnum
+    {
+        WhiteBorder,
+        Annotation,
+        Mouse,
+        Confirm
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoltaRix.Enums
+{
+    public enum VPFontEnum
+    {
+        Mini,
+        Mid,
+        Max
+    }
+}

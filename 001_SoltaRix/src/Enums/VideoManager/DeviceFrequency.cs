@@ -1,0 +1,8 @@
+namespace SoltaRix.Enums.VideoManager
+{
+    public enum DeviceFrequency
+    {
+        FiveTiHZ,
+        SixTiHZ
+    }
+}

@@ -1,0 +1,11 @@
+namespace SoltaRix.Enums.VideoManager
+{
+    public enum DeviceListModelEnum
+    {
+        Normal,
+        Book,
+        StateModel,
+        ListModel,
+        HD
+    }
+}

@@ -1,0 +1,11 @@
+namespace SoltaRix.Enums.VideoManager
+{
+    public enum VideoManagerStatus
+    {
+        Normal,
+        NoDevice,
+        DeviceBusy,
+        OnlySubDevice,
+        ChangingResolution
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoltaRix.Helpers
+{
+    public enum VersionEnum
+    {
+        NONE,
+        IRIS,
+        GALVALIX
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoltaRix.Models.Virtual
+{
+    public enum DynamicStateEn
+    {
+        IdleState
+    }
+}

@@ -1,0 +1,7 @@
+namespace SoltaRix.ViewModels.Services
+{
+    public enum FocusStateEnum
+    {
+        Ready
+    }
+}

@@ -1,0 +1,11 @@
+namespace SoltaRix.ViewModels.SubWindows
+{
+    public enum ExportType
+    {
+        Combine,
+        NotCombine,
+        NotCombineFlipRight,
+        OddOnly,
+        EvenOnly
+    }
+}
