@@ -461,7 +461,7 @@ namespace SoltaRix.ViewModels.Visualizer
 			SaveCommand = new DelegateCommand<object>(Save);
 			// Subscribes for the lifetime of this view model. ShadeLayer is shown whenever the
 			// video licence is reported as absent.
-			EventAggregator<VideoManager.VideoLecenseChangedArg>.Instance.Event += VideoLecenseChanged;
+			EventAggregator<EventHandlers.VideoManager.VideoLecenseChangedArg>.Instance.Event += VideoLecenseChanged;
 		}
 
 		protected override void RegisterLanguageHandle()
@@ -481,7 +481,7 @@ namespace SoltaRix.ViewModels.Visualizer
 			SelectAeraText = LanguageHelper.CurrentPackage["Key_SelectAeraText"];
 		}
 
-		private void VideoLecenseChanged(object sender, VideoManager.VideoLecenseChangedArg e)
+		private void VideoLecenseChanged(object sender, EventHandlers.VideoManager.VideoLecenseChangedArg e)
 		{
 			ShadeLayer = !e.IsLencense;
 		}

@@ -368,7 +368,7 @@ namespace SoltaRix.VisualizerTool.ViewModels
             }
             DescoverClient.StopDescory();
             LogHelper.LogInfo("is USB");
-            EventAggregator<EventHandlers.VisualizerPanel.FindWIFIDeviceEventArgs>.Instance.Publish(this, new EventHandlers.VisualizerPanel.FindWIFIDeviceEventArgs() { Type = FindWIFIType.FindUSB });
+            EventAggregator<EventHandlers.VisualizerPanel.FindWIFIDeviceEventArgs>.Instance.Publish(this, new EventHandlers.VisualizerPanel.FindWIFIDeviceEventArgs() { Type = (int)FindWIFIType.FindUSB });
         }
 
         /// <summary>

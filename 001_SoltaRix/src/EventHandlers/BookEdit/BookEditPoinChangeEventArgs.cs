@@ -1,0 +1,11 @@
+using System;
+
+namespace SoltaRix.EventHandlers.BookEdit
+{
+    /// <summary>
+    /// Carries no data; raising the event is the whole signal.
+    /// </summary>
+    public class BookEditPoinChangeEventArgs : EventArgs
+    {
+    }
+}
