@@ -31,7 +31,7 @@ namespace SoltaRix.Converters
             double height = layoutHeight;
             var tempTop = (double)values[2];
             var tempButtom = (double)values[3];
-            var croppingControl = (CroppingControl)values[4];
+            var croppingControl = (CustomRectControl)values[4];
             if (model.CroppingMode == CroppingEnum.SelfDefined)
             {
                 if (croppingControl.CanvasLayout != null)

@@ -32,7 +32,7 @@ namespace SoltaRix.Converters
             double width = layoutWidth;
             var tempLeft = (double)values[2];
             var tempRight = (double)values[3];
-            var croppingControl = (CroppingControl)values[4];
+            var croppingControl = (CustomRectControl)values[4];
 
             if (model.CroppingMode == CroppingEnum.SelfDefined)//自定义模式抛出数据
             {

@@ -1,0 +1,49 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Shapes;
+
+namespace SoltaRix.Controls
+{
+    /// <summary>
+    /// Turning arc shown while the video loads. Callers show and hide it through Visibility; the
+    /// arc turns only while the control is visible.
+    /// </summary>
+    public class LoadingControl : UserControl
+    {
+        private readonly RotateTransform rotate = new RotateTransform();
+
+        public LoadingControl()
+        {
+            Content = new Path
+            {
+                Data = Geometry.Parse("M 20,2 A 18,18 0 1 1 2,20"),
+                Width = 40,
+                Height = 40,
+                Stroke = Brushes.Gray,
+                StrokeThickness = 3,
+                StrokeStartLineCap = PenLineCap.Round,
+                StrokeEndLineCap = PenLineCap.Round,
+                RenderTransformOrigin = new Point(0.5, 0.5),
+                RenderTransform = rotate,
+            };
+            IsVisibleChanged += LoadingControl_IsVisibleChanged;
+        }
+
+        private void LoadingControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if ((bool)e.NewValue)
+            {
+                rotate.BeginAnimation(RotateTransform.AngleProperty,
+                    new DoubleAnimation(0, 360, TimeSpan.FromSeconds(1)) { RepeatBehavior = RepeatBehavior.Forever });
+            }
+            else
+            {
+                // A null animation stops the turning, so a hidden control costs nothing.
+                rotate.BeginAnimation(RotateTransform.AngleProperty, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace SoltaRix.Controls
+{
+    /// <summary>
+    /// Toolbar toggle for the magnifier.
+    /// </summary>
+    public class ToolBarMagnifierCheckBox : CheckBox
+    {
+    }
+}
