@@ -586,7 +586,7 @@ namespace SoltaRix.ViewModels.Services
                 System.Threading.Thread.Sleep(2000);
             }).ContinueWith((res) =>
             {
-                if (videoManageVm.MainDeviceScene.ErrorCode != ApiResCodeEnum.Success)
+                if (videoManageVm.MainDeviceScene.ErrorCode != CmCaptureErrorCodeEnum.ERR_NONE)
                 {
                     EventAggregator<VideoBeforeOptionEventArgs>.Instance.
                 Publish(null, new VideoBeforeOptionEventArgs() { Status = VideoManagerStatus.DeviceBusy });

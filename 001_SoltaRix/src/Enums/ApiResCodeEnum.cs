@@ -1,7 +1,0 @@
-namespace SoltaRix.Enums
-{
-    public enum ApiResCodeEnum
-    {
-        Success
-    }
-}

@@ -1,0 +1,118 @@
+using SoltaRix.Enums.VideoManager;
+using SoltaRix.Helpers;
+using SoltaRix.Models.VideoManager;
+using LanleVel.Log;
+
+namespace SoltaRix.ViewModels.VideoManager
+{
+    /// <summary>
+    /// Operations and shared state for the cameras, used from any view model.
+    /// </summary>
+    public static class DeviceOpManager
+    {
+        /// <summary>
+        /// While false no device draws its preview frames, for example during a capture or while
+        /// the device list is rebuilt.
+        /// </summary>
+        public static bool IsDrawing { get; set; } = true;
+
+        /// <summary>
+        /// Set while the device list is rebuilt after a plug or unplug.
+        /// </summary>
+        public static bool isUpdateVideoManager { get; set; }
+
+        public static DeviceListModelEnum DeviceListModel { get; set; } = DeviceListModelEnum.Normal;
+
+        /// <summary>
+        /// Tells the SDK in which form to deliver preview frames, before it is initialised: BGR24
+        /// (0) for memory drawing when UseMemroyDrawing.bat exists, YUV (1) otherwise. The devices
+        /// are created with the matching draw type.
+        /// </summary>
+        public static void RegisterDarwImageType()
+        {
+            int type = FileHelper.TargetDirIsExist("UseMemroyDrawing.bat") ? 0 : 1;
+            CamSDKHelper.camSetPreviewImageFormat(type);
+            LogHelper.LogInfo("camSetPreviewImageFormat:" + type);
+        }
+
+        /// <summary>
+        /// true resumes the preview, false pauses it.
+        /// </summary>
+        public static void PauseDevice(MainDevice device, bool isPlay)
+        {
+            if (device == null)
+            {
+                return;
+            }
+            device.PauseDevice(isPlay);
+        }
+
+        /// <summary>
+        /// Starts the device's auto focus. from names the caller for the log.
+        /// </summary>
+        public static void Focus(MainDevice device, string from)
+        {
+            if (device == null || device.CurrentDevice == null)
+            {
+                return;
+            }
+            LogHelper.LogInfo("Focus " + from);
+            ViewModelLocator.GetInstance().IVideoManagerService.Focus(device.CurrentDevice);
+        }
+
+        /// <summary>
+        /// Switches the book light on. With isChangeState the device records the light as on;
+        /// without it the switch is temporary, as around a capture.
+        /// </summary>
+        public static void OpenLight(MainDevice device, bool isChangeState)
+        {
+            if (device == null || device.CurrentDevice == null)
+            {
+                return;
+            }
+            ViewModelLocator.GetInstance().VideoManagerViewModel.OpenNormalLight(device.CurrentDevice.Key);
+            if (isChangeState)
+            {
+                device.IsOpenLight = true;
+            }
+        }
+
+        /// <summary>
+        /// Switches all lights off. With isChangeState the device records the light as off;
+        /// without it the switch is temporary, as around a capture or a recording.
+        /// </summary>
+        public static void CloseLight(MainDevice device, bool isChangeState)
+        {
+            if (device == null || device.CurrentDevice == null)
+            {
+                return;
+            }
+            ViewModelLocator.GetInstance().VideoManagerViewModel.CloseAllLight(device.CurrentDevice.Key);
+            if (isChangeState)
+            {
+                device.IsOpenLight = false;
+            }
+        }
+
+        public static bool StopAutoCaptureTiming(DeviceModel device)
+        {
+            if (device == null)
+            {
+                return false;
+            }
+            return ViewModelLocator.GetInstance().IVideoManagerService.StopAutoCaptureTiming(device);
+        }
+
+        /// <summary>
+        /// Stops the recording of the device's video; blocks until the SDK has stopped.
+        /// </summary>
+        public static bool StopVideo(MainDevice device)
+        {
+            if (device == null || device.CurrentDevice == null)
+            {
+                return false;
+            }
+            return ViewModelLocator.GetInstance().IVideoManagerService.StopVideo(device.CurrentDevice.Key);
+        }
+    }
+}
