@@ -1,0 +1,261 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Text;
+using LanleVel.Log;
+using Newtonsoft.Json;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using SoltaRix.Enums;
+using SoltaRix.Helpers.Export;
+using SoltaRix.Models.Navigation;
+using SoltaRix.Services.Navigation;
+
+namespace SoltaRix.Services.Windows.Navigation
+{
+    /// <summary>
+    /// Identity documents read by the local STR engine (STRSDKHelper): each template is one of
+    /// the engine's document types, and a result is the engine's field names and values. Results
+    /// are collected in a text file (one "name:value" line per field) or an .xls workbook (a
+    /// header row of field names, then one row per document).
+    /// </summary>
+    public class IDCardRecogniseService : IIDCardRecogniseService
+    {
+        /// <summary>
+        /// The engine's type numbers (see STRExportSvc.GetIdTypeByStr): 1000 identity card,
+        /// 1001 passport.
+        /// </summary>
+        private static readonly (IDCardTypeEnum Type, int EngineType, string Key)[] Templates =
+        {
+            (IDCardTypeEnum.IDCARD, 1000, "Key_NavigationBar_STR_TicketType_IDCard"),
+            (IDCardTypeEnum.PCN, 1001, "Key_NavigationBar_STR_TicketType_Passport"),
+        };
+
+        /// <summary>
+        /// The column that holds the picture a row was read from.
+        /// </summary>
+        public const string ImageColumn = "Image";
+
+        private static readonly object initLock = new object();
+        private static bool isInit;
+
+        /// <summary>
+        /// Loads the engine's layouts and OCR data from the STR folder once; a failure is logged
+        /// and recognition then returns nothing.
+        /// </summary>
+        public void InitRecognise()
+        {
+            lock (initLock)
+            {
+                if (isInit)
+                {
+                    return;
+                }
+                try
+                {
+                    string strDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "STR");
+                    STRSDKHelper.clrLoadLayoutFile(Path.Combine(strDir, "feature2"));
+                    STRSDKHelper.init_ocr(strDir);
+                    isInit = true;
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogError(ex);
+                }
+            }
+        }
+
+        public ObservableCollection<IDCardTypeOptionModel> GetIDCardTemplates()
+        {
+            var options = new ObservableCollection<IDCardTypeOptionModel>();
+            for (int i = 0; i < Templates.Length; i++)
+            {
+                options.Add(new IDCardTypeOptionModel
+                {
+                    IDCardTypeMode = Templates[i].Type,
+                    IDCardIndex = i,
+                    IDCardName = Templates[i].Type.ToString(),
+                    DisplayKey = Templates[i].Key,
+                    DisplayName = Templates[i].Type.ToString()
+                });
+            }
+            return options;
+        }
+
+        /// <summary>
+        /// The fields read from the picture with template IDTemplateIndex; empty when the index is
+        /// no template or the engine read nothing.
+        /// </summary>
+        public Dictionary<string, string> Recognise(int IDTemplateIndex, string imagePath)
+        {
+            var result = new Dictionary<string, string>();
+            if (IDTemplateIndex < 0 || IDTemplateIndex >= Templates.Length || !File.Exists(imagePath))
+            {
+                return result;
+            }
+            try
+            {
+                var layoutName = new StringBuilder(new string('\0', 256));
+                var fields = new StringBuilder(new string('\0', 1024 * 10));
+                STRSDKHelper.clrTest_path_1(imagePath, Templates[IDTemplateIndex].EngineType, layoutName, fields);
+                var read = JsonConvert.DeserializeObject<Dictionary<string, string>>(fields.ToString().TrimEnd('\0'));
+                if (read != null)
+                {
+                    result = read;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Adds one document to the text or Excel file at filePath, with dstPath, the saved
+        /// picture. In a text file isCreateTxtLine ends the record with an empty line.
+        /// </summary>
+        public bool AppendData(string filePath, string dstPath, OutputFormatEnum OutputFormat, Dictionary<string, string> collection, bool isCreateTxtLine = true)
+        {
+            try
+            {
+                switch (OutputFormat)
+                {
+                    case OutputFormatEnum.Excel:
+                    case OutputFormatEnum.Excel_JPG:
+                        return AppendExcel(filePath, dstPath, collection);
+                    default:
+                        return AppendText(filePath, dstPath, collection, isCreateTxtLine);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Creates (or empties) the text file.
+        /// </summary>
+        public static bool CreateText(string filePath)
+        {
+            try
+            {
+                File.WriteAllText(filePath, string.Empty, Encoding.UTF8);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Creates the workbook with one sheet; the keys of header, when there are any, are its
+        /// first row. An empty header is written by the first AppendData.
+        /// </summary>
+        public static bool CreateExcel(string filePath, Dictionary<string, string> header)
+        {
+            try
+            {
+                var workbook = new HSSFWorkbook();
+                ISheet sheet = workbook.CreateSheet("Sheet1");
+                if (header != null && header.Count > 0)
+                {
+                    WriteRow(sheet.CreateRow(0), header.Keys.Concat(new[] { ImageColumn }));
+                }
+                Save(workbook, filePath);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+                return false;
+            }
+        }
+
+        private static bool AppendText(string filePath, string dstPath, Dictionary<string, string> collection, bool isCreateTxtLine)
+        {
+            var text = new StringBuilder();
+            foreach (var field in collection ?? new Dictionary<string, string>())
+            {
+                text.AppendLine(field.Key + ":" + field.Value);
+            }
+            if (!string.IsNullOrEmpty(dstPath))
+            {
+                text.AppendLine(ImageColumn + ":" + dstPath);
+            }
+            if (isCreateTxtLine)
+            {
+                text.AppendLine();
+            }
+            File.AppendAllText(filePath, text.ToString(), Encoding.UTF8);
+            return true;
+        }
+
+        /// <summary>
+        /// A missing header row is written from this document's field names; values go under the
+        /// header of their field, and a field the header lacks gets a new column.
+        /// </summary>
+        private static bool AppendExcel(string filePath, string dstPath, Dictionary<string, string> collection)
+        {
+            if (!File.Exists(filePath))
+            {
+                CreateExcel(filePath, null);
+            }
+            HSSFWorkbook workbook;
+            using (FileStream stream = File.OpenRead(filePath))
+            {
+                workbook = new HSSFWorkbook(stream);
+            }
+            ISheet sheet = workbook.NumberOfSheets > 0 ? workbook.GetSheetAt(0) : workbook.CreateSheet("Sheet1");
+            var values = new Dictionary<string, string>(collection ?? new Dictionary<string, string>());
+            values[ImageColumn] = dstPath ?? string.Empty;
+
+            IRow header = sheet.GetRow(0) ?? sheet.CreateRow(0);
+            var columns = new List<string>();
+            for (int i = 0; i < header.LastCellNum; i++)
+            {
+                columns.Add(header.GetCell(i)?.StringCellValue ?? string.Empty);
+            }
+            foreach (var key in values.Keys.Where(k => !columns.Contains(k)).ToList())
+            {
+                header.CreateCell(columns.Count).SetCellValue(key);
+                columns.Add(key);
+            }
+
+            IRow row = sheet.CreateRow(sheet.LastRowNum + 1);
+            for (int i = 0; i < columns.Count; i++)
+            {
+                string value;
+                if (values.TryGetValue(columns[i], out value))
+                {
+                    row.CreateCell(i).SetCellValue(value);
+                }
+            }
+            Save(workbook, filePath);
+            return true;
+        }
+
+        private static void WriteRow(IRow row, IEnumerable<string> cells)
+        {
+            int i = 0;
+            foreach (var cell in cells)
+            {
+                row.CreateCell(i++).SetCellValue(cell);
+            }
+        }
+
+        private static void Save(IWorkbook workbook, string filePath)
+        {
+            using (var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+            {
+                workbook.Write(stream);
+            }
+        }
+    }
+}
