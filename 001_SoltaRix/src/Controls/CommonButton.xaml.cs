@@ -8,7 +8,7 @@ namespace SoltaRix.Controls
     /// <summary>
     /// CommonButton.xaml 的交互逻辑
     /// </summary>
-    public partial class CommonButton : Button, IHoverSource
+    public partial class CommonButton : Button, CustomControls.IHoverSource
     {
         /// <summary>
         /// Image for the normal state. Null by default; nothing in this class switches between the

@@ -287,7 +287,7 @@ namespace SoltaRix.Helpers
             return System.IO.Path.GetDirectoryName(fullPath);
         }
 
-        public static string CreateSrcTempleImageFilePath(NavigationEnum navigation, string specPath)
+        public static string CreateSrcTempleImageFilePath(NavigationEnum navigation, string specPath = "")
         {
             return CreateTempleImageFilePath(navigation, TempFileView.TempImageFileTypeEnum.SrcType, specPath);
         }
@@ -330,7 +330,7 @@ namespace SoltaRix.Helpers
             return CreateTempleImagePath(GetTempImageFileTypePathName(TempFileView.TempImageFileTypeEnum.ProcessType), navigation, specPath);
         }
 
-        public static string GetBookTempFilePath(string str, bool isLeft, bool isSrc, bool isShow)
+        public static string GetBookTempFilePath(string str, bool isLeft, bool isSrc = false, bool isShow = false)
         {
             string fileName = Path.GetFileNameWithoutExtension(str);
             string lrStr = "_Left";
@@ -356,7 +356,7 @@ namespace SoltaRix.Helpers
             return Path.Combine(GetTempFolderPath(), GetNavigationPathName(NavigationEnum.Book, string.Empty), filetypestr, fileName);
         }
 
-        public static string GetFinalFilePath(Models.Services.ServiceModel serviceModel, bool isByUser, bool isImageOrExcel = false)
+        public static string GetFinalFilePath(Models.Services.ServiceModel serviceModel, bool isByUser = false, bool isImageOrExcel = false)
         {
             // IsImage is reset on every call and set only for raster formats. The caller reads it
             // as a side effect.
@@ -533,7 +533,7 @@ namespace SoltaRix.Helpers
         /// 创建文件完全路径和后缀名，且不存在
         /// </summary>
         /// <returns></returns>
-        public static string CreateFileFullPath(string navigationPath, string prefix, NameFormatEnum nameFormat, OutputFormatEnum outputFormat, string fileEx, bool isByUser)
+        public static string CreateFileFullPath(string navigationPath, string prefix, NameFormatEnum nameFormat, OutputFormatEnum outputFormat, string fileEx, bool isByUser = false)
         {
             string fileName = string.Empty;
             string settingText = string.Empty;

@@ -12,6 +12,6 @@ namespace SoltaRix.Services
         /// <param name="codeType">类型</param>
         /// <param name="recognizationType">识别方式</param>
         /// <returns>识别到的识别字符串</returns>
-        List<string> CodeRecognize(IntPtr src, int codeType, int recognizationType);
+        List<string> CodeRecognize(IntPtr src, int codeType, int recognizationType = 0);
     }
 }

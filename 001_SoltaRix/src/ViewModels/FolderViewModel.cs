@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows;
 using SoltaRix.EventHandlers;
 using SoltaRix.Models.FolderView;
-using SoltaRix.Models.Virtual;
 using SoltaRix.Models.TempFile;
 using System.Xml.Serialization;
 using SoltaRix.Helpers;
@@ -729,7 +728,7 @@ namespace SoltaRix.ViewModels
             // The selection changes only when the whiteboard returns to IdleState; other states
             // leave it as it is. If the list is empty, LastOrDefault returns null, which clears
             // CurrentFile.
-            if (e.State ==DynamicStateEn.IdleState)
+            if (e.State ==Enums.VP.WhiteBorderStateEnum.Mouse)
                 CurrentFile = FileCollection.LastOrDefault();
         }
 

@@ -1,4 +1,4 @@
-using LanleVel.Controls.Transforms.FrameWork;
+using LanleVel.MVVM.Framework;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

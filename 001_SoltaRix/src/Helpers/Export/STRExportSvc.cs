@@ -413,7 +413,7 @@ namespace SoltaRix.Helpers.Export
         }
 
 
-        public string CreateRecogFileName(int i, ServiceModel serviceModel, Dictionary<string, string> collection, TicketTypeEnum ticketType, TicketGategoryEnum ticketGategory, bool isImage)
+        public string CreateRecogFileName(int i, ServiceModel serviceModel, Dictionary<string, string> collection, TicketTypeEnum ticketType, TicketGategoryEnum ticketGategory, bool isImage = false)
         {
             string dstPath = "";
             var ext = IocContainer.Resolve<IFileExtension>().GetExtensionNameFromType(serviceModel.OutputInfo.OutputFormat, isImage);
@@ -579,7 +579,7 @@ namespace SoltaRix.Helpers.Export
         /// <param name="ticketName">票据名称</param>
         /// <param name="ticketGategory">票据类型</param>
         /// <param name="collection">收集的字段集合</param>
-        public string GetIdentifyName(OutputFormatEnum outputFormatEnum, string ticketName, TicketGategoryEnum ticketGategory, Dictionary<string, string> collection)
+        public string GetIdentifyName(OutputFormatEnum outputFormatEnum, string ticketName, TicketGategoryEnum ticketGategory, Dictionary<string, string> collection = null)
         {
             //SaveValueTip
             if (outputFormatEnum == OutputFormatEnum.Excel || outputFormatEnum == OutputFormatEnum.Excel_JPG)

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using SoltaRix.EventHandlers.SubWindows;
 using SoltaRix.Helpers;
-using LanleVel.Controls.Transforms.FrameWork;
+using LanleVel.MVVM.Framework;
 
 namespace SoltaRix.OCR.Controls
 {

@@ -601,7 +601,7 @@ namespace SoltaRix.ViewModels.FullScreenWindows
                                                                               // again for any other state.
                                                                               // MainViewModelService.IsCanCapture is global, so
                                                                               // this affects other views as well.
-                                                                              if (e.State == VideoFocusState.Start)
+                                                                              if (e.State == Enums.FocusEnum.FocusBegin)
                                                                               {
                                                                                   this.FocusVisibility       = Visibility.Visible;
                                                                                   MainViewModelService.IsCanCapture = false;

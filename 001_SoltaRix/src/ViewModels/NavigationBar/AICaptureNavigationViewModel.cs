@@ -411,7 +411,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             try
             {
-                if (VideoManager.CaptureM(serviceModel.SrcPath))
+                if (VideoManager.CaptureM(serviceModel.SrcPath, VideoManager.MainDeviceScene.CurrentDevice))
                 {
                     return true;
                 }
@@ -538,7 +538,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     // still removes its entry and queues the save.
                     if (serviceModel.Src != IntPtr.Zero)
                     {
-                        IocContainer.Resolve<INavigationBeforeProcess>().BeforeProcess(serviceModel, false);//Image processing
+                        IocContainer.Resolve<INavigationBeforeProcess>().BeforeProcess(serviceModel, VideoManager.MainDeviceScene.CurrentPreviewResolution.Width, VideoManager.MainDeviceScene.CurrentPreviewResolution.Height, false);//Image processing
                         int pictureClassType = 0;
                         // With Auto image setting, the class is recognised from the first slice
                         // and passed to the processing of every slice.
@@ -822,7 +822,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     IsAiCapture = true
                 });
                 EventAggregator<ManualCropingChangedEventArgs>.Instance.Publish(null, new ManualCropingChangedEventArgs { Cropping = CroppingEnum.Automatic });
-                this.VideoManager.StartAutoCaptureTiming(0, 2, new AutoCaptureTimingFun(AutoCaptureCallBack), false);
+                this.VideoManager.StartAutoCaptureTiming(0, 2, new AutoCaptureTimingFun((curValue, totalValue) => AutoCaptureCallBack(curValue, totalValue, false, IntPtr.Zero)), false);
             }
             catch (Exception ex)
             {

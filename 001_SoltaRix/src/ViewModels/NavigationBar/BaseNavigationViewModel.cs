@@ -1446,7 +1446,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// 拍摄按钮操作
         /// </summary>
         /// <returns></returns>
-        public void ExcuteAction(NavigationEnum navigaionEunm, NavigationParameterModel navigationPm, ToolBarParameterModel toolBarPm, ServiceModel service)
+        public void ExcuteAction(NavigationEnum navigaionEunm, NavigationParameterModel navigationPm, ToolBarParameterModel toolBarPm, ServiceModel service = null) { ExcuteAction(navigaionEunm, navigationPm, toolBarPm, false, string.Empty, service); }
+        public void ExcuteAction(NavigationEnum navigaionEunm, NavigationParameterModel navigationPm, ToolBarParameterModel toolBarPm, bool isCreateThumImage, string srcPath, ServiceModel service = null)
         {
             // Clicks that arrive within 800 ms of the last accepted click are dropped. For
             // example, a second click 300 ms after the first is ignored. A negative span, which
@@ -1471,7 +1472,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     {
                         // When no service model is supplied, one is built from the current mode
                         // and its parameters with an empty extra argument.
-                        service = IocContainer.Resolve<IServiceModelFactory>().CreateServiceModel(navigaionEunm, navigationPm, toolBarPm, string.Empty);
+                        service = IocContainer.Resolve<IServiceModelFactory>().CreateServiceModel(navigaionEunm, navigationPm, toolBarPm, srcPath);
                     }
                     List<BasePageModel> outPage = new List<BasePageModel>();
 
@@ -1479,7 +1480,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     // ManualCapture returns once the background capture has been queued, so
                     // IsCanCapture is reopened before the file has been written. The Capturing
                     // flag covers the rest of the capture.
-                    ManualCapture(service, outPage, false);
+                    ManualCapture(service, outPage, isCreateThumImage);
                 }
                 MainViewModelService.IsCanCapture = true;
             }

@@ -701,10 +701,10 @@ namespace SoltaRix.ViewModels.NavigationBar
 
             // The option lists carry display keys, so their labels are refreshed whenever the UI
             // language changes.
-            UpdateOptionDisplayName<TranslatorDictionaryOptionModel>(Dictionarys);
-            UpdateOptionDisplayName<TranslatorPreviewOptionModel>(PreviewOptionModels);
-            UpdateOptionDisplayName<SelectWordOptionModel>(SelectWordTypes);
-            UpdateOptionDisplayName<NameFormatOptionModel>(NameFormatOptionModels);
+            UpdateOptionDisplayName(Dictionarys);
+            UpdateOptionDisplayName(PreviewOptionModels);
+            UpdateOptionDisplayName(SelectWordTypes);
+            UpdateOptionDisplayName(NameFormatOptionModels);
 
             //文件名
             PrefixName = LanguageHelper.CurrentPackage["Key_Prefix"];

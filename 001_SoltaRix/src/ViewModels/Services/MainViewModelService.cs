@@ -22,6 +22,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using HttpService;
+using UpdateService = HttpService.UpdateService;
 using SoltaRix.ViewModels.NavigationBar;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;

@@ -238,11 +238,11 @@ namespace SoltaRix.ViewModels.Visualizer
 
 
         /// <summary>
-        /// Start shows both the header and the toolbar grid. Any other state hides both.
+        /// WhiteBorder shows both the header and the toolbar grid. Any other state hides both.
         /// </summary>
         private void WBPanelStateChangedEvent(object sender, WBPanelStateChangedEventArg e)
         {
-            if (e.State == WBPanelStateEnum.Start)
+            if (e.State == WhiteBorderStateEnum.WhiteBorder)
             {
                 HeaderVisible = System.Windows.Visibility.Visible;
                 HeaderGridVisible = System.Windows.Visibility.Visible;

@@ -54,7 +54,7 @@ namespace SoltaRix.OCR.ViewModels.Services
             // Only files of a known type count; the comparer sorts by last time, so the last entry
             // is taken as the newest.
             FileInfo[] fileInfos = info.GetFiles().Where(file => OCRFileTypeHelper.CheckFileType(file.FullName) != OCRFileTypeEnum.Unknown).ToArray();
-            System.Collections.Generic.IComparer<FileInfo> com = new FolderViewModelEx.FileLastTimeComparer();
+            System.Collections.Generic.IComparer<FileInfo> com = new SoltaRix.ViewModels.FolderViewModelEx.FileLastTimeComparer();
             Array.Sort(fileInfos, com);
             // An empty folder leaves the previous file description in place; GetFiles throws if
             // the folder is missing.

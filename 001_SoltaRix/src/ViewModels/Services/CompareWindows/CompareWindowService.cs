@@ -56,11 +56,11 @@ namespace SoltaRix.ViewModels.Services.CompareWindows
                             p.RotateAngle = 0;
                         }
 
-                        // ViewMode is set to ShrinkToFit and then to ActualSize so the value
-                        // really changes before landing on ActualSize; a pane already in
-                        // ActualSize would otherwise see no change.
-                        p.ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.ShrinkToFit;
-                        p.ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.ActualSize;
+                        // ViewMode is set to Optimal and then to Original so the value
+                        // really changes before landing on Original; a pane already in
+                        // Original would otherwise see no change.
+                        p.ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.Optimal;
+                        p.ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.Original;
 
                         p.IsEnable = false;
                     }
@@ -364,15 +364,15 @@ namespace SoltaRix.ViewModels.Services.CompareWindows
                 p.SwitchViewModeCommand.Execute(param);
             }
 
-            // Only Fit and ActualSize switch the main toolbar buttons; other modes leave them as
+            // Only Optimal and Original switch the main toolbar buttons; other modes leave them as
             // they were.
             switch (param)
             {
-                case LanleVel.Controls.Transforms.Models.ViewMode.Fit:
+                case LanleVel.Controls.Transforms.Models.ViewMode.Optimal:
                     viewModel.MainWindowOriginalVisibility = Visibility.Collapsed;
                     viewModel.MainWindowOptimalVisibility = Visibility.Visible;
                     break;
-                case LanleVel.Controls.Transforms.Models.ViewMode.ActualSize:
+                case LanleVel.Controls.Transforms.Models.ViewMode.Original:
                     viewModel.MainWindowOriginalVisibility = Visibility.Visible;
                     viewModel.MainWindowOptimalVisibility = Visibility.Collapsed;
                     break;

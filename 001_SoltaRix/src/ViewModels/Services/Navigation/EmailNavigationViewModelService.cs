@@ -142,7 +142,7 @@ namespace SoltaRix.ViewModels.Services.Navigation
                                                  });
                     // Processing writes into DstList; only DstList[0] and DstPathList[0] are saved
                     // and shown, matching the one entry BeforeCapture adds to each.
-                    IocContainer.Resolve<INavigationImageProcess>().NavigationImageProcess(processServiceModel);
+                    IocContainer.Resolve<INavigationImageProcess>().NavigationImageProcess(processServiceModel, 0);
 
                     // Saves with the last argument set to 100, using the DPI of the source image.
                     ImageProcessHelper.SaveImage(processServiceModel.DstPathList[0], processServiceModel.DstList[0],

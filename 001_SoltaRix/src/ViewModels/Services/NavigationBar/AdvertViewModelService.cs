@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
 using System.Windows.Threading;
-using SoltaRix.ViewModels.Core;
 using System.Windows.Controls;
 using SoltaRix.Models;
 using Newtonsoft.Json;
@@ -41,7 +40,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 {
                     url += "?";
                 }
-                var device = SoltaRix.ViewModels.Core.ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.CurrentDevice;
+                var device = SoltaRix.ViewModels.ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.CurrentDevice;
                 // With no current device, the sn, vid and pid values are sent empty rather than
                 // failing.
                 string reqUrl = url + "language=" + LanguageSetHelper.LanguageKey + "&sn=" + device?.SN + "&vid=" + device?.VID + "&pid=" + device?.PID + "&mac="+App.MacString;

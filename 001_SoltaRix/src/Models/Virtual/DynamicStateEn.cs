@@ -1,7 +1,0 @@
-namespace SoltaRix.Models.Virtual
-{
-    public enum DynamicStateEn
-    {
-        IdleState
-    }
-}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace VisualizerTool
+{
+    /// <summary>
+    /// Published by DescoverClient with the raw discovery replies, one string per device reply.
+    /// </summary>
+    public class DesCoryClientEventArg : EventArgs
+    {
+        public List<string> Message { get; set; }
+    }
+}
