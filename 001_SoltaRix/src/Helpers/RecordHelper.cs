@@ -1,7 +1,7 @@
 namespace SoltaRix.Helpers
 {
     using LanleVel.Log;
-    using RecordVideoDemo.Helper;
+    using VideoRecord = SoltaRix.Helpers.Record.RecordSDKHepler;
     using System;
     using System.Text;
     using System.Windows;
@@ -51,7 +51,7 @@ namespace SoltaRix.Helpers
                 DateTime now = DateTime.Now;
                 // This timestamp string is built but never used below.
                 string str = string.Concat(new string[] { now.Year.ToString(), now.Month.ToString(), now.Day.ToString(), now.Hour.ToString(), now.Minute.ToString(), now.Second.ToString() });
-                if (!VideoRecord.ScnLib_Initialize(false))
+                if (!VideoRecord.ScnLib_Initialize())
                 {
                     byte[] buffer = new byte[ErrorPackSize];
                     VideoRecord.ScnLib_GetErrorMessageA(buffer, ErrorPackSize);

@@ -163,6 +163,20 @@ namespace SoltaRix.Helpers.Record
         public static extern int ScnLib_GetAudioSourceDeviceCount(bool bPlayback);
         [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi)]
         public static extern bool ScnLib_GetAudioSourceDeviceA(bool bPlayback, int nIndex, StringBuilder pszBuffer);
+
+        /// <summary>
+        /// Copies the text of the last error, ANSI and NUL-terminated, into a caller-allocated
+        /// buffer of nSize bytes.
+        /// </summary>
+        [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi)]
+        public static extern void ScnLib_GetErrorMessageA(byte[] pszBuffer, int nSize);
+        [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi)]
+        public static extern void ScnLib_RecordMicrophone(bool bEnable);
+        /// <summary>
+        /// Like ScnLib_SetCaptureRegion, the region is given by its edges (right, bottom).
+        /// </summary>
+        [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi)]
+        public static extern void ScnLib_SetRecordRegion(int left, int top, int right, int bottom);
         #endregion
     }
 }

@@ -8,6 +8,7 @@ using System.Windows;
 using SoltaRix.Enums;
 using SoltaRix.Enums.SubWindows;
 using SoltaRix.Helpers.CmOCR;
+using CmOCR = SoltaRix.Helpers.CmOCR;
 using SoltaRix.Helpers.Export;
 using SoltaRix.ViewModels.SubWindows.CustomMessage;
 using SoltaRix.ViewModels.VideoManager;
