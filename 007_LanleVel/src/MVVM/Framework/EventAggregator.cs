@@ -21,9 +21,17 @@ namespace LanleVel.MVVM.Framework
 
         public event Action<object, T> Event;
 
-        public void Publish(object sender, T args)
+        public void Publish(object sender, T parameter)
         {
-            Event?.Invoke(sender, args);
+            Event?.Invoke(sender, parameter);
+        }
+
+        /// <summary>
+        /// Publishes with no sender.
+        /// </summary>
+        public void Publish(T parameter)
+        {
+            Publish(null, parameter);
         }
     }
 }
