@@ -74,14 +74,14 @@ namespace SoltaRix.Tests.VisualizerTool
         [Fact]
         public void SplitValueReturnsEverythingAfterTheWifiModeKey()
         {
-            Assert.Equal("ap", VisualizerTool.Services.HttpService.SplitValue("var x&wifimode=ap"));
+            Assert.Equal("ap", global::VisualizerTool.Services.HttpService.SplitValue("var x&wifimode=ap"));
         }
 
         [Fact]
         public void SplitValueIsEmptyWhenTheKeyIsAbsentOrAtTheStart()
         {
-            Assert.Equal(string.Empty, VisualizerTool.Services.HttpService.SplitValue("mode=sta"));
-            Assert.Equal(string.Empty, VisualizerTool.Services.HttpService.SplitValue("wifimode=sta"));
+            Assert.Equal(string.Empty, global::VisualizerTool.Services.HttpService.SplitValue("mode=sta"));
+            Assert.Equal(string.Empty, global::VisualizerTool.Services.HttpService.SplitValue("wifimode=sta"));
         }
     }
 }
