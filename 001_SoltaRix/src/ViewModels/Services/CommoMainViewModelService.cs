@@ -56,9 +56,9 @@ namespace SoltaRix.ViewModels.Services
 
         internal static void DragEnter(EventCommandParameter parameter)
         {
-            // The window's DataContext must be a VisualMainViewModel here, unlike Loaded, which
-            // casts to CommonMainViewModel.
-            VisualMainViewModel vm = (parameter.Parameter as Window).DataContext as VisualMainViewModel;
+            // The window's DataContext is the CommonMainViewModel, as in Loaded; the drop goes to
+            // the VisualMainViewModel it holds.
+            VisualMainViewModel vm = ((parameter.Parameter as Window).DataContext as CommonMainViewModel).VisualMainViewModel;
 
             DragEventArgs e = parameter.EventArgs as DragEventArgs;
             string[] paths = null;

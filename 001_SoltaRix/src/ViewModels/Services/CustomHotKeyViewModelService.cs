@@ -277,18 +277,19 @@ namespace SoltaRix.ViewModels.Services
                                 {
                                     LogHelper.LogInfo("main windows is active,can capture");
 
-                                    // KeyCapture is queued on the UI dispatcher because the hook
+                                    // The capture is queued on the UI dispatcher because the hook
                                     // callback may not run in a UI-safe context.
                                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                     {
-                                        MainViewModelService.KeyCapture();
+                                        ICommand capture = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.CaptureCommand;
+                                        if (capture.CanExecute(null)) capture.Execute(null);
                                     }));
 
                                 }
 
                             }
                         }
-                        else if (ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation is HotKeyNavigationViewModel
+                        else if (ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel?.SelectedNavigation is HotKeyNavigationViewModel
                         && MainViewModelService.IsCanCapture && ViewModelLocator.GetInstance().VideoManagerViewModel.IsLicense
                         && ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.IsVideoShow
                         )

@@ -114,8 +114,8 @@ namespace SoltaRix.ViewModels.Services
         {
             try
             {
-                MainViewModel mainVm = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel;
-                if (!PathHelper.Valid(mainVm.SelectedNavigation.NavigationParameter.Prefix, 30))
+                BaseNavigationViewModel navigation = ViewModelLocator.GetInstance().VisualizerNavigationViewModel;
+                if (!PathHelper.Valid(navigation.NavigationParameter.Prefix, 30))
                 {
                     ShowDialogHelper.ShowValidWarn();
                     return;
@@ -127,7 +127,7 @@ namespace SoltaRix.ViewModels.Services
                 {
                     return;
                 }
-                pdfCreatingToolViewModel.InitializedModel(mainVm.SelectedNavigation, folderVm.CurrentFiles, folderVm.FolderParameter.CurrentFolderPath, outputFormat);
+                pdfCreatingToolViewModel.InitializedModel(navigation, folderVm.CurrentFiles, folderVm.FolderParameter.CurrentFolderPath, outputFormat);
                 IocContainer.Resolve<ISubWindowShowDialog>().ShowDialog(pdfCreatingToolDialog);
             }
             catch (Exception ex)

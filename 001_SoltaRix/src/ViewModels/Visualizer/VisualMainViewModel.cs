@@ -21,6 +21,8 @@ using SoltaRix.Enums.VP;
 using SoltaRix.Services.VisualizerNavigation;
 using LanleVel.MVVM.Framework;
 using Newtonsoft.Json.Linq;
+using SoltaRix.Enums.VideoManager;
+using SoltaRix.Models.Visualizer;
 
 namespace SoltaRix.ViewModels.Visualizer
 {
@@ -260,6 +262,7 @@ namespace SoltaRix.ViewModels.Visualizer
         private void DeviceInitSucessEventArg(object arg1, DeviceInitSucessEventArg arg2)
         {
             ViewModelLocator.GetInstance().VideoManagerViewModel.RegisterDeviceChanged();
+            SwitchDeviceListModelSvc.Instance.WakeUp(new SwitchDeviceListModel { ModelEnum = DeviceListModelEnum.ListModel, ToolBarParameter = NavigationViewModel.ToolBarParameter });
         }
 
         /// <summary>
@@ -284,6 +287,7 @@ namespace SoltaRix.ViewModels.Visualizer
                 VRecordHelper.Instance.Init();
                 VRecordHelper.Instance.GetAllMicrophoneName();
             });
+            Task.Factory.StartNew(() => App.UpdateCheck(App.SoftwareModel.CheckUpdateBaseUrl, LanguageSetHelper.LanguageKey));
             // Publishing Photo as the previous page forces the Visualizer page to go through a
             // full navigation change on first load.
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Publish(this, new NavigationSelectionChangedEventArgs

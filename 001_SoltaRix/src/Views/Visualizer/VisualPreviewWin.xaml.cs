@@ -38,6 +38,8 @@ namespace SoltaRix.Views.Visualizer
                 // never set it.
                 ViewModelLocator.MainViewInstance = this;
                 WindowState = WindowState.Maximized;
+                // The last settings are written while the window closes, before it is gone.
+                Closing += (s, e) => ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel.WriteLastsetting();
                 Closed += VisualPreviewWin_Closed;
                 Drop += VisualPreviewWin_Drop;
                 MouseLeftButtonUp += VisualPreviewWin_MouseLeftButtonUp;

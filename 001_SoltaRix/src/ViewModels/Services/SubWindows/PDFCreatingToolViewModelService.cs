@@ -472,13 +472,13 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         private static void SetCurrentLanguage(PDFCreatingToolViewModel pDFCreatingToolViewModel)
         {
             string lastLanguage;
-            if (ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation.NavigationParameter.SelectLanguageOption is null)
+            if (ViewModelLocator.GetInstance().VisualizerNavigationViewModel.NavigationParameter.SelectLanguageOption is null)
             {
                 lastLanguage = LastSettingHelper.ReadValue<string>("Key_PDFCreate_Language");
             }
             else
             {
-                lastLanguage = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation.NavigationParameter.SelectLanguageOption.DisplayName;
+                lastLanguage = ViewModelLocator.GetInstance().VisualizerNavigationViewModel.NavigationParameter.SelectLanguageOption.DisplayName;
             }
 
             var optionModel = pDFCreatingToolViewModel.LanguageOptionModels.FirstOrDefault(x => x.DisplayName == lastLanguage);

@@ -493,10 +493,8 @@ namespace SoltaRix.ViewModels.Services.ToolBar
                         {
                             ViewModelLocator.GetInstance().VideoViewModel.VideoParameter.BookVerticalVisibility = Visibility.Visible;
                         }
-                        // The toggle is written to the selected navigation's parameters, which
-                        // after a navigation change are the same object as the toolbar's
-                        // parameters.
-                        ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation.ToolBarParameter.IsOpenLightCrt = false;
+                        // The toggle is written to the visualizer navigation's parameters.
+                        ViewModelLocator.GetInstance().VisualizerNavigationViewModel.ToolBarParameter.IsOpenLightCrt = false;
                     });
                 }
             }
@@ -524,7 +522,7 @@ namespace SoltaRix.ViewModels.Services.ToolBar
                         {
                             ViewModelLocator.GetInstance().VideoViewModel.VideoParameter.BookVerticalVisibility = Visibility.Collapsed;
                         }
-                        ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation.ToolBarParameter.IsOpenLightCrt = true;
+                        ViewModelLocator.GetInstance().VisualizerNavigationViewModel.ToolBarParameter.IsOpenLightCrt = true;
                     });
                 }
             }
