@@ -62,6 +62,8 @@ namespace SoltaRix.Models
 
         public string AboutIcon = "";
 
+        public string customLogoEN = "";
+
         public string SoftTitle = "";
 
         public string NamedByText = "Key_NamedBy";

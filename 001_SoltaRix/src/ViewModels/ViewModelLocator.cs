@@ -674,6 +674,13 @@ namespace SoltaRix.ViewModels
 				return IocContainer.Resolve<DocumentNavigationViewModel>("DocumentNavigationViewModel");
 			}
 		}
+		public AICaptureNavigationViewModel AICaptureNavigationViewModel
+		{
+			get
+			{
+				return IocContainer.Resolve<AICaptureNavigationViewModel>("AICaptureNavigationViewModel");
+			}
+		}
 		public EmailNavigationViewModel EmailNavigationViewModel
 		{
 			get

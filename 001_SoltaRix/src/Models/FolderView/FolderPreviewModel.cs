@@ -55,6 +55,11 @@ namespace SoltaRix.Models.FolderView
         }
 
         /// <summary>
+        /// When the file was made, as the BelsaNex file list shows it.
+        /// </summary>
+        public string CreateTime { get; set; }
+
+        /// <summary>
         /// Holds the pending name during a rename; FileModel keeps the current name.
         /// </summary>
         string newName;

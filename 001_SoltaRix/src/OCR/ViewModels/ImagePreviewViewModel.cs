@@ -1678,8 +1678,8 @@ namespace SoltaRix.OCR.ViewModels
             CroppScale = 0.1;
             Rotate = 0;
             CroppRotate = 0;
-            ViewMode = ViewMode.FitWidth;
-            CroppViewMode = ViewMode.FitWidth;
+            ViewMode = ViewMode.Optimal;
+            CroppViewMode = ViewMode.Optimal;
             // The field is written directly, so no change notification is raised for the initial
             // value.
             this.isEdit = false;

@@ -1341,7 +1341,7 @@ namespace SoltaRix.ViewModels.BelsaNex
                 this.WaterImageVisible = true;
             }
 
-            string logoResPath = ViewModelLocator.GetInstance().SoftwareModel.customLogoEN;
+            string logoResPath = App.SoftwareModel.customLogoEN;
             if (!string.IsNullOrEmpty(logoResPath))
             {
                 this.IsLogoWaterImage = true;

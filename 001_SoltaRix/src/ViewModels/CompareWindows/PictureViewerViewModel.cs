@@ -602,7 +602,7 @@ namespace SoltaRix.ViewModels.CompareWindows
             // ViewMode is set to Custom first and then to Optimal, so that a PropertyChanged for
             // Optimal is raised even when the mode was already Optimal. This forces the view to
             // refit. The same pair appears after every load.
-            this.ViewMode   = ViewMode.Custom;
+            this.ViewMode   = ViewMode.Free;
             this.ViewMode   = ViewMode.Optimal;
             // While no file path is set, this permanently forces IsEnable to false. The guarded
             // commands then stay disabled until ReloadFile sets IsEnable again.
@@ -787,7 +787,7 @@ namespace SoltaRix.ViewModels.CompareWindows
                                 this.ScreenFilePath = this.Files[i + 1];
                                 this.ToooltipFilepath = this.Files[i + 1];
                                 this.ReloadFile(newPath); 
-                                this.ViewMode     = ViewMode.Custom;
+                                this.ViewMode     = ViewMode.Free;
                                 this.ViewMode     = ViewMode.Optimal;
 
                                 break;
@@ -811,7 +811,7 @@ namespace SoltaRix.ViewModels.CompareWindows
             }
 
             this.ReloadFile(newFilePath);
-            this.ViewMode     = ViewMode.Custom;
+            this.ViewMode     = ViewMode.Free;
             this.ViewMode     = ViewMode.Optimal;
             this.MiddleButtonVisibility     = Visibility.Collapsed;
             return 0;
@@ -847,7 +847,7 @@ namespace SoltaRix.ViewModels.CompareWindows
             if (TransformBehavior.Locked)
             {
                 this.IsEnable = false;
-                this.ViewMode = ViewMode.Custom;
+                this.ViewMode = ViewMode.Free;
                 this.ViewMode = ViewMode.Optimal;
             }
             else

@@ -438,7 +438,7 @@ namespace SoltaRix.ViewModels.FullWindows
             // is. Setting MinScale before this line would clamp Scale to the new minimum.
             Scale = 0.1;
             Rotate = 0;
-            ViewMode = ViewMode.Flexible;
+            ViewMode = ViewMode.Free;
             ResolutionModel current = this.VideoManagerViewModel.CurrentPreviewResolution;
             // When no preview resolution is known yet, OriginalHeight and OriginalWidth stay at 0.
             if (current != null)
@@ -511,7 +511,7 @@ namespace SoltaRix.ViewModels.FullWindows
             // This takes the video parameters from the currently selected navigation. A null
             // SelectedNavigation throws here.
             VideoParameter = navigation.VideoParameter;
-            ViewMode = ViewMode.Flexible;
+            ViewMode = ViewMode.Free;
         }
 
         /// <summary>

@@ -443,7 +443,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 SubCameraVisibility = ViewModelLocator.GetInstance().ISubCamaraEnable.GetSubCamaraVisibility(Navigation),
                 ManualCroppingVisibility = System.Windows.Visibility.Collapsed,
                 //if main camera is double then A3/A4 button show
-                ChangA3A4Visibility = VideoManager.MainDeviceScene.IsDoubleCamera && Convert.ToInt32(ViewModelLocator.GetInstance().SoftwareModel.IsShowA3InTab) == 0 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed,
+                ChangA3A4Visibility = VideoManager.MainDeviceScene.IsDoubleCamera && Convert.ToInt32(App.SoftwareModel.IsShowA3InTab) == 0 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed,
             };
 
             ReadCurrentDirectory("Key_HotKey_CurrentPath");
@@ -722,7 +722,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                             srcPathList.Add(mergePath);
                             Application.Current.Dispatcher.Invoke((Action)(() =>
                             {
-                                isSucess = ExportApplictionHelper.Instance.Export(srcPathList, serviceModel, isShowProcess, ViewModelLocator.GetInstance().VideoManagerViewModel, ViewModelLocator.MainViewInstance, ViewModelLocator.GetInstance().SoftwareModel.IsUseSingleOCR, false, false);
+                                isSucess = ExportApplictionHelper.Instance.Export(srcPathList, serviceModel, isShowProcess, ViewModelLocator.GetInstance().VideoManagerViewModel, ViewModelLocator.MainViewInstance, App.SoftwareModel.IsUseSingleOCR, false, false);
                             }));
                         }
                     });
@@ -730,7 +730,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 }
                 else if (selectedScan == ScanEnum.Multiple || selectedScan == ScanEnum.Single || selectedScan == ScanEnum.TTS)
                 {
-                    isSucess = ExportApplictionHelper.Instance.Export(srcPathList, serviceModel, isShowProcess, ViewModelLocator.GetInstance().VideoManagerViewModel, ViewModelLocator.MainViewInstance, ViewModelLocator.GetInstance().SoftwareModel.IsUseSingleOCR, true, isOpenTTS);
+                    isSucess = ExportApplictionHelper.Instance.Export(srcPathList, serviceModel, isShowProcess, ViewModelLocator.GetInstance().VideoManagerViewModel, ViewModelLocator.MainViewInstance, App.SoftwareModel.IsUseSingleOCR, true, isOpenTTS);
                 }
                 else   //两合一
                 {
@@ -757,7 +757,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                         return false;
                     }
 
-                    isSucess = ExportApplictionHelper.Instance.Export(srcPathList, serviceModel, isShowProcess, ViewModelLocator.GetInstance().VideoManagerViewModel, ViewModelLocator.MainViewInstance, ViewModelLocator.GetInstance().SoftwareModel.IsUseSingleOCR, true, false);
+                    isSucess = ExportApplictionHelper.Instance.Export(srcPathList, serviceModel, isShowProcess, ViewModelLocator.GetInstance().VideoManagerViewModel, ViewModelLocator.MainViewInstance, App.SoftwareModel.IsUseSingleOCR, true, false);
                 }
             }
             catch (Exception ex)

@@ -1,6 +1,7 @@
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.Record;
 using SoltaRix.Models;
+using SoltaRix.Models.Services;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.Services;
 using SoltaRix.Services.Windows;
@@ -109,6 +110,24 @@ namespace SoltaRix.ViewModels.VideoManager
                 currentDevice = value;
                 RaisePropertyChanged("CurrentDevice");
             }
+        }
+
+        /// <summary>
+        /// Parameters of the camera's streams as last opened (first stream first); null until set.
+        /// </summary>
+        public System.Collections.Generic.List<SimpleVideoPameter> VideoPameters { get; set; }
+
+        /// <summary>
+        /// The picture can be turned upside down and mirrored where the SDL renderer draws it.
+        /// </summary>
+        public bool SupportFlip
+        {
+            get { return App.RenderMode == Enums.SRenderMode.SDL2; }
+        }
+
+        public bool SupportMirror
+        {
+            get { return App.RenderMode == Enums.SRenderMode.SDL2; }
         }
 
         public ObservableCollection<DeviceModel> DeviceCollection

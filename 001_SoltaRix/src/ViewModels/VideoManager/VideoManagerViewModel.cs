@@ -405,7 +405,7 @@ namespace SoltaRix.ViewModels.VideoManager
         /// <returns></returns>
         public bool SetCroppingStyle(CroppingEnum value)
         {
-            if (MainDeviceScene.CurrentDevice != null && MainDeviceScene.CurrentDevice.Key >= 0 && MainDeviceScene.CurrentDevice.DeviceType == DeviceTypeEnum.OBMEDOR)
+            if (MainDeviceScene.CurrentDevice != null && MainDeviceScene.CurrentDevice.Key >= 0 && MainDeviceScene.CurrentDevice.DeviceType == DeviceTypeEnum.Main)
             {
                 bool IsIRISCam = App.SoftwareModel.Soft_Name.ToUpper().StartsWith("IRIS");
                 return _iVideoManagerService.SetCroppingStyle(MainDeviceScene.CurrentDevice, value, IsIRISCam);
@@ -422,7 +422,7 @@ namespace SoltaRix.ViewModels.VideoManager
         {
             // Unlike the main-camera check, this applies to non-OBMEDOR devices only. Detection
             // is marked on only when the call succeeds and the style is not Close.
-            if (SubDevice.CurrentDevice != null && SubDevice.CurrentDevice.DeviceType != DeviceTypeEnum.OBMEDOR && SubDevice.CurrentDevice.Key >= 0)
+            if (SubDevice.CurrentDevice != null && SubDevice.CurrentDevice.DeviceType != DeviceTypeEnum.Main && SubDevice.CurrentDevice.Key >= 0)
             {
                 bool IsIRISCam = App.SoftwareModel.Soft_Name.ToUpper().StartsWith("IRIS");
                 bool Result = _iVideoManagerService.SetCroppingStyle(SubDevice.CurrentDevice, value, IsIRISCam);
@@ -857,7 +857,7 @@ namespace SoltaRix.ViewModels.VideoManager
             foreach (var device in _iVideoManagerService.InitDeviceCollection())
             {
                 //前置并且双枪
-                if (device.DeviceType == DeviceTypeEnum.OBMEDOR && !MainDeviceScene.DeviceCollection.Any(o => o.Equals(device)))
+                if (device.DeviceType == DeviceTypeEnum.Main && !MainDeviceScene.DeviceCollection.Any(o => o.Equals(device)))
                     MainDeviceScene.DeviceCollection.Add(device);
                 else if (App.SoftwareModel.IsHideSubCamera == (int)EmIsHideSubCamera.Show && !SubDevice.DeviceCollection.Any(o => o.Equals(device)))
                     SubDevice.DeviceCollection.Add(device);
@@ -1061,7 +1061,7 @@ namespace SoltaRix.ViewModels.VideoManager
         {
             foreach (var device in deviceList)
             {
-                if (device.DeviceType == DeviceTypeEnum.OBMEDOR && !MainDeviceScene.DeviceCollection.Any(o => o.Equals(device)))
+                if (device.DeviceType == DeviceTypeEnum.Main && !MainDeviceScene.DeviceCollection.Any(o => o.Equals(device)))
                 {
                     MainDeviceScene.DeviceCollection.Add(device);
                 }
@@ -1108,7 +1108,7 @@ namespace SoltaRix.ViewModels.VideoManager
 
             foreach (DeviceModel device in deviceCollection)
             {
-                if (device.DeviceType != DeviceTypeEnum.OBMEDOR)
+                if (device.DeviceType != DeviceTypeEnum.Main)
                     continue;
                 MainDeviceScene.DeviceCollection.Add(device);
             }

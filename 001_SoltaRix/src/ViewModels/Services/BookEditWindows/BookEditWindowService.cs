@@ -88,17 +88,17 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                     {
                         if (isProcess)
                         {
-                            bookEditVm.ProcessViewMode = ViewMode.Rectangle;
+                            bookEditVm.ProcessViewMode = ViewMode.Optimal;
                         }
                         else
                         {
-                            bookEditVm.SourceViewMode = ViewMode.Rectangle;
+                            bookEditVm.SourceViewMode = ViewMode.Optimal;
                         }
                         // The fit-screen button is shown only in Original mode.
                         bookEditVm.FitScreenVisibility = Visibility.Collapsed;
                         break;
                     }
-                case ViewMode.Rectangle:
+                case ViewMode.Optimal:
                     {
                         if (isProcess)
                         {
@@ -115,11 +115,11 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                     {
                         if (isProcess)
                         {
-                            bookEditVm.ProcessViewMode = ViewMode.Rectangle;
+                            bookEditVm.ProcessViewMode = ViewMode.Optimal;
                         }
                         else
                         {
-                            bookEditVm.SourceViewMode = ViewMode.Rectangle;
+                            bookEditVm.SourceViewMode = ViewMode.Optimal;
                         }
                         break;
                     }
