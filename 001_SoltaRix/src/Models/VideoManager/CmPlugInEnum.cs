@@ -9,6 +9,8 @@ namespace SoltaRix.Models.VideoManager
         Main,
         Deputy,
         Certificate,
+        TeraVoice,
+        MaxD,
         Other = 99
     }
 

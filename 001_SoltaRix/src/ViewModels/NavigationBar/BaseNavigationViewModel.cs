@@ -1378,7 +1378,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             bool returnValue = false;
             if (VideoManager != null && MainViewModelService.IsCanCapture && VideoManager.MainDeviceScene.IsVideoShow && VideoManager.IsLicense
-                && VideoManager.MainDeviceScene.CurrentDevice != null && VideoManager.MainDeviceScene.CurrentDevice.DeviceType == DeviceTypeEnum.Camera)
+                && VideoManager.MainDeviceScene.CurrentDevice != null && VideoManager.MainDeviceScene.CurrentDevice.DeviceType == DeviceTypeEnum.Main)
             {
                 returnValue = true;
             }

@@ -353,9 +353,9 @@ namespace SoltaRix.ViewModels.NavigationBar
             // currently live, not one held by this view model.
             var videoManagerViewModel = ViewModelLocator.GetInstance().VideoManagerViewModel;
             // Cropping and image settings stay enabled when there is no scene, no current device,
-            // or the device is a UVC camera. They are turned off only for other device types.
+            // or the device is a main camera. They are turned off only for other device types.
             if (videoManagerViewModel.MainDeviceScene != null && videoManagerViewModel.MainDeviceScene.CurrentDevice != null
-                && videoManagerViewModel.MainDeviceScene.CurrentDevice.DeviceType != CamScanDeviceTypeEnum.UVCCameral)
+                && videoManagerViewModel.MainDeviceScene.CurrentDevice.DeviceType != SoltaRix.Models.VideoManager.DeviceTypeEnum.Main)
             {
                 IsCropEnabled = false;
                 ImageSettingIsEnable = false;

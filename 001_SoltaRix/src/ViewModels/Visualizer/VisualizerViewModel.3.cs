@@ -153,7 +153,7 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 return;
             }
-            if (device.CurrentFormat.FormatName == subType && device.CurrentDevice.DeviceType != DeviceType.TeraVoice)
+            if (device.CurrentFormat.FormatName == subType && device.CurrentDevice.DeviceType != DeviceTypeEnum.TeraVoice)
             {
                 return;
             }
@@ -686,12 +686,12 @@ namespace SoltaRix.ViewModels.Visualizer
                         break;
                     case Microsoft.Win32.SessionSwitchReason.SessionUnlock:
 
-                        // On unlock the SDK reloads as Normal unless the device state is AP or
-                        // STA, which maps to V1_5.
-                        int deviceType = (int)DeviceTypeEnum.Normal;
+                        // On unlock the SDK reloads with discover type 1 unless the device state is
+                        // AP or STA, which selects 2, as App.ReadDeviceState does.
+                        int deviceType = 1;
                         if (App.DevieStateEnum == DevieStateEnum.AP || App.DevieStateEnum == DevieStateEnum.STA)
                         {
-                            deviceType = (int)DeviceTypeEnum.V1_5;
+                            deviceType = 2;
 
                         }
 

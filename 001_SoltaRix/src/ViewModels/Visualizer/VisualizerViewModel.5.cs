@@ -420,8 +420,8 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 if (CurrentCaptureType == CaptureType.Record)
                 {
-                    // Unlike a resolution change, H.264 is chosen here only for USB devices.
-                    if (mainDevice.VideoFormatCollection.Any(o => o.FormatName.ToUpper() == "H.264") && mainDevice.CurrentDevice.DeviceType == DeviceTypes.USB)
+                    // Unlike a resolution change, H.264 is chosen here only for main devices.
+                    if (mainDevice.VideoFormatCollection.Any(o => o.FormatName.ToUpper() == "H.264") && mainDevice.CurrentDevice.DeviceType == DeviceTypeEnum.Main)
                     {
                         var h264Format = mainDevice.VideoFormatCollection.FirstOrDefault(o => o.FormatName.ToUpper() == "H.264");
                         format = mainDevice.VideoFormatCollection.IndexOf(h264Format);
@@ -652,9 +652,9 @@ namespace SoltaRix.ViewModels.Visualizer
 
                 var preMainSubDevice = deviceOp.DeviceList?.Where(o => o.CurrentDevice.VID == preDev.VID && o.CurrentDevice.PID == preDev.PID)?.FirstOrDefault();
 
-                // Only a non-USB device can be picked as the new sub-camera. If none matches, the
+                // Only a non-main device can be picked as the new sub-camera. If none matches, the
                 // previous sub-camera is left running.
-                var curMainSubDevice = deviceOp.DeviceList?.Where(o => o.CurrentDevice.VID == curDev.VID && o.CurrentDevice.PID == curDev.PID && o.CurrentDevice.DeviceType != DeviceTypes.USB)?.FirstOrDefault();
+                var curMainSubDevice = deviceOp.DeviceList?.Where(o => o.CurrentDevice.VID == curDev.VID && o.CurrentDevice.PID == curDev.PID && o.CurrentDevice.DeviceType != DeviceTypeEnum.Main)?.FirstOrDefault();
 
                 if (curMainSubDevice == null)
                 {

@@ -1,7 +1,0 @@
-namespace SoltaRix.Enums.NavigationBar
-{
-    public enum CamScanDeviceTypeEnum
-    {
-        UVCCameral
-    }
-}

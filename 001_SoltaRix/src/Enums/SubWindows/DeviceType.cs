@@ -1,7 +1,0 @@
-namespace SoltaRix.Enums.SubWindows
-{
-    public enum DeviceType
-    {
-        TeraVoice
-    }
-}

@@ -1,7 +1,0 @@
-namespace SoltaRix.Enums.VP
-{
-    public enum DeviceTypes
-    {
-        USB
-    }
-}
