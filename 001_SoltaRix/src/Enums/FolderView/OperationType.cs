@@ -2,6 +2,7 @@ namespace SoltaRix.Enums.FolderView
 {
     public enum OperationType
     {
+        Add,
         Delete,
         DeleteAll
     }
