@@ -40,6 +40,8 @@ namespace SoltaRix
         public static string[] StartParamters = null;
         public static string ExitFlagName = "ExitFlag";
         public static ManualResetEvent StartSing = new ManualResetEvent(false);
+        public static double mainWinWidth;
+        public static double mainWinHeight;
         SoltaRix.Helpers.KeyboardHookHelper keyboardHookHelper = new SoltaRix.Helpers.KeyboardHookHelper();
         public static SoftwareInfoModel SoftwareModel
         {

@@ -1245,7 +1245,7 @@ namespace SoltaRix.ViewModels
             // InitializedCommand.
             Scale = 0.1;
             Rotate = 0;
-            ViewMode = ViewMode.Single;
+            ViewMode = ViewMode.Optimal;
             ResolutionModel currentResolution = ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.CurrentPreviewResolution;
             // If no preview resolution is available yet, OriginalWidth and OriginalHeight stay 0
             // until something else sets them.

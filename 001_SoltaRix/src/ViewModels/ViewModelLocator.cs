@@ -512,6 +512,13 @@ namespace SoltaRix.ViewModels
 				return IocContainer.Resolve<TranslatorFullViewModel>("TranslatorFullViewModel");
 			}
 		}
+		public VPFullScreenViewModel VPFullScreenViewModel
+		{
+			get
+			{
+				return IocContainer.Resolve<VPFullScreenViewModel>("VPFullScreenViewModel");
+			}
+		}
 
 		public AboutViewModel AboutViewModel
 		{

@@ -646,9 +646,9 @@ namespace SoltaRix.Models.Visualizer
         }
 
         /// <summary>
-        /// New panes start in roaming mode.
+        /// New panes start in Free mode, which keeps the current layout.
         /// </summary>
-        private ViewMode viewMode = ViewMode.Roaming;
+        private ViewMode viewMode = ViewMode.Free;
         /// <summary>
         /// 视图模式
         /// </summary>

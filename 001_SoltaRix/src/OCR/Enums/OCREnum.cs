@@ -84,7 +84,7 @@ namespace SoltaRix.OCR.Enums
     {
         /// <summary>
         /// None starts at 1, so every later member sits one higher than its position. JPG is 2, and
-        /// so on up to Epub_Text at 19.
+        /// so on up to Word_Nolayout at 23.
         /// </summary>
         None = 1,
         JPG,
@@ -104,7 +104,11 @@ namespace SoltaRix.OCR.Enums
         Excel_JPG,
         Text_JPG,
         Epub,
-        Epub_Text
+        Epub_Text,
+        HTML,
+        PPT,
+        PPT_Nolayout,
+        Word_Nolayout
     }
 
     public enum OCRCroppingEnum

@@ -371,7 +371,7 @@ namespace SoltaRix.OCR.ViewModels
             this.Scale = 0.1;
             // Rotation always starts at 0 in full screen, whatever angle the main preview had.
             this.Rotate = 0;
-            this.ViewMode = ViewMode.FullScreen;
+            this.ViewMode = ViewMode.Optimal;
             this.CurrentImageSource = previewViewModel.CurrentImageSource;
             this.OriginalHeight = previewViewModel.OriginalHeight;
             this.OriginalWidth = previewViewModel.OriginalWidth;

@@ -1331,8 +1331,8 @@ namespace SoltaRix.ViewModels.BelsaNex
                 return;
             }
 
-            // Fixed devices show no watermark. The logo or background below is still set up.
-            if (DevicesPresenter.Instance.CurrentOPDevice.CurrentDevice.DeviceType == UnitModel.VendorCodecTypes.Fixed)
+            // Main devices show no watermark. The logo or background below is still set up.
+            if (DevicesPresenter.Instance.CurrentOPDevice.CurrentDevice.DeviceType == DeviceTypeEnum.Main)
             {
                 this.WaterImageVisible = false;
             }

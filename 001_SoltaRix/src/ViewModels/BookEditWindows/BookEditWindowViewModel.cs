@@ -1758,7 +1758,7 @@ namespace SoltaRix.ViewModels.BookEditWindows
             }
         }
 
-        private LanleVel.Controls.Transforms.Models.ViewMode processViewMode = ViewMode.Fit;
+        private LanleVel.Controls.Transforms.Models.ViewMode processViewMode = ViewMode.Optimal;
 
         public LanleVel.Controls.Transforms.Models.ViewMode ProcessViewMode
         {
@@ -1838,7 +1838,7 @@ namespace SoltaRix.ViewModels.BookEditWindows
             }
         }
 
-        private LanleVel.Controls.Transforms.Models.ViewMode sourceViewMode = ViewMode.Fit;
+        private LanleVel.Controls.Transforms.Models.ViewMode sourceViewMode = ViewMode.Optimal;
 
         public LanleVel.Controls.Transforms.Models.ViewMode SourceViewMode
         {

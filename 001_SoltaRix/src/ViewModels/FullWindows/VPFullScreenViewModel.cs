@@ -439,7 +439,7 @@ namespace SoltaRix.ViewModels.FullWindows
             Scale = 0.1;
             Rotate = 0;
             ViewMode = ViewMode.Free;
-            ResolutionModel current = this.VideoManagerViewModel.CurrentPreviewResolution;
+            ResolutionModel current = this.VideoManagerViewModel.MainDeviceScene.CurrentPreviewResolution;
             // When no preview resolution is known yet, OriginalHeight and OriginalWidth stay at 0.
             if (current != null)
             {
@@ -507,7 +507,7 @@ namespace SoltaRix.ViewModels.FullWindows
             // match when this view model is the locator's VPFullScreenViewModel.
             ViewModelLocator.GetInstance().VPFullScreenViewModel.FullScreenParameter = arg.FullScreen;
 
-            BaseNavigationViewModel navigation = ViewModelLocator.GetInstance().MainViewModel.SelectedNavigation;
+            BaseNavigationViewModel navigation = ViewModelLocator.GetInstance().CommonMainViewModel.MainViewModel.SelectedNavigation;
             // This takes the video parameters from the currently selected navigation. A null
             // SelectedNavigation throws here.
             VideoParameter = navigation.VideoParameter;

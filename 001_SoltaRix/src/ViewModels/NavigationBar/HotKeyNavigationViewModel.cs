@@ -575,14 +575,14 @@ namespace SoltaRix.ViewModels.NavigationBar
             {
                 return false;
             }
-            bool result = false;
+            int result = 0;
             if (previousCaptureImage == IntPtr.Zero)
             {
                 previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
                 return false;
             }
             CmImageHelper.mcvCompare1(srcImagePtr, previousCaptureImage, ref result);
-            if (result)
+            if (result == 1)
             {
                 LogHelper.LogInfo("image same not exec....");
                 ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(-1, false);

@@ -1057,7 +1057,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                             // pages with a matching info get corner points copied.
                             if (infos.Count > i)
                             {
-                                pageModels[i].CopyPointFromImageInfoModel(infos[i]);
+                                PointHelper.CopyPointFromImageInfoModel(pageModels[i], infos[i]);
                             }
                         }
                         // This loop runs over DstList, while pageModels[i] needs at least as many

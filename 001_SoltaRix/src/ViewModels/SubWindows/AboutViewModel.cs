@@ -696,7 +696,7 @@ namespace SoltaRix.ViewModels.SubWindows
             this.MouseLeftButtonDownCommand = new DelegateCommand<EventCommandParameter>(AboutService.MouseLeftButtonDown);
             // This command takes a plain object parameter, unlike the others, which expect
             // EventCommandParameter.
-            this.MySherHyperlinkClick = new DelegateCommand<object>(AboutService.MySherHyperlinkClick);
+            this.MySherHyperlinkClick = new DelegateCommand<object>(AboutService.GarveTiaHyperlinkClick);
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace SoltaRix.OCR.ViewModels.Services
                 viewModel.FitScreenVisibility = Visibility.Visible;
                 EventAggregator<OCROriginalEventArg>.Instance.Publish(null, new OCROriginalEventArg()
                 {
-                    ViewMode = ViewMode.FitScreen
+                    ViewMode = ViewMode.Optimal
                 });
             }
         }

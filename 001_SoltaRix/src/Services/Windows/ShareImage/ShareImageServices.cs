@@ -4,6 +4,7 @@ namespace SoltaRix.Services.Windows.ShareImage
     using SoltaRix.Helpers;
     using SoltaRix.Services.ShareImage;
     using SoltaRix.ViewModels.SubWindows;
+    using SoltaRix.ViewModels;
     using SoltaRix.Views.SubWindows;
     using LanleVel.MVVM.Framework;
     using System.Collections.Generic;

@@ -77,8 +77,8 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
 
 
         /// <summary>
-        /// Cycles the zoom mode: Original becomes Rectangle, Rectangle becomes Original, and
-        /// FitScreen becomes Rectangle. Only the visible viewer is affected.
+        /// Cycles the zoom mode: Original becomes Optimal and Optimal becomes Original. Only the
+        /// visible viewer is affected.
         /// </summary>
         private static void ViewModelChanged(BookEditWindowViewModel bookEditVm, bool isProcess, ViewMode viewMode)
         {
@@ -109,18 +109,6 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                             bookEditVm.SourceViewMode = ViewMode.Original;
                         }
                         bookEditVm.FitScreenVisibility = Visibility.Visible;
-                        break;
-                    }
-                case ViewMode.FitScreen:
-                    {
-                        if (isProcess)
-                        {
-                            bookEditVm.ProcessViewMode = ViewMode.Optimal;
-                        }
-                        else
-                        {
-                            bookEditVm.SourceViewMode = ViewMode.Optimal;
-                        }
                         break;
                     }
             }

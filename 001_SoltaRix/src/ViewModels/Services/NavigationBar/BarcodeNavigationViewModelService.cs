@@ -778,7 +778,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         {
             barcodeVm.CroppingOptionModels = ContextMenuHelper.GetContextMenuCollection<CroppingOptionModel, CroppingEnum>(App.SoftwareModel.CroppingCollectionForBarcode);
             IocContainer.Resolve<IOptionContent>().GetAutomaticDesktopCroppingByConfig(barcodeVm.CroppingOptionModels);
-            barcodeVm.BarcodeParameter.Cropping = barcodeVm.CroppingOptionModels.GetCroppingOptionByKey("Barcode_Crop");
+            barcodeVm.BarcodeParameter.Cropping = NavigationHelper.GetCroppingOptionByKey(barcodeVm.CroppingOptionModels, "Barcode_Crop");
         }
 
         /// <summary>
@@ -907,7 +907,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             }
             else
             {
-                barcodeVm.BarcodeParameter.ImageSetting = barcodeVm.ImageSettingOptionModels.GetImageSettingOptionByKey(LastSettingHelper.ReadValue<string>("Barcode_Effect"));
+                barcodeVm.BarcodeParameter.ImageSetting = NavigationHelper.GetImageSettingOptionByKey(barcodeVm.ImageSettingOptionModels, "Barcode_Effect");
             }
         }
 
@@ -1047,7 +1047,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         public static void InitailizedOutputFormat(BarcodeNavigationViewModel barcodeVm)
         {
             barcodeVm.OutputFormatOptionModels = ContextMenuHelper.GetContextMenuCollection<OutputFormatOptionModel, OutputFormatEnum>(App.SoftwareModel.OutputFormatCollectionForBarcode);
-            barcodeVm.BarcodeParameter.OutputFormat = barcodeVm.OutputFormatOptionModels.GetOutputOptionByKey("Barcode_Output");
+            barcodeVm.BarcodeParameter.OutputFormat = NavigationHelper.GetOutputOptionByKey(barcodeVm.OutputFormatOptionModels, "Barcode_Output");
             SetOutputInfoIsEnable(barcodeVm, barcodeVm.BarcodeParameter.OutputFormat.OutputFormatMode);
         }
 
@@ -1065,7 +1065,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                                              new NameFormatOptionModel() { NameFormatMode = NameFormatEnum.Number, DisplayKey = "Key_NamedBy_Serial" },
                                              new NameFormatOptionModel() { NameFormatMode = NameFormatEnum.DateTime, DisplayKey = "Key_NamedBy_DateTime" }
                                          };
-            barcodeVm.BarcodeParameter.NameFormat = barcodeVm.NameFormatOptionModels.GetNameFormatOptionByKey("Barcode_Names");
+            barcodeVm.BarcodeParameter.NameFormat = NavigationHelper.GetNameFormatOptionByKey(barcodeVm.NameFormatOptionModels, "Barcode_Names");
         }
 
         /// <summary>

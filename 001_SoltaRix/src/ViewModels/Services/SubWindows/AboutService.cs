@@ -87,15 +87,15 @@ namespace SoltaRix.ViewModels.Services.SubWindows
             }
 
             // The privacy link shows only when a non-empty link is configured. An empty link
-            // leaves GarveTiaLink as it was.
+            // leaves MySherLink as it was.
             if (!string.IsNullOrEmpty(App.SoftwareModel.GarveTiaPrivacyPolicyLink))
             {
-                vm.IsShowGarveTiaLink = true;
-                vm.GarveTiaLink = App.SoftwareModel.GarveTiaPrivacyPolicyLink;
+                vm.IsShowMySherLink = true;
+                vm.MySherLink = App.SoftwareModel.GarveTiaPrivacyPolicyLink;
             }
             else
             {
-                vm.IsShowGarveTiaLink = false;
+                vm.IsShowMySherLink = false;
             }
         }
         /// <summary>

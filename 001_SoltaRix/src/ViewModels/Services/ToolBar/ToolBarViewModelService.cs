@@ -99,20 +99,20 @@ namespace SoltaRix.ViewModels.Services.ToolBar
             ToolBarView view = parameter.Parameter as ToolBarView;
             ToolBarViewModel viewMode = view.DataContext as ToolBarViewModel;
             // FitScreenVisibility works as a toggle. When it is visible, the next press switches
-            // to fit-to-screen and hides it. When it is hidden, the press switches to full screen
+            // to fit-to-screen and hides it. When it is hidden, the press switches to original size
             // and shows it again.
             if (viewMode.FitScreenVisibility == Visibility.Visible)
             {
                 viewMode.FitScreenVisibility = Visibility.Collapsed;
                 EventAggregator<VideoViewModeChangedEventArgs>.Instance.Publish(null, new VideoViewModeChangedEventArgs {
-                    ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.FitToScreen
+                    ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.Optimal
                 });
             }
             else
             {
                 viewMode.FitScreenVisibility = Visibility.Visible;
                 EventAggregator<VideoViewModeChangedEventArgs>.Instance.Publish(null, new VideoViewModeChangedEventArgs {
-                    ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.FullScreen
+                    ViewMode = LanleVel.Controls.Transforms.Models.ViewMode.Original
                 });
             }
         }
