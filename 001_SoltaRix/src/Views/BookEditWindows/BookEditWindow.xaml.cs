@@ -19,6 +19,7 @@ using SoltaRix.EventHandlers;
 using SoltaRix.Views.SubWindows;
 using SoltaRix.ViewModels.Services.BookEditWindows;
 using SoltaRix.ViewModels.BookEditWindows;
+using LanleVel.Controls.Transforms.Controllers;
 
 namespace SoltaRix.Views.BookEditWindows
 {
@@ -30,6 +31,19 @@ namespace SoltaRix.Views.BookEditWindows
         public BookEditWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The controllers are resources of the two viewers, so XAML gives them no fields.
+        /// </summary>
+        public TransformController BookEditTransformController
+        {
+            get { return (TransformController)ProcessViewer.Resources["BookEditTransformController"]; }
+        }
+
+        public TransformController BookEditTransformControllerSource
+        {
+            get { return (TransformController)SourceViewer.Resources["BookEditTransformControllerSource"]; }
         }
 
 
