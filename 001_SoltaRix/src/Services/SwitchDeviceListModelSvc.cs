@@ -44,6 +44,8 @@ namespace SoltaRix.Services
         public void Start()
         {
             thread = new Thread(TaskFuc);
+            // A background thread, so the process can end while it waits for a switch.
+            thread.IsBackground = true;
             thread.Start();
 
             timer = new DispatcherTimer();
