@@ -31,7 +31,6 @@ namespace VisualizerTool
         private const int DOT11_AUTH_ALGO_80211_OPEN = 1;
         private const int DOT11_AUTH_ALGO_80211_SHARED_KEY = 2;
         private const int DOT11_AUTH_ALGO_WPA_PSK = 4;
-        private const int DOT11_AUTH_ALGO_RSNA_PSK = 7;
 
         private const int DOT11_CIPHER_ALGO_NONE = 0x00;
         private const int DOT11_CIPHER_ALGO_WEP40 = 0x01;

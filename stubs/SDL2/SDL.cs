@@ -20,10 +20,7 @@ namespace SDL2
         [Flags]
         public enum SDL_RendererFlags : uint
         {
-            SDL_RENDERER_SOFTWARE = 0x00000001,
-            SDL_RENDERER_ACCELERATED = 0x00000002,
-            SDL_RENDERER_PRESENTVSYNC = 0x00000004,
-            SDL_RENDERER_TARGETTEXTURE = 0x00000008
+            SDL_RENDERER_ACCELERATED = 0x00000002
         }
 
         [Flags]
@@ -36,9 +33,7 @@ namespace SDL2
 
         public enum SDL_TextureAccess
         {
-            SDL_TEXTUREACCESS_STATIC,
-            SDL_TEXTUREACCESS_STREAMING,
-            SDL_TEXTUREACCESS_TARGET
+            SDL_TEXTUREACCESS_STREAMING = 1
         }
 
         [StructLayout(LayoutKind.Sequential)]

@@ -1,40 +1,11 @@
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Media;
-
 namespace SoltaRix.Controls
 {
     /// <summary>
-    /// Button with an image beside its content: Source when normal, HoverSource under the pointer
-    /// and PressSource while pressed. The style's template switches between them.
+    /// Button with an image beside its content. It takes the same three images as ImageFillBtn
+    /// (Source, HoverSource, PressSource); it is a type of its own so that its style can place
+    /// the image beside the content instead of filling the button with it.
     /// </summary>
-    public class ImageContentButton : Button
+    public class ImageContentButton : ImageFillBtn
     {
-        public static readonly DependencyProperty SourceProperty =
-            DependencyProperty.Register("Source", typeof(ImageSource), typeof(ImageContentButton), new FrameworkPropertyMetadata(null));
-
-        public ImageSource Source
-        {
-            get { return (ImageSource)GetValue(SourceProperty); }
-            set { SetValue(SourceProperty, value); }
-        }
-
-        public static readonly DependencyProperty HoverSourceProperty =
-            DependencyProperty.Register("HoverSource", typeof(ImageSource), typeof(ImageContentButton), new FrameworkPropertyMetadata(null));
-
-        public ImageSource HoverSource
-        {
-            get { return (ImageSource)GetValue(HoverSourceProperty); }
-            set { SetValue(HoverSourceProperty, value); }
-        }
-
-        public static readonly DependencyProperty PressSourceProperty =
-            DependencyProperty.Register("PressSource", typeof(ImageSource), typeof(ImageContentButton), new FrameworkPropertyMetadata(null));
-
-        public ImageSource PressSource
-        {
-            get { return (ImageSource)GetValue(PressSourceProperty); }
-            set { SetValue(PressSourceProperty, value); }
-        }
     }
 }

@@ -14,7 +14,7 @@ namespace SoltaRix.Converters
     {
         /// <summary>
         /// values are the cropping model, the layout height, the crop top, the crop bottom and the
-        /// CroppingControl, in that order.
+        /// CustomRectControl, in that order.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

@@ -26,7 +26,7 @@ namespace SoltaRix.Converters
             }
 
             // values are the cropping model, the layout width, the crop left, the crop right and
-            // the CroppingControl, in that order.
+            // the CustomRectControl, in that order.
             var model = (CroppingOptionModel)values[0];
             var layoutWidth = (double)values[1];
             double width = layoutWidth;

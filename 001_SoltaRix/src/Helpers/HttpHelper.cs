@@ -1,6 +1,6 @@
 using System.IO;
 using System.Net;
-using System.Net.NetworkInformation;
+using HttpService;
 using SoltaRix.Consts;
 
 namespace SoltaRix.Helpers
@@ -12,30 +12,19 @@ namespace SoltaRix.Helpers
     public static class HttpHelper
     {
         /// <summary>
-        /// True when at least one network interface is up. No server is contacted.
+        /// True when at least one network interface is up (UpdateService). No server is contacted.
         /// </summary>
         public static bool CheckInternetConnection()
         {
-            try
-            {
-                return NetworkInterface.GetIsNetworkAvailable();
-            }
-            catch
-            {
-                return false;
-            }
+            return UpdateService.Instance.CheckInternetConnection();
         }
 
         /// <summary>
-        /// Body of a GET to url as text.
+        /// Body of a GET to url as text (UpdateService).
         /// </summary>
         public static string GetInfoFromWeb(string url)
         {
-            using (WebClient client = new WebClient())
-            {
-                client.Encoding = System.Text.Encoding.UTF8;
-                return client.DownloadString(url);
-            }
+            return UpdateService.Instance.Get(url);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace SoltaRix.Helpers
@@ -14,9 +13,6 @@ namespace SoltaRix.Helpers
 
         private static Timer timer;
 
-        [DllImport("kernel32.dll")]
-        private static extern bool SetProcessWorkingSetSize(IntPtr process, int minSize, int maxSize);
-
         public static void Start()
         {
             if (timer == null)
@@ -29,7 +25,7 @@ namespace SoltaRix.Helpers
         {
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
+            User32Helper.SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
         }
     }
 }

@@ -1,7 +1,7 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
+using SoltaRix.Helpers.WindowsAPI;
 
 namespace SoltaRix.Helpers
 {
@@ -14,29 +14,6 @@ namespace SoltaRix.Helpers
         private const uint SEE_MASK_INVOKEIDLIST = 0x0000000C;
         private const int SW_SHOW = 5;
 
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-        private struct SHELLEXECUTEINFO
-        {
-            public int cbSize;
-            public uint fMask;
-            public IntPtr hwnd;
-            public string lpVerb;
-            public string lpFile;
-            public string lpParameters;
-            public string lpDirectory;
-            public int nShow;
-            public IntPtr hInstApp;
-            public IntPtr lpIDList;
-            public string lpClass;
-            public IntPtr hkeyClass;
-            public uint dwHotKey;
-            public IntPtr hIcon;
-            public IntPtr hProcess;
-        }
-
-        [DllImport("shell32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-        private static extern bool ShellExecuteEx(ref SHELLEXECUTEINFO lpExecInfo);
-
         /// <summary>
         /// Opens a file, folder or URL with the program the shell associates with it.
         /// </summary>
@@ -46,14 +23,14 @@ namespace SoltaRix.Helpers
         }
 
         /// <summary>
-        /// Runs the shell verb (e.g. "properties") on each file. The position is where the menu
-        /// was asked for; the shell places its own windows.
+        /// Runs the shell verb (e.g. "properties") on each file through WindowShell. The position
+        /// is where the menu was asked for; the shell places its own windows.
         /// </summary>
         public void ShowContextMenu(FileInfo[] files, string verb, System.Drawing.Point position)
         {
             foreach (FileInfo file in files)
             {
-                var info = new SHELLEXECUTEINFO
+                var info = new WindowShell.SHELLEXECUTEINFO
                 {
                     fMask = SEE_MASK_INVOKEIDLIST,
                     lpVerb = verb,
@@ -61,7 +38,7 @@ namespace SoltaRix.Helpers
                     nShow = SW_SHOW
                 };
                 info.cbSize = Marshal.SizeOf(info);
-                ShellExecuteEx(ref info);
+                WindowShell.ShellExecuteEx(ref info);
             }
         }
     }

@@ -24,7 +24,7 @@ namespace SoltaRix.Helpers
         static extern IntPtr FindWindow(string cls, string win);
 
         [DllImport("kernel32.dll")]
-        static extern int SetProcessWorkingSetSize(IntPtr process, int minSize, int maxSize);
+        internal static extern int SetProcessWorkingSetSize(IntPtr process, int minSize, int maxSize);
 
         [DllImport("user32.dll")]
         public static extern void SwitchToThisWindow(IntPtr hWnd, bool fAltTab);

@@ -95,25 +95,6 @@ namespace SoltaRix.VisualizerTool
 
 
         /// <summary>
-        /// These public fields are plain fields with no change notification, and SetParamByXML does
-        /// not fill them.
-        /// </summary>
-        public string CamConnectState;						// 摄像机是否处于连接状态，有6种状态：Connecting(正在连接),Connected(已连接),Recv-Frite(收发数据中), Broken(连接已经断开）ConnectSuspend(连接挂起), WifiNoFind(摄像机没有找到指定无线路由器)
-        public string WlanSpeed;							// 当前无线路由速度
-        public string UserName;							// 登录web时的用户名
-        public string Password;							// 登录web时的密码
-        public int Port;													// 局域网中没有使用，摄像机连网时用的端口号
-        public string Netmask;							// 摄像机接入网络的子网掩码
-        public string Gateway;								// 摄像机接入网络的网关（路由器地址）
-        public int ClientConnectNumber;					// 当前连接到AP的台数
-        public int WifiSignalStrength;						// 当STA模式连接路由器时的信号强度
-        public int CameraVideoWidth;						// 当前摄像机视频宽度
-        public int CameraVideoHeight; 						// 当前摄像机视频高度
-        public int CameraVideoFrameRate;						// 当前摄像机视频帧率（fps）
-        public int BitRate;						// 当前比特率(SPI摄像机会实际修改)
-        public int DevType;   // 机芯机型; DevType=0:(摄像机型号是P4系列); DevType=1:(摄像机型号是型)
-
-        /// <summary>
         /// Fills six properties from one discovery message. Each property is set only when
         /// ParaseStr reports its key as found; otherwise it keeps its value, which is null on a new
         /// instance. Keys are passed exactly as written, spaces and case included, for example "MAC

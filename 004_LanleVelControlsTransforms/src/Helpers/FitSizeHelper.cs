@@ -9,8 +9,6 @@ namespace LanleVel.Controls.Transforms.Helpers
         /// </summary>
         public static Size FitSize(Size container, Size content)
         {
-            if (content.Width <= 0 || content.Height <= 0)
-                return new Size(0, 0);
             double rate = System.Math.Min(container.Width / content.Width, container.Height / content.Height);
             return new Size(content.Width * rate, content.Height * rate);
         }

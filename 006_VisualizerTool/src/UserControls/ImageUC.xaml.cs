@@ -1,6 +1,4 @@
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace VisualizerTool.UserControls
 {
@@ -9,19 +7,6 @@ namespace VisualizerTool.UserControls
     /// </summary>
     public partial class ImageUC : UserControl
     {
-        public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("Source", typeof(ImageSource), typeof(ImageUC));
-        public ImageSource Source
-        {
-            get
-            {
-                return (ImageSource)GetValue(SourceProperty);
-            }
-            set
-            {
-                SetValue(SourceProperty, value);
-            }
-        }
-
         public ImageUC()
         {
             InitializeComponent();

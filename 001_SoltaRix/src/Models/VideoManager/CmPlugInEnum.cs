@@ -1,8 +1,8 @@
 namespace SoltaRix.Models.VideoManager
 {
     /// <summary>
-    /// Other is pinned at 99, so any value added after Deputy and Certificate gets 3 and never
-    /// collides with it.
+    /// Other is pinned at 99, so the values added after Deputy and Certificate (3 and on) never
+    /// collide with it.
     /// </summary>
     public enum DeviceTypeEnum
     {

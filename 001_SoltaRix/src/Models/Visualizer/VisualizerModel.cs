@@ -42,7 +42,7 @@ namespace SoltaRix.Models.Visualizer
             // do not reach this pane unless SDLWidth and SDLHeight are set again.
             SDLWidth = App.SoftwareModel.SDLWidth;
             SDLHeight = App.SoftwareModel.SDLHeight;
-            // IsWPFImageRender is true for every render mode except SDLControl.
+            // IsWPFImageRender is true for every render mode except SDL2.
             if (App.RenderMode == Enums.SRenderMode.SDL2)
             {
                 IsWPFImageRender = false;

@@ -39,8 +39,6 @@ namespace SoltaRix.ViewModels.BelsaNex
 
         private string audioPath;
 
-        private FrequencyType frequency = FrequencyType.FIVETYHZ;
-
         private DevicesPresenter()
         {
             CurrentOPDevice = new MainDevice(0);
@@ -60,7 +58,7 @@ namespace SoltaRix.ViewModels.BelsaNex
         /// The camera worked with: the first one found. Its CurrentDevice is null while there is
         /// none.
         /// </summary>
-        public BaseDevice CurrentOPDevice { get; private set; }
+        public MainDevice CurrentOPDevice { get; private set; }
 
         private IVideoManagerService VideoManagerService
         {
@@ -175,17 +173,23 @@ namespace SoltaRix.ViewModels.BelsaNex
         }
 
         /// <summary>
-        /// The anti-flicker frequency chosen for the camera. The camera SDK offers no call to pass
-        /// it on, so it is kept here.
+        /// The power line frequency the current camera reported when it was opened (the device
+        /// gives 1 for 50 Hz, 2 for 60 Hz); any other value matches no FrequencyType.
         /// </summary>
         public FrequencyType GetFrequency()
         {
-            return frequency;
+            return (FrequencyType)(CurrentOPDevice.Frequency - 1);
         }
 
+        /// <summary>
+        /// Sets the power line frequency of the current camera; nothing happens while there is none.
+        /// </summary>
         public void SetFrequency(FrequencyType value)
         {
-            frequency = value;
+            if (CurrentOPDevice.CurrentDevice != null)
+            {
+                CurrentOPDevice.SetFrequency((int)value + 1);
+            }
         }
 
         public bool GetFlip()

@@ -599,7 +599,7 @@ namespace SoltaRix.ViewModels.CompareWindows
             // An empty or null path makes ReloadFile return early, so the parameterless
             // constructor starts with no picture loaded.
             this.ReloadFile(file);
-            // ViewMode is set to Custom first and then to Optimal, so that a PropertyChanged for
+            // ViewMode is set to Free first and then to Optimal, so that a PropertyChanged for
             // Optimal is raised even when the mode was already Optimal. This forces the view to
             // refit. The same pair appears after every load.
             this.ViewMode   = ViewMode.Free;

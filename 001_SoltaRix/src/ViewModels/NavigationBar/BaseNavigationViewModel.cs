@@ -1471,7 +1471,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     if (service == null)
                     {
                         // When no service model is supplied, one is built from the current mode
-                        // and its parameters with an empty extra argument.
+                        // and its parameters with srcPath (empty from the four-argument overload).
                         service = IocContainer.Resolve<IServiceModelFactory>().CreateServiceModel(navigaionEunm, navigationPm, toolBarPm, srcPath);
                     }
                     List<BasePageModel> outPage = new List<BasePageModel>();

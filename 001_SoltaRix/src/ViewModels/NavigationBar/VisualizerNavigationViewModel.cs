@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
@@ -19,8 +18,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 {
     /// <summary>
     /// 展台栏目: the capture bar of the visualizer. It takes snapshots (camera, whiteboard canvas
-    /// or an area of it), stop-motion frames and recordings, and publishes the capture mode the
-    /// user picks as CaptureTypeChangedEventArg.
+    /// or an area of it), stop-motion frames and recordings.
     /// </summary>
     public class VisualizerNavigationViewModel : BaseNavigationViewModel, ISizeOptionModel
     {
@@ -30,26 +28,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// 拍照 (snapshot, or one stop-motion frame in stop-motion mode)
         /// </summary>
         public ICommand CaptureCommand { get; set; }
-
-        /// <summary>
-        /// 开始录像
-        /// </summary>
-        public ICommand StartVideoCommand { get; set; }
-
-        /// <summary>
-        /// 停止录像
-        /// </summary>
-        public ICommand StopVideoCommand { get; set; }
-
-        /// <summary>
-        /// 拍摄模式选择: the parameter is a CaptureType or its name.
-        /// </summary>
-        public ICommand CaptureTypeCommand { get; set; }
-
-        /// <summary>
-        /// 打开定格动画导出
-        /// </summary>
-        public ICommand SMExportCommand { get; set; }
 
         /// <summary>
         /// 展台参数: the same object as NavigationParameter, with the video and stop-motion
@@ -237,20 +215,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         private bool isCanStop = true;
 
         /// <summary>
-        /// 录像的时间
-        /// </summary>
-        public TimeSpan RecordTime
-        {
-            get { return recordTime; }
-            set
-            {
-                recordTime = value;
-                RaisePropertyChanged("RecordTime");
-            }
-        }
-        private TimeSpan recordTime;
-
-        /// <summary>
         /// 底部功能按钮的宽度
         /// </summary>
         public double VBtnWidth
@@ -279,8 +243,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         private double vBtnHeight = 40;
 
         /// <summary>
-        /// The licence reported by the camera SDK's init (camInitCameraLib); capture, recording
-        /// and the mode switch stay off without it.
+        /// The licence reported by the camera SDK's init (camInitCameraLib); capture and recording
+        /// stay off without it.
         /// </summary>
         public bool IsLicense
         {
@@ -294,7 +258,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         private bool isLicense;
 
         /// <summary>
-        /// Ticks once a second while recording.
+        /// Ticks once a recording has run for the minimum record time.
         /// </summary>
         public DispatcherTimer RecordTimer { get; private set; }
 
@@ -313,7 +277,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             VisualizerNavigationViewModelService.InitailizedParameter(this);
 
             RecordTimer = new DispatcherTimer();
-            RecordTimer.Interval = TimeSpan.FromSeconds(1);
             RecordTimer.Tick += (s, e) => VisualizerNavigationViewModelService.RecordTimerTick(this);
         }
 
@@ -323,10 +286,6 @@ namespace SoltaRix.ViewModels.NavigationBar
         protected override void InitializedCommand()
         {
             CaptureCommand = new DelegateCommand<object>(CaptureClick, CanCapture);
-            StartVideoCommand = new DelegateCommand<object>(StartVideoClick, CanStartVideo);
-            StopVideoCommand = new DelegateCommand<object>(StopVideoClick, o => IsRecording && IsCanStop);
-            CaptureTypeCommand = new DelegateCommand<object>(CaptureTypeClick, o => IsLicense && !IsRecording);
-            SMExportCommand = new DelegateCommand<object>(o => IsPopExport = true, o => EnableSMExport);
 
             // The licence can change with every device reset, so the latest report wins.
             EventAggregator<VideoLecenseChangedArg>.Instance.Event += (s, e) => IsLicense = e.IsLencense;
@@ -440,23 +399,6 @@ namespace SoltaRix.ViewModels.NavigationBar
             {
                 Capture(CaptureType.Normal, new Int32Rect());
             }
-        }
-
-        private void CaptureTypeClick(object e)
-        {
-            CaptureType captureType;
-            if (e is CaptureType)
-            {
-                captureType = (CaptureType)e;
-            }
-            else if (e == null || !Enum.TryParse(e.ToString(), out captureType))
-            {
-                return;
-            }
-
-            IsCheckSnapshot = captureType == CaptureType.Normal;
-            IsCheckStopMotion = captureType == CaptureType.StopMotion;
-            VisualizerNavigationViewModelService.SwitchCaptureType(this, CurrentCaptureType, captureType);
         }
 
         #endregion

@@ -420,7 +420,7 @@ namespace SoltaRix.ViewModels.VideoManager
         /// <returns></returns>
         public bool SetSubDeviceCroppingStyle(CroppingEnum value)
         {
-            // Unlike the main-camera check, this applies to non-OBMEDOR devices only. Detection
+            // Unlike the main-camera check, this applies to non-Main devices only. Detection
             // is marked on only when the call succeeds and the style is not Close.
             if (SubDevice.CurrentDevice != null && SubDevice.CurrentDevice.DeviceType != DeviceTypeEnum.Main && SubDevice.CurrentDevice.Key >= 0)
             {

@@ -686,8 +686,8 @@ namespace SoltaRix.ViewModels.Visualizer
                         break;
                     case Microsoft.Win32.SessionSwitchReason.SessionUnlock:
 
-                        // On unlock the SDK reloads with discover type 1 unless the device state is
-                        // AP or STA, which selects 2, as App.ReadDeviceState does.
+                        // On unlock the SDK reloads with camSetDiscoverType 1 unless the device
+                        // state is AP or STA, which selects 2.
                         int deviceType = 1;
                         if (App.DevieStateEnum == DevieStateEnum.AP || App.DevieStateEnum == DevieStateEnum.STA)
                         {

@@ -517,6 +517,23 @@ namespace SoltaRix.ViewModels.Visualizer
                     break;
             }
 
+            var titleBarViewModel = ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel
+                .TitleBarViewModel;
+            if (titleBarViewModel != null)
+            {
+                titleBarViewModel.MaxSizeDisabled = false;
+                titleBarViewModel.MinSizeDisabled = false;
+                titleBarViewModel.NormalSizeDisabled = false;
+            }
+
+            SetScreenType(previewType);
+        }
+
+        /// <summary>
+        /// Rebuilds the panes in the layout previewType, keeping the panes shown so far.
+        /// </summary>
+        private void SetScreenType(VisualPreviewEnum previewType)
+        {
             var tmpList = GetTmps();
             if (tmpList != null && tmpList.Count > 0)
             {
@@ -532,16 +549,6 @@ namespace SoltaRix.ViewModels.Visualizer
                     item.IsSoftZoomDisabled = false;
                 }
             }
-
-            var titleBarViewModel = ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel
-                .TitleBarViewModel;
-            if (titleBarViewModel != null)
-            {
-                titleBarViewModel.MaxSizeDisabled = false;
-                titleBarViewModel.MinSizeDisabled = false;
-                titleBarViewModel.NormalSizeDisabled = false;
-            }
-
 
             // Models are cleared after tmpList is taken, so the rebuild can still use the old pane
             // data.

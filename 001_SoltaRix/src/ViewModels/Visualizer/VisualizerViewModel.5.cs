@@ -199,6 +199,18 @@ namespace SoltaRix.ViewModels.Visualizer
 
             if (videoModel == null)
                 return;
+            FillDeviceInfo(videoModel, firstDevice);
+
+            // The index is looked up after any replacement above, so it points at the model now in
+            // the collection.
+            vm.SetEmptyViewToVideo(videoModel.Key, GetIndexById(videoModel.Uid));
+        }
+
+        /// <summary>
+        /// Copies what the device offers onto the pane.
+        /// </summary>
+        private void FillDeviceInfo(VisualizerModel videoModel, MainDevice firstDevice)
+        {
             // Device capabilities are copied onto the model so the pane shows only the controls
             // the device supports.
             videoModel.DevicePid = firstDevice.CurrentDevice.PID;
@@ -227,10 +239,6 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 videoModel.Frequency = Enums.VideoManager.DeviceFrequency.SixTiHZ;
             }
-
-            // The index is looked up after any replacement above, so it points at the model now in
-            // the collection.
-            vm.SetEmptyViewToVideo(videoModel.Key, GetIndexById(videoModel.Uid));
         }
 
         /// <summary>

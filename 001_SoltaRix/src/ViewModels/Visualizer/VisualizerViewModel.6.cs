@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Imaging;
 using SoltaRix.Enums;
 using SoltaRix.Enums.VideoManager;
 using SoltaRix.Enums.VP;
@@ -23,6 +22,7 @@ using SoltaRix.Models.Visualizer;
 using SoltaRix.Services;
 using SoltaRix.Services.VisualizerNavigation;
 using SoltaRix.ViewModels.Services;
+using SoltaRix.ViewModels.Services.SubWindows;
 using SoltaRix.ViewModels.Services.Visualizer;
 using SoltaRix.ViewModels.VideoManager;
 using LanleVel.Log;
@@ -110,10 +110,6 @@ namespace SoltaRix.ViewModels.Visualizer
 
         private void InitAerial()
         {
-            if (AerialModel == null)
-            {
-                AerialModel = new AerialModel();
-            }
             // A product built without the aerial view keeps it off whatever the user setting is.
             if (App.SoftwareModel.IsDisableAerial != 0)
             {
@@ -265,28 +261,6 @@ namespace SoltaRix.ViewModels.Visualizer
         }
 
         /// <summary>
-        /// Copies what the device offers onto the frame, as SwitchToVideo does.
-        /// </summary>
-        private void FillDeviceInfo(VisualizerModel frame, MainDevice device)
-        {
-            frame.DevicePid = device.CurrentDevice.PID;
-            frame.DeviceVid = device.CurrentDevice.VID;
-            frame.LampVisible = device.IsSupportLamp ? Visibility.Visible : Visibility.Collapsed;
-            frame.BackLightVisible = device.IsSupportBackLight ? Visibility.Visible : Visibility.Collapsed;
-            frame.BrightnessVisible = device.IsSupportBrightness ? Visibility.Visible : Visibility.Collapsed;
-            frame.IsDeviceScale = device.IsDeviceScale;
-            frame.Key = device.CurrentDevice.Key;
-            frame.SDevie = device.CurrentDevice;
-            frame.IsShowFous = device.IsFocusAvailability;
-            frame.Resolutions = device.ResolutionCollection;
-            frame.CurResolution = device.CurrentResolution;
-            frame.IsVideoModel = true;
-            frame.IsSupportFrequency = device.IsSupportFrequency;
-            frame.IsEmpty = false;
-            frame.Frequency = device.Frequency == 1 ? DeviceFrequency.FiveTiHZ : DeviceFrequency.SixTiHZ;
-        }
-
-        /// <summary>
         /// A frame taken from the previous layout: ClearAllModes dropped its picture, so the device
         /// frame or the still image is given back.
         /// </summary>
@@ -310,7 +284,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
             else if (!string.IsNullOrEmpty(frame.ImagePath))
             {
-                frame.FrameSource = LoadImage(frame.ImagePath);
+                frame.FrameSource = CheckToolsViewModelServices.PathToIcon(frame.ImagePath);
             }
             return frame;
         }
@@ -350,10 +324,6 @@ namespace SoltaRix.ViewModels.Visualizer
         /// </summary>
         private void CreateData(DeviceListOps manager, int index)
         {
-            if (VisualizerModels == null)
-            {
-                VisualizerModels = new ObservableCollection<VisualizerModel>();
-            }
             var device = manager.DeviceList?.FirstOrDefault(o => o.CurrentDevice != null && o.CurrentDevice.Key == index) ?? manager.DeviceList?.FirstOrDefault();
             AddMainFrame(device);
             WatchDeviceFrames(manager.DeviceList);
@@ -441,70 +411,6 @@ namespace SoltaRix.ViewModels.Visualizer
                 subGroup.SubItems.Add(frame);
             }
             VisualizerModels.Add(subGroup);
-        }
-
-        /// <summary>
-        /// Rebuilds the frames in the layout previewType, keeping the frames shown so far, as the
-        /// horizontal/vertical switch does.
-        /// </summary>
-        private void SetScreenType(VisualPreviewEnum previewType)
-        {
-            var tmpList = GetTmps();
-            foreach (var item in tmpList)
-            {
-                item.IsOneToOne = false;
-                item.IsFreenZeenVideo = false;
-                item.CameraSetEnabled = true;
-                item.ResolutionEnabled = true;
-                item.IsDisableRotateSet = false;
-                item.IsSoftZoomDisabled = false;
-            }
-
-            ClearAllModes();
-            switch (previewType)
-            {
-                case VisualPreviewEnum.LeftRightSplit:
-                    this.Row = 1;
-                    this.Col = 2;
-                    UpdateToSameScreenType(tmpList);
-                    break;
-                case VisualPreviewEnum.TopBottomSplit:
-                    this.Row = 2;
-                    this.Col = 1;
-                    UpdateToSameScreenType(tmpList);
-                    break;
-                case VisualPreviewEnum.SameThreeSplit:
-                    this.Row = 1;
-                    this.Col = 3;
-                    UpdateToSameScreenType(tmpList);
-                    break;
-                case VisualPreviewEnum.UnSameThreeSplit:
-                    this.Row = 1;
-                    this.Col = 2;
-                    UpdateToUnSameScreenType(tmpList);
-                    break;
-                case VisualPreviewEnum.SameFourSplit:
-                    this.Row = 2;
-                    this.Col = 2;
-                    UpdateToSameScreenType(tmpList);
-                    break;
-                case VisualPreviewEnum.UnSameFourSplit:
-                    this.Row = 2;
-                    this.Col = 1;
-                    UpdateToUnSameScreenType(tmpList);
-                    break;
-                default:
-                    this.Row = 1;
-                    this.Col = 1;
-                    AddOneMainFrame();
-                    break;
-            }
-
-            this.PreviewType = previewType;
-
-            SetMenuBackImage();
-            SetSelectedDevice(DeviceListOps.Instance);
-            IocContainer.Resolve<IRenderVisulizerOptionSvc>().AddPreview(GetOpenKeys(), previewType);
         }
 
         /// <summary>
@@ -637,30 +543,13 @@ namespace SoltaRix.ViewModels.Visualizer
         #region 图片窗口
 
         /// <summary>
-        /// Reads the file into memory, so it stays unlocked while shown.
-        /// </summary>
-        private static ImageSource LoadImage(string path)
-        {
-            BitmapImage image = new BitmapImage();
-            image.BeginInit();
-            image.CacheOption = BitmapCacheOption.OnLoad;
-            using (Stream stream = new MemoryStream(File.ReadAllBytes(path)))
-            {
-                image.StreamSource = stream;
-                image.EndInit();
-                image.Freeze();
-            }
-            return image;
-        }
-
-        /// <summary>
         /// Shows the still image path in a frame that shows no device.
         /// </summary>
         private void SetImageFrame(VisualizerModel frame, string path)
         {
             try
             {
-                var image = LoadImage(path);
+                var image = CheckToolsViewModelServices.PathToIcon(path);
                 frame.IsImageDispose = false;
                 frame.ImagePath = path;
                 frame.FrameSource = image;

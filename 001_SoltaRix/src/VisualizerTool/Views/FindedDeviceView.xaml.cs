@@ -9,7 +9,6 @@ namespace SoltaRix.VisualizerTool.Views
     {
         public FindedDeviceView()
         {
-            // Must run first; it creates Header, SP and DataGrid from the XAML.
             InitializeComponent();
         }
     }

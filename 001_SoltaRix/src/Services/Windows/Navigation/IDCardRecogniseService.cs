@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Text;
 using LanleVel.Log;
-using Newtonsoft.Json;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using SoltaRix.Enums;
+using SoltaRix.Enums.NavigationBar;
 using SoltaRix.Helpers.Export;
 using SoltaRix.Models.Navigation;
 using SoltaRix.Services.Navigation;
@@ -85,32 +84,20 @@ namespace SoltaRix.Services.Windows.Navigation
         }
 
         /// <summary>
-        /// The fields read from the picture with template IDTemplateIndex; empty when the index is
-        /// no template or the engine read nothing.
+        /// The fields read from the picture with template IDTemplateIndex (by the engine call of
+        /// STRExportSvc.GetResByLocal); empty when the index is no template or the engine read
+        /// nothing.
         /// </summary>
         public Dictionary<string, string> Recognise(int IDTemplateIndex, string imagePath)
         {
-            var result = new Dictionary<string, string>();
             if (IDTemplateIndex < 0 || IDTemplateIndex >= Templates.Length || !File.Exists(imagePath))
             {
-                return result;
+                return new Dictionary<string, string>();
             }
-            try
-            {
-                var layoutName = new StringBuilder(new string('\0', 256));
-                var fields = new StringBuilder(new string('\0', 1024 * 10));
-                STRSDKHelper.clrTest_path_1(imagePath, Templates[IDTemplateIndex].EngineType, layoutName, fields);
-                var read = JsonConvert.DeserializeObject<Dictionary<string, string>>(fields.ToString().TrimEnd('\0'));
-                if (read != null)
-                {
-                    result = read;
-                }
-            }
-            catch (Exception ex)
-            {
-                LogHelper.LogError(ex);
-            }
-            return result;
+            STRUploadImgError errorCode = STRUploadImgError.None;
+            int returnType = 0;
+            var read = STRExportSvc.Instance.GetResByLocal(imagePath, Templates[IDTemplateIndex].EngineType, ref errorCode, ref returnType).FirstOrDefault();
+            return read ?? new Dictionary<string, string>();
         }
 
         /// <summary>
@@ -142,16 +129,7 @@ namespace SoltaRix.Services.Windows.Navigation
         /// </summary>
         public static bool CreateText(string filePath)
         {
-            try
-            {
-                File.WriteAllText(filePath, string.Empty, Encoding.UTF8);
-                return true;
-            }
-            catch (Exception ex)
-            {
-                LogHelper.LogError(ex);
-                return false;
-            }
+            return new TextService().CreateText(filePath);
         }
 
         /// <summary>
@@ -180,21 +158,20 @@ namespace SoltaRix.Services.Windows.Navigation
 
         private static bool AppendText(string filePath, string dstPath, Dictionary<string, string> collection, bool isCreateTxtLine)
         {
-            var text = new StringBuilder();
+            var lines = new List<string>();
             foreach (var field in collection ?? new Dictionary<string, string>())
             {
-                text.AppendLine(field.Key + ":" + field.Value);
+                lines.Add(field.Key + ":" + field.Value);
             }
             if (!string.IsNullOrEmpty(dstPath))
             {
-                text.AppendLine(ImageColumn + ":" + dstPath);
+                lines.Add(ImageColumn + ":" + dstPath);
             }
             if (isCreateTxtLine)
             {
-                text.AppendLine();
+                lines.Add(string.Empty);
             }
-            File.AppendAllText(filePath, text.ToString(), Encoding.UTF8);
-            return true;
+            return new TextService().AppendText(filePath, string.Join(Environment.NewLine, lines));
         }
 
         /// <summary>

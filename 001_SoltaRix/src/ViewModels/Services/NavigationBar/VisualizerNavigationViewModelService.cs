@@ -599,7 +599,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
 
             visualizerVm.IsRecording = true;
             visualizerVm.IsCanStop = false;
-            visualizerVm.RecordTime = new TimeSpan();
+            visualizerVm.RecordTimer.Interval = TimeSpan.FromSeconds(IocContainer.Resolve<IVideoMinRecordTime>().GetMinRecordTime());
             visualizerVm.RecordTimer.Start();
             EventAggregator<CaptureStatusChangedEventArg>.Instance.Publish(null, new CaptureStatusChangedEventArg() { IsBegin = true, IsVideoing = true });
             // The camera and its resolution stay as they are while recording.
@@ -643,7 +643,6 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     visualizerVm.RecordTimer.Stop();
                     visualizerVm.IsRecording = false;
                     visualizerVm.IsCanStop = true;
-                    visualizerVm.RecordTime = new TimeSpan();
                     EventAggregator<FolderDeleteItemEventArg>.Instance.Publish(null, new FolderDeleteItemEventArg(folderItem.ItemKey));
                     EventAggregator<CaptureStatusChangedEventArg>.Instance.Publish(null, new CaptureStatusChangedEventArg() { IsBegin = false });
                     EventAggregator<DevsAndResolutionsEnableEventArg>.Instance.Publish(visualizerVm, new DevsAndResolutionsEnableEventArg()
@@ -706,7 +705,6 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 {
                     visualizerVm.IsRecording = false;
                     visualizerVm.IsCanStop = true;
-                    visualizerVm.RecordTime = new TimeSpan();
                     isStopping = false;
 
                     EventAggregator<FolderEndItemProcessEventArg>.Instance.Publish(null, new FolderEndItemProcessEventArg(itemKey, true));
@@ -729,16 +727,13 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         }
 
         /// <summary>
-        /// 录像计时: one second per tick; stopping is allowed from the minimum record time on.
+        /// 录像计时: the minimum record time has passed, so stopping is allowed.
         /// </summary>
         public static void RecordTimerTick(VisualizerNavigationViewModel visualizerVm)
         {
-            visualizerVm.RecordTime = visualizerVm.RecordTime.Add(TimeSpan.FromSeconds(1));
-            if (!visualizerVm.IsCanStop && visualizerVm.RecordTime.TotalSeconds >= IocContainer.Resolve<IVideoMinRecordTime>().GetMinRecordTime())
-            {
-                visualizerVm.IsCanStop = true;
-                CommandManager.InvalidateRequerySuggested();
-            }
+            visualizerVm.RecordTimer.Stop();
+            visualizerVm.IsCanStop = true;
+            CommandManager.InvalidateRequerySuggested();
         }
 
         #endregion

@@ -1,5 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
+using LanleVel.MVVM.Framework;
+using SoltaRix.Services;
 
 namespace SoltaRix.ViewModels.Services.Visualizer
 {
@@ -45,8 +47,8 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         }
 
         /// <summary>
-        /// A maximized window is restored first, under the mouse, then dragged; DragMove returns
-        /// when the button is released.
+        /// A maximized window is restored first, placed by IScreen at the mouse, then dragged;
+        /// DragMove returns when the button is released.
         /// </summary>
         public virtual void MouseLeftButtonDown(Window win)
         {
@@ -57,10 +59,8 @@ namespace SoltaRix.ViewModels.Services.Visualizer
             if (win.WindowState == WindowState.Maximized)
             {
                 Point mouse = win.PointToScreen(Mouse.GetPosition(win));
-                double ratio = mouse.X / SystemParameters.PrimaryScreenWidth;
                 win.WindowState = WindowState.Normal;
-                win.Left = mouse.X - win.RestoreBounds.Width * ratio;
-                win.Top = 0;
+                IocContainer.Resolve<IScreen>().MultiDragMoveWhenMaximized(win, mouse);
             }
             win.DragMove();
         }

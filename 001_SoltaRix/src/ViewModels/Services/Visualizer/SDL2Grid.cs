@@ -41,21 +41,13 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         }
 
         /// <summary>
-        /// The native surface's handle, IntPtr.Zero until the pane is shown.
-        /// </summary>
-        public IntPtr SurfaceHandle
-        {
-            get { return host.Handle; }
-        }
-
-        /// <summary>
         /// The surface of pane paneIndex, IntPtr.Zero when there is no such pane.
         /// </summary>
         public static IntPtr GetSurfaceHandle(int paneIndex)
         {
             lock (panes)
             {
-                return paneIndex >= 0 && paneIndex < panes.Count ? panes[paneIndex].SurfaceHandle : IntPtr.Zero;
+                return paneIndex >= 0 && paneIndex < panes.Count ? panes[paneIndex].host.Handle : IntPtr.Zero;
             }
         }
 

@@ -20,7 +20,6 @@ namespace SoltaRix.ViewModels.SubWindows.CustomMessage
         private string waringText;
         private string waringContent;
         private string confirmClear;
-        private string cancelClear;
 
         public string WaringText
         {
@@ -43,15 +42,6 @@ namespace SoltaRix.ViewModels.SubWindows.CustomMessage
             set { confirmClear = value; RaisePropertyChanged("ConfirmClear"); }
         }
 
-        /// <summary>
-        /// The cancel button's text.
-        /// </summary>
-        public string CancelClear
-        {
-            get { return cancelClear; }
-            set { cancelClear = value; RaisePropertyChanged("CancelClear"); }
-        }
-
         public ICommand ConfirmCommand { get; set; }
 
         public ICommand CancelCommand { get; set; }
@@ -63,14 +53,13 @@ namespace SoltaRix.ViewModels.SubWindows.CustomMessage
         }
 
         /// <summary>
-        /// The button texts and the title of the current language; a key the package lacks
+        /// The confirm text and the title of the current language; a key the package lacks
         /// leaves its text as it is.
         /// </summary>
         protected override void RegisterLanguageHandle()
         {
             var package = LanguageHelper.CurrentPackage;
             ConfirmClear = Text(package, "Key_Common_Confirm", ConfirmClear);
-            CancelClear = Text(package, "Key_Common_Cancel", CancelClear);
             WaringText = Text(package, "CLEARWARINGKEY", WaringText);
         }
 
