@@ -22,15 +22,15 @@ namespace PreViewControl
         private static readonly Dictionary<int, int> viewDevs = new Dictionary<int, int>();
 
         /// <summary>
-        /// Adds the windows of devWindows (device key → window key) to the preview. Only the
-        /// default split exists, so splitType changes nothing.
+        /// Shows each device of devWindows (device key → window key) in its window. The visualizer
+        /// calls this again after every layout change, so a window already showing its device is
+        /// not wrapped a second time. Only the default split exists, so splitType changes nothing.
         /// </summary>
         public static void SDL2_AddPreview(Dictionary<int, int> devWindows, ScreenSplitType splitType)
         {
             foreach (var item in devWindows)
             {
-                SDL2Svc.Instance.AddNewHandle(item.Key, (IntPtr)item.Value);
-                viewDevs[item.Value] = item.Key;
+                SDL2_UpdateViewToDev(item.Key, item.Value);
             }
         }
 
@@ -50,6 +50,15 @@ namespace PreViewControl
             }
             SDL2Svc.Instance.AddNewHandle(devKey, (IntPtr)winKey);
             viewDevs[winKey] = devKey;
+        }
+
+        /// <summary>
+        /// One preview frame of device devKey, from the camera SDK's callback thread: it is copied
+        /// and drawn into every window of the device before the callback returns.
+        /// </summary>
+        public static void SDL2_UpdateFrame(int devKey, IntPtr buf, int width, int height, int size)
+        {
+            SDL2Svc.Instance.UpdateByDevKey(devKey, buf, width, height, size);
         }
 
         public static void SDL2_Rotate(int devKey, int angle, SDL.SDL_RendererFlip rendererFlip)

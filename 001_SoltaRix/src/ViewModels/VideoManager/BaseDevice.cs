@@ -7,6 +7,7 @@ using SoltaRix.Services;
 using SoltaRix.Services.Windows;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
+using PreViewControl;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -427,11 +428,20 @@ namespace SoltaRix.ViewModels.VideoManager
         /// are set up again on the UI thread and frames are dropped until that is done. Otherwise
         /// the frame is copied into _mainParameter._tempImageMemory and, when isDraw is set and
         /// DeviceOpManager.IsDrawing allows it, drawn on the UI thread. With neither isDraw nor
-        /// isKeep set the frame is ignored.
+        /// isKeep set the frame is ignored; the SDL2 renderer is given every frame all the same.
         /// </summary>
         protected bool ReceiveFrame(IntPtr data, int width, int height, int size, bool isDraw, bool isKeep)
         {
-            if ((!isDraw && !isKeep && !isRecording) || data == IntPtr.Zero || size <= 0)
+            if (data == IntPtr.Zero || size <= 0)
+            {
+                return true;
+            }
+            // The SDL2 renderer copies the frame and draws it into the device's panes on this thread.
+            if (App.RenderMode == Enums.SRenderMode.SDL2 && DeviceOpManager.IsDrawing && CurrentDevice != null)
+            {
+                SDLRenderSvc.SDL2_UpdateFrame(CurrentDevice.Key, data, width, height, size);
+            }
+            if (!isDraw && !isKeep && !isRecording)
             {
                 return true;
             }
