@@ -73,7 +73,8 @@ namespace HttpService
         }
 
         /// <summary>
-        /// Asks the update server at baseUrl (ending in '?') for the newest version of appName.
+        /// Asks the update server at baseUrl (ending in '?') for the newest version of appName;
+        /// null when the server has no newer one (empty answer or version 0).
         /// </summary>
         public ResultContent CheckUpdateStatus(string appName, string version, string baseUrl, int scope)
         {
@@ -86,7 +87,8 @@ namespace HttpService
             }
             using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
             {
-                return (ResultContent)new DataContractJsonSerializer(typeof(ResultContent)).ReadObject(stream);
+                ResultContent result = (ResultContent)new DataContractJsonSerializer(typeof(ResultContent)).ReadObject(stream);
+                return result != null && result.version > 0 ? result : null;
             }
         }
 
@@ -103,6 +105,7 @@ namespace HttpService
 
         /// <summary>
         /// POSTs the pairs as an application/x-www-form-urlencoded form. Values are sent as given.
+        /// An empty string when the server cannot be reached or fails (the caller tests for empty).
         /// </summary>
         public string PostData(string url, Dictionary<string, string> data)
         {
@@ -117,8 +120,15 @@ namespace HttpService
             }
             HttpWebRequest request = CreateRequest(url, "POST");
             request.ContentType = "application/x-www-form-urlencoded";
-            WriteBody(request, Encoding.UTF8.GetBytes(form.ToString()));
-            return ReadResponse(request);
+            try
+            {
+                WriteBody(request, Encoding.UTF8.GetBytes(form.ToString()));
+                return ReadResponse(request);
+            }
+            catch (WebException)
+            {
+                return string.Empty;
+            }
         }
 
         /// <summary>

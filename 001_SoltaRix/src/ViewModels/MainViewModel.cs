@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using HttpService;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 

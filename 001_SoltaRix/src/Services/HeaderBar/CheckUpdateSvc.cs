@@ -1,4 +1,3 @@
-using HttpService;
 using HttpService.Models;
 using SoltaRix.Helpers;
 using System;

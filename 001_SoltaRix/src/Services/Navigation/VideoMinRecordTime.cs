@@ -1,6 +1,5 @@
 using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.Helpers;
-using HttpService.Models;
 using LanleVel.Log;
 using LanleVel.MVVM.Framework;
 using System.Xml.Serialization;

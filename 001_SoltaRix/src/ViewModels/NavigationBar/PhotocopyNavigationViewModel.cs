@@ -21,8 +21,6 @@ using SoltaRix.Models.TempFile;
 using SoltaRix.Services.Navigation;
 using SoltaRix.Services.Print;
 using SoltaRix.ViewModels.Services.NavigationBar;
-using HttpService;
-using HttpService.Models;
 using LanleVel.MVVM.Framework;
 
 namespace SoltaRix.ViewModels.NavigationBar
