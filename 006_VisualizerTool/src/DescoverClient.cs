@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -28,6 +29,17 @@ namespace VisualizerTool
         public static ManualResetEvent ResetEvent = new ManualResetEvent(false);
 
         /// <summary>
+        /// The app.config settings discovery reads: RestPort, the devices' port, and
+        /// DiscoveryAddress, which when set is the one address pinged instead of the broadcasts.
+        /// </summary>
+        public static NameValueCollection Settings = ConfigurationManager.AppSettings;
+
+        /// <summary>
+        /// The connection mode chosen in the start window; it sets how many replies are awaited.
+        /// </summary>
+        public static Func<WifiMode> Mode = () => App.WifiMode;
+
+        /// <summary>
         ///获取服务信息
         /// </summary>
         public static void GetDeviceInfo()
@@ -43,9 +55,10 @@ namespace VisualizerTool
                 // Also refills mIps, which GetLocalBroadcastIPs reads next, so this call must come
                 // first.
                 IList<string> macs = GetActiveIpAndMac2();
-                var restPort = int.Parse(ConfigurationManager.AppSettings["RestPort"]);
-                IPEndPoint point = new IPEndPoint(IPAddress.Broadcast, restPort);
-                var points = GetLocalBroadcastIPs(restPort);
+                var restPort = int.Parse(Settings["RestPort"]);
+                string address = Settings["DiscoveryAddress"];
+                IPEndPoint point = new IPEndPoint(string.IsNullOrEmpty(address) ? IPAddress.Broadcast : IPAddress.Parse(address), restPort);
+                var points = string.IsNullOrEmpty(address) ? GetLocalBroadcastIPs(restPort) : new List<IPEndPoint>();
                 foreach (var mac in macs)
                 {
                     // Two ping formats are sent per local MAC so devices speaking either protocol
@@ -126,7 +139,7 @@ namespace VisualizerTool
                     // STA mode waits for up to three replies, other modes for one; each wait ends
                     // after the 1000 ms receive timeout, which throws and skips publishing.
                     var times = 1;
-                    if (App.WifiMode == VisualizerTool.Enums.WifiMode.STA)
+                    if (Mode() == VisualizerTool.Enums.WifiMode.STA)
                     {
                         times = 3;
                     }

@@ -244,6 +244,12 @@ namespace SoltaRix.Models
 
         public string VisitorUploadFileUrl;
 
+        /// <summary>
+        /// Where the Wi-Fi device finder sends its discovery pings; empty sends them to the
+        /// broadcast addresses.
+        /// </summary>
+        public string DiscoveryAddress;
+
         public string UnloadDevice = string.Empty;
 
         public int IsHideLanguageSet = 0;

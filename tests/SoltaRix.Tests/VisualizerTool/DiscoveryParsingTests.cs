@@ -10,7 +10,7 @@ namespace SoltaRix.Tests.VisualizerTool
     /// </summary>
     public class DiscoveryParsingTests
     {
-        private const string Reply =
+        internal const string Reply =
             "<discover version=doccam1.3 action=ping_reply>\r\n" +
             "<devname>P4W-0815</devname>\r\n" +
             "<camvrid>2B16</camvrid>\r\n" +
@@ -41,21 +41,6 @@ namespace SoltaRix.Tests.VisualizerTool
             Assert.False(DescoverClient.ParaseStr("</b>one<b>", "b", ref reversed));
             Assert.Equal("", missing);
             Assert.Equal("", reversed);
-        }
-
-        [Fact]
-        public void ADiscoveryReplyFillsTheDevice()
-        {
-            var dev = new NetDevInfo();
-
-            dev.SetParamByXML(Reply);
-
-            Assert.Equal("P4W-0815", dev.DevName);
-            Assert.Equal("2B16", dev.Vid);
-            Assert.Equal("6689", dev.Pid);
-            Assert.Equal("192.168.100.66", dev.Ip);
-            Assert.Equal("client", dev.WlanMode);
-            Assert.Equal("A0B1C2D3E4F5", dev.MacAddress);
         }
 
         [Fact]

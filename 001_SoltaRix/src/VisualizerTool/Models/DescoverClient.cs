@@ -11,8 +11,9 @@ using System.Text;
 namespace SoltaRix.VisualizerTool.Models
 {
     /// <summary>
-    /// UDP broadcast discovery of cameras on port 3455. All state is static, so only one search may
-    /// run at a time.
+    /// UDP broadcast discovery of cameras on port 3455, or of the one camera at the program's
+    /// DiscoveryAddress setting when that is set. All state is static, so only one search may run
+    /// at a time.
     /// </summary>
     public class DescoverClient
     {
@@ -30,8 +31,15 @@ namespace SoltaRix.VisualizerTool.Models
         private static List<string> stringData = new List<string>();
 
         /// <summary>
+        /// The one address to ping instead of the broadcasts: the program's setting
+        /// DiscoveryAddress (SoftwareInfo.dat); when it is empty the broadcasts are sent.
+        /// </summary>
+        public static Func<string> DiscoveryAddress = () => App.SoftwareModel.DiscoveryAddress;
+
+        /// <summary>
         /// Sends both ping formats for each active local MAC, first to the global broadcast address
-        /// and then to each subnet broadcast, 50 ms apart, and then starts the receive thread.
+        /// and then to each subnet broadcast (or only to DiscoveryAddress), 50 ms apart, and then
+        /// starts the receive thread.
         /// Errors are only logged, so the caller sees a timeout.
         /// </summary>
         public static void GetDeviceInfo()
@@ -53,8 +61,9 @@ namespace SoltaRix.VisualizerTool.Models
 
                 int mRestPort = 3455;
 
-                var mEndPoint = new IPEndPoint(IPAddress.Broadcast, mRestPort);
-                var boradcastIps = GetLocalBroadcastIPs(mRestPort);
+                string address = DiscoveryAddress();
+                var mEndPoint = new IPEndPoint(string.IsNullOrEmpty(address) ? IPAddress.Broadcast : IPAddress.Parse(address), mRestPort);
+                var boradcastIps = string.IsNullOrEmpty(address) ? GetLocalBroadcastIPs(mRestPort) : new List<IPEndPoint>();
                 foreach (var deviceMac in mLocalMacs)
                 {
                     byte[] senddata = Encoding.UTF8
