@@ -7,6 +7,7 @@ using Xunit;
 
 namespace SoltaRix.Tests.LanleVel
 {
+    [Collection("LanguageHelper")]
     public class FrameworkTests
     {
         public class PayloadA
