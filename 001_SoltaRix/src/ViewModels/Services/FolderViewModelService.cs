@@ -1047,7 +1047,9 @@ namespace SoltaRix.ViewModels.Services
         {
             try
             {
-                ViewModelLocator.GetInstance().FolderViewModel.CurrentFile.IsEditable = true;
+                FolderPreviewModel file = ViewModelLocator.GetInstance().FolderViewModel.CurrentFile;
+                file.NewName = file.Name;
+                file.IsEditable = true;
             }
             catch (Exception ex)
             {
