@@ -13,6 +13,11 @@ namespace SoltaRix.Helpers
         /// </summary>
         public static Cursor CreateCursor(string path, int hotX, int hotY)
         {
+            // Callers test for null: a cursor file that isn't shipped gives no cursor.
+            if (!File.Exists(path))
+            {
+                return null;
+            }
             byte[] bytes = File.ReadAllBytes(path);
             // A .cur file is an ICONDIR (type 2 at offset 2) whose first entry holds the hot spot
             // as two little-endian words at offsets 10 and 12.

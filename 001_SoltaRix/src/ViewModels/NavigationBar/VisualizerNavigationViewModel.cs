@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
@@ -28,6 +29,16 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// 拍照 (snapshot, or one stop-motion frame in stop-motion mode)
         /// </summary>
         public ICommand CaptureCommand { get; set; }
+
+        /// <summary>
+        /// 拍摄模式选择: the parameter is a CaptureType or its name.
+        /// </summary>
+        public ICommand CaptureTypeCommand { get; set; }
+
+        /// <summary>
+        /// 打开定格动画导出
+        /// </summary>
+        public ICommand SMExportCommand { get; set; }
 
         /// <summary>
         /// 展台参数: the same object as NavigationParameter, with the video and stop-motion
@@ -286,6 +297,8 @@ namespace SoltaRix.ViewModels.NavigationBar
         protected override void InitializedCommand()
         {
             CaptureCommand = new DelegateCommand<object>(CaptureClick, CanCapture);
+            CaptureTypeCommand = new DelegateCommand<object>(CaptureTypeClick, o => IsLicense && !IsRecording);
+            SMExportCommand = new DelegateCommand<object>(o => IsPopExport = true, o => EnableSMExport);
 
             // The licence can change with every device reset, so the latest report wins.
             EventAggregator<VideoLecenseChangedArg>.Instance.Event += (s, e) => IsLicense = e.IsLencense;
@@ -399,6 +412,23 @@ namespace SoltaRix.ViewModels.NavigationBar
             {
                 Capture(CaptureType.Normal, new Int32Rect());
             }
+        }
+
+        private void CaptureTypeClick(object e)
+        {
+            CaptureType captureType;
+            if (e is CaptureType)
+            {
+                captureType = (CaptureType)e;
+            }
+            else if (e == null || !Enum.TryParse(e.ToString(), out captureType))
+            {
+                return;
+            }
+
+            IsCheckSnapshot = captureType == CaptureType.Normal;
+            IsCheckStopMotion = captureType == CaptureType.StopMotion;
+            VisualizerNavigationViewModelService.SwitchCaptureType(this, CurrentCaptureType, captureType);
         }
 
         #endregion
