@@ -53,6 +53,19 @@ namespace PreViewControl
         }
 
         /// <summary>
+        /// Window winKey is gone from the screen: it leaves the device it showed.
+        /// </summary>
+        public static void SDL2_RemoveView(int winKey)
+        {
+            int devKey;
+            if (viewDevs.TryGetValue(winKey, out devKey))
+            {
+                SDL2Svc.Instance.RemoveOneHandle(devKey, (IntPtr)winKey);
+                viewDevs.Remove(winKey);
+            }
+        }
+
+        /// <summary>
         /// One preview frame of device devKey, from the camera SDK's callback thread: it is copied
         /// and drawn into every window of the device before the callback returns.
         /// </summary>

@@ -48,8 +48,9 @@ namespace SoltaRix.Views.Visualizer
 
                 AddChild(grid);
                 // AllowsTransparency can only be set before the window is first shown, which is
-                // why it is set here in the constructor.
-                AllowsTransparency = true;
+                // why it is set here in the constructor. A transparent window shows no native child
+                // windows, so the SDL2 panes' surfaces need it off.
+                AllowsTransparency = App.RenderMode != Enums.SRenderMode.SDL2;
             }
         }
 

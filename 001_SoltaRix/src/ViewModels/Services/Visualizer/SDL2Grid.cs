@@ -5,12 +5,15 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using LanleVel.MVVM.Framework;
+using PreViewControl;
+using SoltaRix.Models.Visualizer;
 
 namespace SoltaRix.ViewModels.Services.Visualizer
 {
     /// <summary>
     /// A pane for the SDL2 renderer: a grid filled by a native child window that SDL draws the
-    /// video into. Live panes are kept in creation order, which is their pane index.
+    /// video into. A pane's index is its frame's place in the layout (PaneIndex).
     /// </summary>
     public class SDL2Grid : Grid
     {
@@ -30,6 +33,9 @@ namespace SoltaRix.ViewModels.Services.Visualizer
                         panes.Add(this);
                     }
                 }
+                // The surface exists only now, after the layout the visualizer gave its devices
+                // for: it shows the device given for its pane.
+                (IocContainer.Resolve<IRenderVisulizerOptionSvc>() as SDL2RenderVisualizerSvc)?.PaneLoaded(PaneIndex());
             };
             Unloaded += (s, e) =>
             {
@@ -37,6 +43,7 @@ namespace SoltaRix.ViewModels.Services.Visualizer
                 {
                     panes.Remove(this);
                 }
+                SDLRenderSvc.SDL2_RemoveView(host.Handle.ToInt32());
             };
         }
 
@@ -47,8 +54,24 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         {
             lock (panes)
             {
-                return paneIndex >= 0 && paneIndex < panes.Count ? panes[paneIndex].host.Handle : IntPtr.Zero;
+                var pane = paneIndex >= 0 ? panes.FirstOrDefault(p => p.PaneIndex() == paneIndex) : null;
+                return pane != null ? pane.host.Handle : IntPtr.Zero;
             }
+        }
+
+        /// <summary>
+        /// The index VisualizerViewModel.GetIndexById gives this pane's frame: the frames of every
+        /// group of the layout, in order. -1 outside a layout (a removed pane, the overlay window).
+        /// </summary>
+        private int PaneIndex()
+        {
+            var frames = ItemsControl.ItemsControlFromItemContainer(ItemsControl.ContainerFromElement(null, this));
+            var layout = frames == null ? null : ItemsControl.ItemsControlFromItemContainer(ItemsControl.ContainerFromElement(null, frames));
+            if (layout == null)
+            {
+                return -1;
+            }
+            return layout.Items.OfType<VisualizerModel>().Where(g => g.SubItems != null).SelectMany(g => g.SubItems).ToList().IndexOf(DataContext as VisualizerModel);
         }
 
         /// <summary>

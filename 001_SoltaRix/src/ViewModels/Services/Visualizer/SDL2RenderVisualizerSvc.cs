@@ -28,16 +28,19 @@ namespace SoltaRix.ViewModels.Services.Visualizer
             {
                 return;
             }
+            // The layout is new. A pane whose surface is not there yet shows its device from
+            // PaneLoaded.
+            paneDevs.Clear();
             var devWindows = new Dictionary<int, int>();
             foreach (var item in devPanes)
             {
+                paneDevs[item.Value] = item.Key;
                 IntPtr surface = SDL2Grid.GetSurfaceHandle(item.Value);
                 if (surface == IntPtr.Zero)
                 {
                     continue;
                 }
                 devWindows[item.Key] = surface.ToInt32();
-                paneDevs[item.Value] = item.Key;
             }
             // Every layout draws one device a surface, so the split is the default one.
             SDLRenderSvc.SDL2_AddPreview(devWindows, default(ScreenSplitType));
@@ -45,13 +48,26 @@ namespace SoltaRix.ViewModels.Services.Visualizer
 
         public void UpdateViewToDev(int devKey, int paneIndex)
         {
+            paneDevs[paneIndex] = devKey;
             IntPtr surface = SDL2Grid.GetSurfaceHandle(paneIndex);
             if (surface == IntPtr.Zero)
             {
                 return;
             }
             SDLRenderSvc.SDL2_UpdateViewToDev(devKey, surface.ToInt32());
-            paneDevs[paneIndex] = devKey;
+        }
+
+        /// <summary>
+        /// The surface of pane paneIndex has come (SDL2Grid.Loaded, after the layout change the
+        /// pane's device was given for): it shows that device.
+        /// </summary>
+        public void PaneLoaded(int paneIndex)
+        {
+            int devKey;
+            if (paneDevs.TryGetValue(paneIndex, out devKey))
+            {
+                UpdateViewToDev(devKey, paneIndex);
+            }
         }
 
         public void SetEmptyViewToVideo(int devKey, int paneIndex)
