@@ -136,7 +136,9 @@ namespace SoltaRix.Controls
         {
             // Template.FindName searches only the applied template. All twelve images must exist
             // there, because a missing name gives null and the assignment below throws
-            // NullReferenceException.
+            // NullReferenceException. A collapsed box (the whiteboard panel starts collapsed) has
+            // no template applied yet, so it is applied here first.
+            this.ApplyTemplate();
             var ns_Img = this.Template.FindName("NS", this) as Image;
             var nl_Img = this.Template.FindName("NL", this) as Image;
             var ni_Img = this.Template.FindName("NI", this) as Image;

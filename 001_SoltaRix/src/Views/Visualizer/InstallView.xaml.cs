@@ -32,7 +32,7 @@ namespace SoltaRix.Views.Visualizer
     {
 
         /// <summary>
-        /// Install window; its XAML declares only an empty Grid.
+        /// Install window, bound to the InstallViewModel its opener sets.
         /// </summary>
         public InstallView()
 
