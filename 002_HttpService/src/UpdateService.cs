@@ -150,19 +150,12 @@ namespace HttpService
         }
 
         /// <summary>
-        /// Uploads an image for STR recognition; name and type go as form fields, plus the extra
-        /// fields when given.
+        /// Uploads an image for STR recognition; name and type go as form fields. The only caller
+        /// passes no extra fields (null).
         /// </summary>
         public string STRUploadImage(string url, byte[] image, string name, int type, Dictionary<string, string> fields)
         {
             var all = new Dictionary<string, string> { { "name", name }, { "type", type.ToString() } };
-            if (fields != null)
-            {
-                foreach (KeyValuePair<string, string> pair in fields)
-                {
-                    all[pair.Key] = pair.Value;
-                }
-            }
             return PostMultipart(url, all, "file", name + ".jpg", image);
         }
 

@@ -14,19 +14,7 @@ namespace VisualizerTool
     /// </summary>
     public class FindedDeviceViewModel : BaseViewModel
     {
-        private ObservableCollection<NetDevInfo> devInfos = new ObservableCollection<NetDevInfo>();
-        public ObservableCollection<NetDevInfo> DevInfos
-        {
-            get
-            {
-                return devInfos;
-            }
-            set
-            {
-                devInfos = value;
-                this.RaisePropertyChanged("DevInfos");
-            }
-        }
+        public ObservableCollection<NetDevInfo> DevInfos { get; } = new ObservableCollection<NetDevInfo>();
 
         private int deviceIndex = -1;
         public int DeviceIndex

@@ -6,24 +6,12 @@ using System.Windows.Media.Animation;
 namespace System.Windows.Interactivity
 {
     /// <summary>
-    /// A behaviour attached to one element: Attach sets AssociatedObject and calls OnAttached,
-    /// Detach calls OnDetaching and clears it.
+    /// A behaviour for one element: only the members 004's TransformBehavior uses. Nothing in
+    /// the program attaches one, so AssociatedObject stays null.
     /// </summary>
     public abstract class Behavior<T> : Animatable where T : DependencyObject
     {
-        public T AssociatedObject { get; private set; }
-
-        public void Attach(DependencyObject dependencyObject)
-        {
-            AssociatedObject = (T)dependencyObject;
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null;
-        }
+        public T AssociatedObject { get; }
 
         protected virtual void OnAttached()
         {

@@ -6,7 +6,7 @@ namespace SoltaRix.Controls
 {
     /// <summary>
     /// Check box drawn with images: Source when normal, HoverSource under the pointer, PressSource
-    /// while pressed and CheckedSource when checked. The style's template switches between them.
+    /// while pressed and CheckedSource when checked. No template in the project draws them yet.
     /// </summary>
     public class ImageCheckBox : CheckBox
     {

@@ -6,7 +6,7 @@ namespace SoltaRix.Controls
 {
     /// <summary>
     /// Button whose image fills it: Source when normal, HoverSource under the pointer and
-    /// PressSource while pressed. The style's template switches between them.
+    /// PressSource while pressed. No template in the project draws them yet.
     /// </summary>
     public class ImageFillBtn : Button
     {

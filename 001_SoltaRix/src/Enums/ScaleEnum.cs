@@ -1,7 +1,7 @@
 namespace SoltaRix.Enums
 {
     /// <summary>
-    /// Twin of OCRScaleEnum.
+    /// Twin of OCRScaleEnum for None, ScaleOneHundred and ScaleFifteenHundred.
     /// </summary>
     public enum ScaleEnum
     {

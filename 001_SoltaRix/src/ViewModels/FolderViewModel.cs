@@ -725,7 +725,7 @@ namespace SoltaRix.ViewModels
         ///回滚到直播界面 选中最后一个
         private void CallBackWhiteBoderEvent(object sender, WBPanelStateChangedEventArg e)
         {
-            // The selection changes only when the whiteboard returns to IdleState; other states
+            // The selection changes only when the whiteboard returns to Mouse; other states
             // leave it as it is. If the list is empty, LastOrDefault returns null, which clears
             // CurrentFile.
             if (e.State ==Enums.VP.WhiteBorderStateEnum.Mouse)

@@ -9,19 +9,6 @@ namespace SoltaRix.VisualizerTool
     /// </summary>
     public class NetDevInfo : ObservableObject
     {
-        private string ip;
-        public string Ip
-        {
-            get
-            {
-                return ip;
-            }
-            set
-            {
-                ip = value;
-                RaisePropertyChanged("Ip");
-            }
-        }
         private string devName;
         public string DevName
         {
@@ -35,48 +22,6 @@ namespace SoltaRix.VisualizerTool
                 RaisePropertyChanged("DevName");
             }
         }
-
-        private string wlanMode;
-        public string WlanMode
-        {
-            get
-            {
-                return wlanMode;
-            }
-            set
-            {
-                wlanMode = value;
-                RaisePropertyChanged("WlanMode");
-            }
-        }
-
-        private string vid;
-        public string Vid
-        {
-            get
-            {
-                return vid;
-            }
-            set
-            {
-                vid = value;
-                RaisePropertyChanged("Vid");
-            }
-        }
-        private string pid;
-        public string Pid
-        {
-            get
-            {
-                return pid;
-            }
-            set
-            {
-                pid = value;
-                RaisePropertyChanged("Pid");
-            }
-        }
-
 
         private string macAddress;
         public string MacAddress
@@ -92,10 +37,8 @@ namespace SoltaRix.VisualizerTool
             }
         }
 
-
-
         /// <summary>
-        /// Fills six properties from one discovery message. Each property is set only when
+        /// Fills DevName and MacAddress from one discovery message. Each property is set only when
         /// ParaseStr reports its key as found; otherwise it keeps its value, which is null on a new
         /// instance. Keys are passed exactly as written, spaces and case included, for example "MAC
         /// address".
@@ -108,31 +51,10 @@ namespace SoltaRix.VisualizerTool
             {
                 DevName = strRes;
             }
-
-            if (DescoverClient.ParaseStr(str, "camvrid", ref strRes))
-            {
-                Vid = strRes;
-            }
-            if (DescoverClient.ParaseStr(str, "camprid", ref strRes))
-            {
-                Pid = strRes;
-            }
-
-            if (DescoverClient.ParaseStr(str, "ip address", ref strRes))
-            {
-                Ip = strRes;
-            }
-
-            if (DescoverClient.ParaseStr(str, "wlanmod", ref strRes))
-            {
-                WlanMode = strRes;
-            }
             if (DescoverClient.ParaseStr(str, "MAC address", ref strRes))
             {
                 MacAddress = strRes;
             }
         }
-
-
     }
 }

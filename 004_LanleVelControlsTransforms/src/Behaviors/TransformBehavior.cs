@@ -9,7 +9,7 @@ using System.Windows.Interactivity;
 using System.Windows.Media;
 using LanleVel.Controls.Transforms.Controllers;
 using LanleVel.Controls.Transforms.CurstomEventArgs;
-using LanleVel.Controls.Transforms.FrameWork;
+using LanleVel.MVVM.Framework;
 using LanleVel.Controls.Transforms.Helpers;
 using LanleVel.Controls.Transforms.Models;
 using LanleVel.Controls.Transforms.Models.CustomEventArgs;

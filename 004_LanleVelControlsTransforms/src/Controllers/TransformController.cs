@@ -6,6 +6,7 @@ using LanleVel.Controls.Transforms.CurstomEventArgs;
 using LanleVel.Controls.Transforms.FrameWork;
 using LanleVel.Controls.Transforms.Models;
 using LanleVel.Controls.Transforms.Models.CustomEventArgs;
+using LanleVel.MVVM.Framework;
 
 namespace LanleVel.Controls.Transforms.Controllers {
     public delegate void AnglePropertyChangedHandler(object sender, AngleChangedEventArgs args);

@@ -1,61 +1,13 @@
-using System.Windows.Media;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace SoltaRix.Controls.CustomControls
 {
     /// <summary>
-    /// ImageBtn.xaml 的交互逻辑
+    /// ImageBtn.xaml 的交互逻辑: an ImageFillBtn (Source, HoverSource, PressSource) whose image
+    /// has a size of its own.
     /// </summary>
-    public partial class ImageBtn : Button
+    public partial class ImageBtn : ImageFillBtn
     {
-        /// <summary>
-        /// Image shown in the normal state; the XAML template decides how it is drawn.
-        /// </summary>
-        public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("Source", typeof(ImageSource), typeof(ImageBtn));
-        public ImageSource Source
-        {
-            get
-            {
-                return (ImageSource)GetValue(SourceProperty);
-            }
-            set
-            {
-                SetValue(SourceProperty, value);
-            }
-        }
-        /// <summary>
-        /// Image meant for mouse-over; nothing here switches to it, so the template must.
-        /// </summary>
-        public static readonly DependencyProperty HoverSourceProperty = DependencyProperty.Register("HoverSource", typeof(ImageSource), typeof(ImageBtn));
-        public ImageSource HoverSource
-        {
-            get
-            {
-                return (ImageSource)GetValue(HoverSourceProperty);
-            }
-            set
-            {
-                SetValue(HoverSourceProperty, value);
-            }
-        }
-
-        /// <summary>
-        /// Image meant for the pressed state; the template switches to it as well.
-        /// </summary>
-        public static readonly DependencyProperty PressSourceProperty = DependencyProperty.Register("PressSource", typeof(ImageSource), typeof(ImageBtn));
-        public ImageSource PressSource
-        {
-            get
-            {
-                return (ImageSource)GetValue(PressSourceProperty);
-            }
-            set
-            {
-                SetValue(PressSourceProperty, value);
-            }
-        }
-
         /// <summary>
         /// Size of the image inside the button, which can be smaller than the button itself.
         /// </summary>

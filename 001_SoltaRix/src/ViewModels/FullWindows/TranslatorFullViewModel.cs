@@ -391,7 +391,7 @@ namespace SoltaRix.ViewModels.FullWindows
         /// <param name="obj"></param>
         private void FitScreen(Object obj)
         {
-            // FitScreenVisibility shows the fit-screen button only in Normal mode, so the fit and
+            // FitScreenVisibility shows the fit-screen button only in Original mode, so the fit and
             // original buttons alternate.
             EventAggregator<VideoViewModeChangedEventArgs>.Instance.Publish((object)null, new VideoViewModeChangedEventArgs() { ViewMode = ViewMode.Optimal, });
             this.FitScreenVisibility = Visibility.Collapsed;

@@ -31,7 +31,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         public ICommand CaptureCommand { get; set; }
 
         /// <summary>
-        /// 拍摄模式选择: the parameter is a CaptureType or its name.
+        /// 拍摄模式选择: the parameter is a CaptureType name.
         /// </summary>
         public ICommand CaptureTypeCommand { get; set; }
 
@@ -417,11 +417,7 @@ namespace SoltaRix.ViewModels.NavigationBar
         private void CaptureTypeClick(object e)
         {
             CaptureType captureType;
-            if (e is CaptureType)
-            {
-                captureType = (CaptureType)e;
-            }
-            else if (e == null || !Enum.TryParse(e.ToString(), out captureType))
+            if (e == null || !Enum.TryParse(e.ToString(), out captureType))
             {
                 return;
             }

@@ -1440,11 +1440,7 @@ namespace SoltaRix.ViewModels.Visualizer
         /// </summary>
         private VisualizerModel GetBrightnessItem(string key)
         {
-            VisualizerModel m = this.GetItemById(key);
-            if (m == null)
-            {
-                m = this.VisualizerModels?.FirstOrDefault()?.SubItems?.FirstOrDefault();
-            }
+            VisualizerModel m = GetCommandItem(key);
             if (m == null || !m.IsVideoModel)
             {
                 return null;

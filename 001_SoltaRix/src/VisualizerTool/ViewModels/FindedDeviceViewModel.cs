@@ -23,11 +23,6 @@ namespace SoltaRix.VisualizerTool.ViewModels
             {
                 return devInfos;
             }
-            set
-            {
-                devInfos = value;
-                this.RaisePropertyChanged("DevInfos");
-            }
         }
 
         private int deviceIndex = -1;

@@ -13,23 +13,16 @@ namespace SoltaRix.VisualizerTool.ViewModels
         private string password;
 
         /// <summary>
-        /// win is the window Confirm closes; with null (as DeviceListOps passes) Confirm closes the
-        /// login window it is given. With isFillUserName the camera's user name is filled in, so
-        /// only the password has to be typed.
+        /// win is not used (DeviceListOps passes null): Confirm closes the login window it is
+        /// given. With isFillUserName the camera's user name is filled in, so only the password has
+        /// to be typed.
         /// </summary>
         public LoginViewModel(Window win, bool isFillUserName, string userName, string password, string macAddress)
         {
-            this.window = win;
             this.userName = userName;
             this.password = password;
             this.MacAddress = macAddress;
             this.UserName = isFillUserName ? userName : "";
-        }
-
-        private Window window
-        {
-            get;
-            set;
         }
 
         private string inputUserName;
@@ -68,7 +61,7 @@ namespace SoltaRix.VisualizerTool.ViewModels
         {
             if (UserName == userName && inputPassword == password)
             {
-                (window ?? loginWin).DialogResult = true;
+                loginWin.DialogResult = true;
             }
         }
     }

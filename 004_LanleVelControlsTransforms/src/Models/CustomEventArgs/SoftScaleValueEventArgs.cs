@@ -28,8 +28,6 @@ namespace LanleVel.Controls.Transforms.Models.CustomEventArgs
     /// </summary>
     public class OriginalWidthHeightChangedEventArgs : EventArgs
     {
-        public double Width { get; set; }
-        public double Height { get; set; }
         public int Angle { get; set; }
     }
 }

@@ -281,12 +281,7 @@ namespace SoltaRix.OCR.ViewModels.Services
         /// </summary>
         private static ImagePreviewViewModel GetViewModel(object obj)
         {
-            ImagePreviewViewModel vm = obj as ImagePreviewViewModel;
-            if (vm == null && obj is FrameworkElement)
-            {
-                vm = ((FrameworkElement)obj).DataContext as ImagePreviewViewModel;
-            }
-            return vm ?? ViewModelLocator.GetInstance().ImagePreviewViewModel;
+            return obj as ImagePreviewViewModel ?? ViewModelLocator.GetInstance().ImagePreviewViewModel;
         }
 
         /// <summary>
@@ -317,15 +312,8 @@ namespace SoltaRix.OCR.ViewModels.Services
             vm.IsLoading = true;
             try
             {
-                BitmapImage image = new BitmapImage();
-                using (Stream stream = new MemoryStream(File.ReadAllBytes(path)))
-                {
-                    image.BeginInit();
-                    image.CacheOption = BitmapCacheOption.OnLoad;
-                    image.StreamSource = stream;
-                    image.EndInit();
-                    image.Freeze();
-                }
+                BitmapImage image = SoltaRix.ViewModels.Services.SubWindows.CheckToolsViewModelServices.PathToIcon(path);
+                image.Freeze();
                 vm.ShowImagePath = path;
                 vm.CurrentImageSource = image;
                 vm.OriginalWidth = image.PixelWidth;

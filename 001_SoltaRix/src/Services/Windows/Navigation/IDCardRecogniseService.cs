@@ -133,19 +133,15 @@ namespace SoltaRix.Services.Windows.Navigation
         }
 
         /// <summary>
-        /// Creates the workbook with one sheet; the keys of header, when there are any, are its
-        /// first row. An empty header is written by the first AppendData.
+        /// Creates the workbook with one empty sheet; its header row is written by the first
+        /// AppendData. Every caller passes an empty header.
         /// </summary>
         public static bool CreateExcel(string filePath, Dictionary<string, string> header)
         {
             try
             {
                 var workbook = new HSSFWorkbook();
-                ISheet sheet = workbook.CreateSheet("Sheet1");
-                if (header != null && header.Count > 0)
-                {
-                    WriteRow(sheet.CreateRow(0), header.Keys.Concat(new[] { ImageColumn }));
-                }
+                workbook.CreateSheet("Sheet1");
                 Save(workbook, filePath);
                 return true;
             }
@@ -216,15 +212,6 @@ namespace SoltaRix.Services.Windows.Navigation
             }
             Save(workbook, filePath);
             return true;
-        }
-
-        private static void WriteRow(IRow row, IEnumerable<string> cells)
-        {
-            int i = 0;
-            foreach (var cell in cells)
-            {
-                row.CreateCell(i++).SetCellValue(cell);
-            }
         }
 
         private static void Save(IWorkbook workbook, string filePath)

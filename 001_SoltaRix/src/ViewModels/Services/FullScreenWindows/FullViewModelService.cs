@@ -25,11 +25,7 @@ namespace SoltaRix.ViewModels.Services.FullScreenWindows
         public static void WinClose(EventCommandParameter param)
         {
             // Like the visualizer full screen, only the active window is closed.
-            Window full = param.Parameter as Window;
-            if (full != null && full.IsActive)
-            {
-                full.Close();
-            }
+            FullWindows.VPFullScreenViewModelService.WinClose(param);
         }
 
         public static void WinLoaded(EventCommandParameter param)

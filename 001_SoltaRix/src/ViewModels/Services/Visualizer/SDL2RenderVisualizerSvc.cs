@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Runtime.InteropServices;
 using PreViewControl;
 using PreViewControl.SDL2_CS;
 using SDL2;
@@ -80,10 +79,10 @@ namespace SoltaRix.ViewModels.Services.Visualizer
             foreach (var pane in paneDevs.Where(p => p.Value == devKey).OrderBy(p => p.Key))
             {
                 IntPtr surface = SDL2Grid.GetSurfaceHandle(pane.Key);
-                RECT rect;
-                if (surface != IntPtr.Zero && GetClientRect(surface, out rect))
+                SDL2Model.RECT rect;
+                if (surface != IntPtr.Zero && SDL2Model.GetClientRect(surface, out rect))
                 {
-                    return new Rectangle(0, 0, rect.Right - rect.Left, rect.Bottom - rect.Top);
+                    return new Rectangle(0, 0, (int)(rect.Right - rect.Left), (int)(rect.Bottom - rect.Top));
                 }
             }
             return Rectangle.Empty;
@@ -116,17 +115,5 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         {
             SDLRenderSvc.SDL2_CloseDesktopDetect(devKey);
         }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct RECT
-        {
-            public int Left;
-            public int Top;
-            public int Right;
-            public int Bottom;
-        }
-
-        [DllImport("user32.dll")]
-        private static extern bool GetClientRect(IntPtr hwnd, out RECT rect);
     }
 }
