@@ -2,6 +2,7 @@ using SoltaRix.EventHandlers.NavigationBar;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Helpers;
+using SoltaRix.Helpers.CmOCR;
 using SoltaRix.Helpers.Record;
 using SoltaRix.Models.VideoManager;
 using SoltaRix.ViewModels.NavigationBar;
@@ -288,6 +289,19 @@ namespace SoltaRix.ViewModels.Visualizer
                 VRecordHelper.Instance.GetAllMicrophoneName();
             });
             Task.Factory.StartNew(() => App.UpdateCheck(App.SoftwareModel.CheckUpdateBaseUrl, LanguageSetHelper.LanguageKey));
+            // The OCR engine (text, Word, Excel and EPUB exports, the languages of the export
+            // dialog) starts on a worker thread. A failure there is only logged.
+            Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    CmOCRProcessHelper.Init();
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogError(ex.Message + "\r\n" + ex.StackTrace);
+                }
+            });
             // Publishing Photo as the previous page forces the Visualizer page to go through a
             // full navigation change on first load.
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Publish(this, new NavigationSelectionChangedEventArgs
