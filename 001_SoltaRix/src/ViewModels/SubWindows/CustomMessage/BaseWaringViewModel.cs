@@ -12,8 +12,8 @@ namespace SoltaRix.ViewModels.SubWindows.CustomMessage
     public class BaseWaringViewModel : BaseViewModel
     {
         /// <summary>
-        /// The answer to the last warning closed by its buttons: true for confirm, false for
-        /// cancel. Read after ShowDialog returns; one answer is held at a time.
+        /// The answer to the last warning: true only when it was closed by confirm; a new
+        /// WarningDialog starts at false. Read after ShowDialog returns; one answer is held at a time.
         /// </summary>
         public static bool ConfirmClick;
 

@@ -1,4 +1,5 @@
 using System.Windows;
+using SoltaRix.ViewModels.SubWindows.CustomMessage;
 
 namespace SoltaRix.Views.SubWindows.CustomMessage
 {
@@ -13,6 +14,9 @@ namespace SoltaRix.Views.SubWindows.CustomMessage
         public WarningDialog()
         {
             InitializeComponent();
+            // Each dialog answers no until its OK button is pressed, so closing it with X or
+            // Alt+F4 answers no.
+            BaseWaringViewModel.ConfirmClick = false;
             this.Loaded += WarningDialog_Loaded;
         }
 
