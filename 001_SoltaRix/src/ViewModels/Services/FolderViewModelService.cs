@@ -1170,7 +1170,17 @@ namespace SoltaRix.ViewModels.Services
                
                 Task.Factory.StartNew(() =>
                 {
-                    string allUrlLink = shareImage.ShareImages(uploadImageList);
+                    // A check or upload that fails (e.g. a server that can't be reached) gives no
+                    // link, so the failure branch below closes the QR window.
+                    string allUrlLink = string.Empty;
+                    try
+                    {
+                        allUrlLink = shareImage.ShareImages(uploadImageList);
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.LogError(ex);
+                    }
                     if (!string.IsNullOrEmpty(allUrlLink))
                     {
                         string qrFilePath = shareImage.CreateQr(allUrlLink);
