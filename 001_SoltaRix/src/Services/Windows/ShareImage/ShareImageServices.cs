@@ -8,6 +8,10 @@ namespace SoltaRix.Services.Windows.ShareImage
     using SoltaRix.Views.SubWindows;
     using LanleVel.MVVM.Framework;
     using System.Collections.Generic;
+    using System.Drawing;
+    using System.Drawing.Imaging;
+    using System.IO;
+    using QRCoder;
     using global::SoltaRix.Consts;
 
     /// <summary>
@@ -120,9 +124,16 @@ namespace SoltaRix.Services.Windows.ShareImage
         /// </summary>
         public string CreateQr(string linkAddreass)
         {
-            // Each call returns a fresh temporary .jpg path for the QR image.
+            // Each call writes the link's QR code to a fresh temporary .jpg and returns its path.
             string tmpfileName = PathHelper.GenerateTempFileName(".jpg");          
-
+            Directory.CreateDirectory(Path.GetDirectoryName(tmpfileName));
+            using (QRCodeGenerator generator = new QRCodeGenerator())
+            using (QRCodeData data = generator.CreateQrCode(linkAddreass, QRCodeGenerator.ECCLevel.Q))
+            using (QRCode qrCode = new QRCode(data))
+            using (Bitmap bitmap = qrCode.GetGraphic(10))
+            {
+                bitmap.Save(tmpfileName, ImageFormat.Jpeg);
+            }
             return tmpfileName;
         }
 
