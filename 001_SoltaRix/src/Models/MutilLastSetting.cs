@@ -18,8 +18,16 @@ namespace SoltaRix.Models
     public class MutilLastSetting : ILastSetting
     {
         /// <summary>
+        /// Sub-folder of the configuration folder holding the custom hotkeys
+        /// (LastSettingHelper.LastSettingsCustomKeyDic): one file per hotkey, in the same layout,
+        /// with CustomHot_Key (the language key of its action), CustomHot_KeyIsShow and
+        /// CustomHot_KeyBoard; the file's path is the hotkey's CustomPath.
+        /// </summary>
+        public const string CustomHotKeyFolder = "CustomHotKey";
+
+        /// <summary>
         /// Reads every XML file of the folder; a key found in two files keeps the first value.
-        /// A file that cannot be read is logged and skipped.
+        /// A file that cannot be read is logged and skipped. The custom hotkeys are read too.
         /// </summary>
         public Dictionary<string, string> ReadLastSetting()
         {
@@ -50,11 +58,24 @@ namespace SoltaRix.Models
                     LogHelper.LogError(ex);
                 }
             }
+            string customFolder = Path.Combine(folder, CustomHotKeyFolder);
+            foreach (string file in Directory.Exists(customFolder) ? Directory.GetFiles(customFolder, "*.xml") : new string[0])
+            {
+                try
+                {
+                    LastSettingHelper.LastSettingsCustomKeyDic[file] = ReadFile(file).ToDictionary(p => p.Key, p => p.Value);
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogError(ex);
+                }
+            }
             return settings;
         }
 
         /// <summary>
-        /// Writes each file's keys back to it; keys that no file holds go to lastsetting.xml.
+        /// Writes each file's keys back to it; keys that no file holds go to lastsetting.xml. Each
+        /// custom hotkey is written back to its own file.
         /// </summary>
         public bool UnloadLastSetting()
         {
@@ -74,6 +95,10 @@ namespace SoltaRix.Models
                     placed.UnionWith(keys);
                 }
                 WriteFile(LastSettingHelper.LastSettingPath, current.Where(p => !placed.Contains(p.Key)));
+                foreach (var customKey in LastSettingHelper.LastSettingsCustomKeyDic)
+                {
+                    WriteFile(customKey.Key, customKey.Value);
+                }
                 return true;
             }
             catch (Exception ex)
