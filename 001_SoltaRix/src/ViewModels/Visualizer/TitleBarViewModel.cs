@@ -118,8 +118,8 @@ namespace SoltaRix.ViewModels.Visualizer {
         }
 
         /// <summary>
-        /// Both size buttons start collapsed; one of them only becomes visible after a maximise,
-        /// restore or double click sets them.
+        /// Both size buttons start collapsed; FollowWindowState shows one of them after the main
+        /// window's state from then on.
         /// </summary>
         private Visibility maxSizeButtonVisibility = Visibility.Collapsed;
         private Visibility normalSizeButtonVisibility = Visibility.Collapsed;
@@ -493,6 +493,21 @@ namespace SoltaRix.ViewModels.Visualizer {
             NormalSizeButtonVisibility = Visibility.Collapsed;
             MaxSizeButtonVisibility = Visibility.Visible;
             IsNormalSize = true;
+        }
+
+        /// <summary>
+        /// Keeps the maximise and restore buttons in step with the window's state, whatever
+        /// changes it: the buttons, a double click, a drag off the maximised window or the system.
+        /// </summary>
+        internal void FollowWindowState(Window win) {
+            win.StateChanged += (s, e) => ShowSizeButtons(win.WindowState);
+            ShowSizeButtons(win.WindowState);
+        }
+
+        private void ShowSizeButtons(WindowState state) {
+            IsNormalSize = state != WindowState.Maximized;
+            NormalSizeButtonVisibility = IsNormalSize ? Visibility.Collapsed : Visibility.Visible;
+            MaxSizeButtonVisibility = IsNormalSize ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void MaxSize(EventCommandParameter parameter) {

@@ -323,6 +323,7 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 SoltaRix.Services.VisualizerNavigation.CtrSizeSvc.InitCtrSize(new WindowInteropHelper(ViewModelLocator.MainViewInstance).Handle, 1920, 1080);
                 InitCtrSize();
+                TitleBarViewModel.FollowWindowState(ViewModelLocator.MainViewInstance);
             }
             
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 using LanleVel.MVVM.Framework;
@@ -47,8 +48,16 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         }
 
         /// <summary>
-        /// A maximized window is restored first, placed by IScreen at the mouse, then dragged;
-        /// DragMove returns when the button is released.
+        /// The maximized window pressed on, until the press moves far enough to start a drag or
+        /// the button is released.
+        /// </summary>
+        private Window pressedWin;
+        private Point pressPoint;
+
+        /// <summary>
+        /// A normal window is dragged at once; DragMove returns when the button is released. A
+        /// maximized window stays as it is until the pressed mouse moves (DragFromMaximized), so
+        /// a plain press or a double click does not restore it.
         /// </summary>
         public virtual void MouseLeftButtonDown(Window win)
         {
@@ -58,18 +67,50 @@ namespace SoltaRix.ViewModels.Services.Visualizer
             }
             if (win.WindowState == WindowState.Maximized)
             {
-                Point mouse = win.PointToScreen(Mouse.GetPosition(win));
-                win.WindowState = WindowState.Normal;
-                IocContainer.Resolve<IScreen>().MultiDragMoveWhenMaximized(win, mouse);
+                MouseLeftButtonUp();
+                pressedWin = win;
+                pressPoint = Mouse.GetPosition(win);
+                win.MouseMove += DragFromMaximized;
+                return;
             }
             win.DragMove();
         }
 
         /// <summary>
-        /// DragMove ends the drag by itself when the button is released.
+        /// Once the pressed mouse has moved the system drag distance, the maximized window is
+        /// restored, placed by IScreen at the mouse, and dragged.
+        /// </summary>
+        private void DragFromMaximized(object sender, MouseEventArgs e)
+        {
+            Window win = (Window)sender;
+            Vector moved = e.GetPosition(win) - pressPoint;
+            if (e.LeftButton != MouseButtonState.Pressed || win.WindowState != WindowState.Maximized)
+            {
+                MouseLeftButtonUp();
+                return;
+            }
+            if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance)
+            {
+                return;
+            }
+            MouseLeftButtonUp();
+            Point mouse = win.PointToScreen(e.GetPosition(win));
+            win.WindowState = WindowState.Normal;
+            IocContainer.Resolve<IScreen>().MultiDragMoveWhenMaximized(win, mouse);
+            win.DragMove();
+        }
+
+        /// <summary>
+        /// DragMove ends the drag by itself when the button is released; a press on a maximized
+        /// window that has not moved is let go.
         /// </summary>
         public virtual void MouseLeftButtonUp()
         {
+            if (pressedWin != null)
+            {
+                pressedWin.MouseMove -= DragFromMaximized;
+                pressedWin = null;
+            }
         }
 
         /// <summary>
