@@ -1976,7 +1976,7 @@ namespace SoltaRix.ViewModels.ToolBar
         }
 
         /// <summary> 
-        /// 批注工具
+        /// 设备连接: the connection-type window (USB, AP or STA)
         /// </summary>
         /// <param name="e"></param>
         private void OpenVisualizerTool(object e)
