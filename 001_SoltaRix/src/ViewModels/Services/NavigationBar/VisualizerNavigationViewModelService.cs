@@ -296,7 +296,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         }
 
         /// <summary>
-        /// 拍照: the selected camera writes its frame to the temp source path.
+        /// 拍照: the selected camera writes its frame to the temp source path, through the
+        /// per-device capture, since the main scene stays closed in the visualizer.
         /// </summary>
         public static bool CaptureM(ServiceModel service, VisualizerNavigationViewModel visualizerVm)
         {
@@ -305,7 +306,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             {
                 return false;
             }
-            return visualizerVm.VideoManager.CaptureM(service.SrcPath, device.CurrentDevice);
+            return visualizerVm.VideoManager.GetCapturePicture(service.SrcPath, device.CurrentDevice);
         }
 
         /// <summary>
@@ -438,7 +439,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     {
                         Directory.CreateDirectory(directory);
                     }
-                    return visualizerVm.VideoManager.CaptureM(framePath, device.CurrentDevice);
+                    return visualizerVm.VideoManager.GetCapturePicture(framePath, device.CurrentDevice);
                 }
                 catch (Exception ex)
                 {
