@@ -41,6 +41,16 @@ namespace SoltaRix.ViewModels.NavigationBar
         public ICommand SMExportCommand { get; set; }
 
         /// <summary>
+        /// 开始录像 (record mode)
+        /// </summary>
+        public ICommand StartVideoCommand { get; set; }
+
+        /// <summary>
+        /// 停止录像 (record mode)
+        /// </summary>
+        public ICommand StopVideoCommand { get; set; }
+
+        /// <summary>
         /// 展台参数: the same object as NavigationParameter, with the video and stop-motion
         /// settings on top.
         /// </summary>
@@ -97,6 +107,20 @@ namespace SoltaRix.ViewModels.NavigationBar
             }
         }
         private bool isCheckStopMotion;
+
+        /// <summary>
+        /// 录像模式是否选中
+        /// </summary>
+        public bool IsCheckRecord
+        {
+            get { return isCheckRecord; }
+            set
+            {
+                isCheckRecord = value;
+                RaisePropertyChanged("IsCheckRecord");
+            }
+        }
+        private bool isCheckRecord;
 
         /// <summary>
         /// 定格动画导出弹框是否打开
@@ -299,6 +323,8 @@ namespace SoltaRix.ViewModels.NavigationBar
             CaptureCommand = new DelegateCommand<object>(CaptureClick, CanCapture);
             CaptureTypeCommand = new DelegateCommand<object>(CaptureTypeClick, o => IsLicense && !IsRecording);
             SMExportCommand = new DelegateCommand<object>(o => IsPopExport = true, o => EnableSMExport);
+            StartVideoCommand = new DelegateCommand<object>(StartVideoClick, CanStartVideo);
+            StopVideoCommand = new DelegateCommand<object>(StopVideoClick, o => IsRecording && IsCanStop);
 
             // The licence can change with every device reset, so the latest report wins.
             EventAggregator<VideoLecenseChangedArg>.Instance.Event += (s, e) => IsLicense = e.IsLencense;
@@ -424,6 +450,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
             IsCheckSnapshot = captureType == CaptureType.Normal;
             IsCheckStopMotion = captureType == CaptureType.StopMotion;
+            IsCheckRecord = captureType == CaptureType.Record;
             VisualizerNavigationViewModelService.SwitchCaptureType(this, CurrentCaptureType, captureType);
         }
 
