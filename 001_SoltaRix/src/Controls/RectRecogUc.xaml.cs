@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
+using SoltaRix.EventHandlers.VisualizerPanel;
 
 namespace SoltaRix.Controls
 {
@@ -94,13 +95,20 @@ namespace SoltaRix.Controls
 
             if (e.LeftButton == MouseButtonState.Released)
             {
-                // Capture is released before the event is raised. Handlers read the rectangle from
-                // StartPoint and CurPoint.
+                // Capture is released before the event is raised. The release point ends the
+                // rectangle, which the event carries as an area capture argument in this canvas's
+                // coordinates, whichever way it was dragged.
                 this.ReleaseMouseCapture();
-
+                CurPoint = e.GetPosition(this);
 
                 // Bubbles up from this canvas, with this as the source.
-                var re = new RoutedEventArgs(RectRecogUpEvent, this);
+                var re = new AreaCaptureRoutEventArg()
+                {
+                    RoutedEvent = RectRecogUpEvent,
+                    Source = this,
+                    Rect = new Int32Rect((int)Math.Min(StartPoint.X, CurPoint.X), (int)Math.Min(StartPoint.Y, CurPoint.Y),
+                        (int)Math.Abs(CurPoint.X - StartPoint.X), (int)Math.Abs(CurPoint.Y - StartPoint.Y))
+                };
                 RaiseEvent(re);
 
             }
@@ -130,8 +138,7 @@ namespace SoltaRix.Controls
         /// <summary>
         /// Collapses the polygon to the press point so the previous rectangle disappears. It then
         /// captures the mouse so move and release still arrive after the pointer leaves the canvas.
-        /// CurPoint is not reset, so a press and release with no move leaves it at the end of the
-        /// previous drag.
+        /// CurPoint is set again on release.
         /// </summary>
         void RectRecogUc_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
