@@ -6,6 +6,7 @@ using SoltaRix.Enums;
 using SoltaRix.Enums.VP;
 using SoltaRix.EventHandlers.Folder;
 using SoltaRix.EventHandlers.VisualizerPanel;
+using SoltaRix.Helpers;
 using SoltaRix.Models.Services;
 using SoltaRix.Services;
 using SoltaRix.Services.Windows.SubWindows.TakingPictures;
@@ -61,6 +62,15 @@ namespace SoltaRix.Tests.Visualizer
             Assert.True(entry.IsImage);
             Assert.True(entry.IsProcess);
             Assert.False(string.IsNullOrEmpty(entry.ItemKey));
+        }
+
+        [Fact]
+        public void PrefixWithAReservedCharacterOrOverThirtyCharactersIsRefused()
+        {
+            // UpdateServiceModel shows the invalid-name warning and takes nothing when this fails.
+            Assert.True(PathHelper.Valid("IMG_", 30));
+            Assert.False(PathHelper.Valid("IMG:", 30));
+            Assert.False(PathHelper.Valid(new string('a', 31), 30));
         }
 
         [Fact]
