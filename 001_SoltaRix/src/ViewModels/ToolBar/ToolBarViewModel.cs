@@ -1568,6 +1568,9 @@ namespace SoltaRix.ViewModels.ToolBar
             //橡皮状态
             EraserCommand = new DelegateCommand<EventCommandParameter>(Eraser);
 
+            //回退
+            CalllBackCommand = new DelegateCommand<EventCommandParameter>(CalllBack);
+
             //取消冻结
             UnFreezeVedioCommand = new DelegateCommand<EventCommandParameter>(UnFreezeVedio);
 
@@ -2021,6 +2024,13 @@ namespace SoltaRix.ViewModels.ToolBar
             InitDisappearings();
             //默认选中第一个 即3秒
             ToolBarParameter.CurDisappearinTime = DisappearTimeModels.FirstOrDefault();
+
+            // Nothing is saved before the first close; the model's own pen colour, size and
+            // smooth pen then stay (a missing colour would end SetPen).
+            if (!LastSettingHelper.LastSettings.ContainsKey("Visualizer_LineColor"))
+            {
+                return;
+            }
 
             // The stored tool is applied only when it is not Select. A stored Select leaves
             // DrawType at whatever ToolBarParameter already holds, so the switch below cannot

@@ -281,6 +281,8 @@ namespace SoltaRix.ViewModels.Visualizer
             var toolBarViewModel = ViewModelLocator.GetInstance().ToolBarViewModel;
             toolBarViewModel.ToolBarParameter.IsVisual = true;
             toolBarViewModel.ToolBarParameter.MainVisibility = System.Windows.Visibility.Visible;
+            // Pen colour, size, tool and the disappear times the pens and the whiteboard read.
+            toolBarViewModel.InitVisualParam();
 
             // GetAllMicrophoneName，避免等UI显示扫描音频时延迟
             Task.Factory.StartNew(() =>
