@@ -31,6 +31,8 @@ namespace SoltaRix.Controls
         public VPDragStrokeEnum DragStrokeType;
         private System.Windows.Point StartPoint;
         private bool IsStartDraw;
+        // What each counted drawing added, in order, so undo knows to take a stroke or a child.
+        private List<VPCallBackEnum> callBackList = new List<VPCallBackEnum>();
         /// <summary>
         /// drawAttr is the gray, one-unit, pressure-free pen that is used only for the temporary
         /// lasso hit-test stroke.
@@ -364,9 +366,26 @@ namespace SoltaRix.Controls
                 base.SetValue(DrawColorProperty, value);
             }
         }
-        public static readonly DependencyProperty DrawCountProperty = DependencyProperty.Register("DrawCount", typeof(int), typeof(CustomInkCanvas), new FrameworkPropertyMetadata() { BindsTwoWayByDefault = true });
+        public static readonly DependencyProperty DrawCountProperty = DependencyProperty.Register("DrawCount", typeof(int), typeof(CustomInkCanvas), new FrameworkPropertyMetadata(new PropertyChangedCallback(CustomInkCanvas.DrawCountChanged)) { BindsTwoWayByDefault = true });
+        /// <summary>
+        /// Every canvas shares the view model's count. Only the canvas on screen notes what a new
+        /// drawing added, and removes its last drawing when undo lowers the count.
+        /// </summary>
         private static void DrawCountChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
+            var canvas = d as CustomInkCanvas;
+            if (!canvas.IsVisible)
+            {
+                return;
+            }
+            if ((int)e.NewValue > (int)e.OldValue)
+            {
+                canvas.callBackList.Add(canvas.DrawType == DrawTypeEnum.InputText ? VPCallBackEnum.DrawWithElement : VPCallBackEnum.DrawWithLine);
+            }
+            else
+            {
+                DeleteUIElement(canvas, canvas.callBackList);
+            }
         }
 
         public int DrawCount

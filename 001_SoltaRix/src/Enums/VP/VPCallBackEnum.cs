@@ -2,6 +2,7 @@ namespace SoltaRix.Enums.VP
 {
     public enum VPCallBackEnum
     {
-        DrawWithLine
+        DrawWithLine,
+        DrawWithElement
     }
 }

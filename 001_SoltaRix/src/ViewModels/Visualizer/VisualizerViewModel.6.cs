@@ -1735,7 +1735,8 @@ namespace SoltaRix.ViewModels.Visualizer
         }
 
         /// <summary>
-        /// Undo: one drawing fewer, never below 0. The toolbar publishes it with no argument.
+        /// Undo: one drawing fewer, never below 0; the canvas on screen then removes its last
+        /// drawing (CustomInkCanvas.DrawCountChanged). The toolbar publishes it with no argument.
         /// </summary>
         private void DrawBackEvent(object sender, DrawBackEventArg e)
         {
