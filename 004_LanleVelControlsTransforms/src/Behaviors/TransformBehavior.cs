@@ -128,7 +128,9 @@ namespace LanleVel.Controls.Transforms.Behaviors {
 
         private void ControllerScaleChangedEvent(object sender, ScaleChangedEventArgs args) {
             // The controller reports an absolute scale. The difference from InnerScale gives
-            // SynchronizationScale its increment, e.g. 1.5 requested at 1.2 gives +0.3.
+            // SynchronizationScale its increment, e.g. 1.5 requested at 1.2 gives +0.3. The scale
+            // already shown is the echo of OptimalSize, OriginalSize and SynchronizationScale.
+            if (args.Scale == InnerScale) return;
             SynchronizationScale(null, args.Scale - InnerScale);
         }
 
@@ -606,6 +608,7 @@ namespace LanleVel.Controls.Transforms.Behaviors {
             AssociatedObject.LayoutTransform = this.rotateTransform;
 
             AssociatedObject.Loaded += new RoutedEventHandler(ContentLoaded);
+            if (AssociatedObject.IsLoaded) OptimalSize();
             AssociatedObject.IsManipulationEnabled = true;
             AssociatedObject.MouseLeftButtonDown += AssociatedObjectMouseLeftButtonDown;
             AssociatedObject.MouseMove += AssociatedObjectMouseMove;
