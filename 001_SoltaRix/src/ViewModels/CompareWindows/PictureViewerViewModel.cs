@@ -8,6 +8,7 @@ namespace SoltaRix.ViewModels.CompareWindows
     using SoltaRix.Helpers;
 
     using Microsoft.Win32;
+    using LanleVel.Controls.Transforms.Controllers;
     using LanleVel.Controls.Transforms.Models;
     using LanleVel.MVVM.Framework;
 
@@ -39,6 +40,12 @@ namespace SoltaRix.ViewModels.CompareWindows
         /// Gets or sets IsEnable
         /// </summary>
         public bool IsEnable { get; set; }
+
+        /// <summary>
+        /// The controller of the pane's TransformBehavior (CompareWindow.xaml), driven by the
+        /// properties below.
+        /// </summary>
+        public TransformController Controller { get; private set; }
 
         /// <summary>
         /// Gets or sets the path of the picture
@@ -132,6 +139,11 @@ namespace SoltaRix.ViewModels.CompareWindows
             set
             {
                 this.rotateangle = value;
+                // The controller turns and refits the picture, then swaps its original size on a
+                // quarter turn; the picture's own size is given back to it.
+                this.Controller.Angle = value;
+                this.Controller.OriginalWidth = this.OriginalWidth;
+                this.Controller.OriginalHeight = this.OriginalHeight;
                 this.RaisePropertyChanged("RotateAngle");
             }
         }
@@ -146,6 +158,7 @@ namespace SoltaRix.ViewModels.CompareWindows
             set
             {
                 this.originalWidth = value;
+                this.Controller.OriginalWidth = value;
                 this.RaisePropertyChanged("OriginalWidth");
             }
         }
@@ -160,6 +173,7 @@ namespace SoltaRix.ViewModels.CompareWindows
             set
             {
                 this.originalHeight = value;
+                this.Controller.OriginalHeight = value;
                 this.RaisePropertyChanged("OriginalHeight");
             }
         }
@@ -200,6 +214,7 @@ namespace SoltaRix.ViewModels.CompareWindows
                 {
                     this.scale = value;
                 }
+                this.Controller.Scale = this.scale;
                 this.RaisePropertyChanged("Scale");
             }
         }
@@ -215,6 +230,7 @@ namespace SoltaRix.ViewModels.CompareWindows
             set
             {
                 this.viewMode = value;
+                this.Controller.ViewMode = value;
                 this.RaisePropertyChanged("ViewMode");
             }
         }
@@ -595,6 +611,14 @@ namespace SoltaRix.ViewModels.CompareWindows
         /// <param name="file">The file path</param>
         public PictureViewerViewModel(CompareToolBarPositionEnum position, string file)
         {
+            this.Controller = new TransformController { OriginalWidth = this.OriginalWidth, OriginalHeight = this.OriginalHeight };
+            // The behaviour reports the scale it shows (fit, 1:1, wheel): zoom steps go on from
+            // it, and the fitted scale is the floor.
+            this.Controller.ScaleChangedEvent += (s, e) =>
+            {
+                this.MinScale = this.Controller.MinScale;
+                this.scale = this.Controller.Scale;
+            };
             this.ToolBarPosition = position;
             // An empty or null path makes ReloadFile return early, so the parameterless
             // constructor starts with no picture loaded.
