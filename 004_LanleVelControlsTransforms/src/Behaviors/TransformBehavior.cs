@@ -129,7 +129,8 @@ namespace LanleVel.Controls.Transforms.Behaviors {
         private void ControllerScaleChangedEvent(object sender, ScaleChangedEventArgs args) {
             // The controller reports an absolute scale. The difference from InnerScale gives
             // SynchronizationScale its increment, e.g. 1.5 requested at 1.2 gives +0.3. The scale
-            // already shown is the echo of OptimalSize, OriginalSize and SynchronizationScale.
+            // already shown is the echo of OptimalSize, OriginalSize and SynchronizationScale
+            // setting Controller.Scale, and is not applied again.
             if (args.Scale == InnerScale) return;
             SynchronizationScale(null, args.Scale - InnerScale);
         }
@@ -608,6 +609,7 @@ namespace LanleVel.Controls.Transforms.Behaviors {
             AssociatedObject.LayoutTransform = this.rotateTransform;
 
             AssociatedObject.Loaded += new RoutedEventHandler(ContentLoaded);
+            // Attached to an element that has already loaded, it fits now.
             if (AssociatedObject.IsLoaded) OptimalSize();
             AssociatedObject.IsManipulationEnabled = true;
             AssociatedObject.MouseLeftButtonDown += AssociatedObjectMouseLeftButtonDown;

@@ -623,9 +623,10 @@ namespace SoltaRix.ViewModels.CompareWindows
             // An empty or null path makes ReloadFile return early, so the parameterless
             // constructor starts with no picture loaded.
             this.ReloadFile(file);
-            // ViewMode is set to Free first and then to Optimal, so that a PropertyChanged for
-            // Optimal is raised even when the mode was already Optimal. This forces the view to
-            // refit. The same pair appears after every load.
+            // ViewMode is set to Free first and then to Optimal, so that the controller hears a
+            // change to Optimal even when the mode was already Optimal. This makes an attached
+            // behaviour refit; the pane is fitted anyway when it attaches. The same pair appears
+            // after every load.
             this.ViewMode   = ViewMode.Free;
             this.ViewMode   = ViewMode.Optimal;
             // While no file path is set, this permanently forces IsEnable to false. The guarded
