@@ -130,8 +130,9 @@ namespace LanleVel.Controls.Transforms.Behaviors {
             // The controller reports an absolute scale. The difference from InnerScale gives
             // SynchronizationScale its increment, e.g. 1.5 requested at 1.2 gives +0.3. The scale
             // already shown is the echo of OptimalSize, OriginalSize and SynchronizationScale
-            // setting Controller.Scale, and is not applied again.
-            if (args.Scale == InnerScale) return;
+            // setting Controller.Scale, and is not applied again (Equals also matches the NaN
+            // scale of a picture whose size could not be read, 0x0).
+            if (args.Scale.Equals(InnerScale)) return;
             SynchronizationScale(null, args.Scale - InnerScale);
         }
 
