@@ -242,12 +242,14 @@ namespace SoltaRix
             ResolutionHelper.LoadResolutions();
             
             // SDK init runs off the UI thread so startup is not held by device discovery.
-            // Resolutions are loaded before it starts, on the calling thread.
+            // Resolutions are loaded before it starts, on the calling thread. IsOnInitSDK is set
+            // here, before the window can load, so no device-list switch runs (and reads
+            // LoadSDKRes) until InitService has answered.
+            IsOnInitSDK = true;
             Task.Factory.StartNew(() =>
             {
                 try
                 {
-                    IsOnInitSDK = true;
                     // Always true; it is passed through to SetUIByDevice unchanged.
                     bool isStartToVisual = true;
                     LogHelper.LogInfo("Init SDK...");

@@ -258,7 +258,10 @@ namespace SoltaRix.ViewModels.Visualizer
         }
         #endregion
         /// <summary>
-        /// Device-change notifications are registered only once device init has succeeded.
+        /// Device-change notifications are registered only once device init has succeeded. The
+        /// device-list switch requested here is the first one at start-up (see
+        /// VisualizerViewModel.NavigationSelectionChanged), so the licence check it runs reads
+        /// InitService's answer.
         /// </summary>
         private void DeviceInitSucessEventArg(object arg1, DeviceInitSucessEventArg arg2)
         {

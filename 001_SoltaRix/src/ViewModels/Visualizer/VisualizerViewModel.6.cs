@@ -1529,7 +1529,9 @@ namespace SoltaRix.ViewModels.Visualizer
         /// <summary>
         /// Entering the visualizer switches the cameras to its device list; leaving it gives them
         /// back to the main scene. SwitchDeviceListModelSvc does the switch and answers with
-        /// YNModelChangedEvent.
+        /// YNModelChangedEvent. While the camera SDK is still starting, the switch is left to
+        /// VisualMainViewModel's DeviceInitSucessEvent, which comes after InitService has
+        /// answered, so the switch service's one-time licence check reads that answer.
         /// </summary>
         private void NavigationSelectionChanged(object sender, NavigationSelectionChangedEventArgs e)
         {
@@ -1540,6 +1542,10 @@ namespace SoltaRix.ViewModels.Visualizer
                     return;
                 }
                 DeviceOpManager.DeviceListModel = DeviceListModelEnum.ListModel;
+                if (App.IsOnInitSDK)
+                {
+                    return;
+                }
                 SwitchDeviceListModelSvc.Instance.WakeUp(new SwitchDeviceListModel()
                 {
                     ModelEnum = DeviceListModelEnum.ListModel,
