@@ -6,6 +6,7 @@ using SoltaRix.Helpers.CmImage;
 using SoltaRix.Models.Visualizer;
 using SoltaRix.ViewModels;
 using SoltaRix.ViewModels.Services.Visualizer;
+using SoltaRix.ViewModels.VideoManager;
 
 namespace SoltaRix.Services.Visualizer
 {
@@ -27,8 +28,22 @@ namespace SoltaRix.Services.Visualizer
         {
         }
 
+        /// <summary>
+        /// The empty pane paneIndex now holds device devKey (the visualizer filled its model): the
+        /// device draws its frames and the pane shows the current one at once; later ones reach it
+        /// as the device's frame changes.
+        /// </summary>
         public void SetEmptyViewToVideo(int devKey, int paneIndex)
         {
+            var device = DeviceListOps.Instance.DeviceList?.FirstOrDefault(o => o.CurrentDevice != null && o.CurrentDevice.Key == devKey);
+            var groups = ViewModelLocator.GetInstance().VisualizerViewModel.VisualizerModels;
+            var pane = groups?.Where(g => g.SubItems != null).SelectMany(g => g.SubItems).ElementAtOrDefault(paneIndex);
+            if (device == null || pane == null)
+            {
+                return;
+            }
+            DeviceListOps.Instance.SetRGBDrawStatus(devKey, true);
+            pane.RefreshView(device.VideoFrame);
         }
 
         /// <summary>

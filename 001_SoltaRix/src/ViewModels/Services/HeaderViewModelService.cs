@@ -3,6 +3,7 @@ using SoltaRix.Moodels;
 using SoltaRix.Services;
 using SoltaRix.ViewModels.HeaderBar;
 using SoltaRix.ViewModels.Services.Visualizer;
+using SoltaRix.ViewModels.VideoManager;
 using SoltaRix.Views.Messages;
 using SoltaRix.Views.SubWindows;
 using LanleVel.Log;
@@ -278,6 +279,8 @@ namespace SoltaRix.ViewModels.Services
         /// at once; Shutdown then closes every window, the main one included, raising its Closing
         /// and Closed events (a cancel in Closing is ignored during shutdown), and ends the
         /// application. Anything to save on exit belongs in the main window's Closing handler.
+        /// Then, as the BelsaNex exit does, the cameras are closed and the camera SDK is
+        /// uninitialised, unless its init is still running.
         /// Without isExit only win closes. A second call during shutdown does nothing.
         /// </summary>
         public static void CloseWindow(Window win, bool isExit)
@@ -298,6 +301,19 @@ namespace SoltaRix.ViewModels.Services
             App.IsClosing = true;
             LogHelper.LogInfo("app closing");
             Application.Current.Shutdown();
+            try
+            {
+                if (!App.IsOnInitSDK)
+                {
+                    var videoManager = ViewModelLocator.GetInstance().VideoManagerViewModel;
+                    DeviceListOps.Instance.ClearDevices(videoManager);
+                    DeviceListOps.Instance.UnloadSDK(videoManager);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+            }
         }
 
         /// <summary>

@@ -171,15 +171,16 @@ namespace SoltaRix.ViewModels.VideoManager
                     }
                 }
 
-                // When there are no devices, a placeholder MainDevice(0) keeps CurSelectedDevice
-                // non-null for WriteLastsetting and other callers.
+                // When there are no devices, a placeholder MainDevice(0) with an empty device
+                // keeps CurSelectedDevice and its CurrentDevice non-null for WriteLastsetting and
+                // other callers.
                 if (DeviceList.Count > 0)
                 {
                     videoManager.SetMainDeviceEnable();
                 }
                 else
                 {
-                    CurSelectedDevice = new MainDevice(0);
+                    CurSelectedDevice = new MainDevice(0) { CurrentDevice = new DeviceModel() };
                 }
             }
             catch(Exception ex)

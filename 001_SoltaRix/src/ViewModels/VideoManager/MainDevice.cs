@@ -1,5 +1,6 @@
 using SoltaRix.Helpers;
 using SoltaRix.Models;
+using SoltaRix.Models.VideoManager;
 using SoltaRix.Services;
 using System;
 using System.Windows.Threading;
@@ -34,6 +35,9 @@ namespace SoltaRix.ViewModels.VideoManager
         /// frames (camGetDevYuvFormat plus one).</param>
         public MainDevice(int drawType) : base(drawType)
         {
+            // Empty, not null, until a camera opens, so a device that never opened (the no-camera
+            // placeholder, a failed open, a cancelled login) still has a resolution to save.
+            CurrentResolution = new ResolutionModel();
         }
 
         protected override FrameReceivedHandle PreviewHandle

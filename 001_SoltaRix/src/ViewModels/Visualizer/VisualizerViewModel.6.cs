@@ -49,6 +49,10 @@ namespace SoltaRix.ViewModels.Visualizer
             // The preview starts in plain snapshot mode, so the first resolution change does not
             // take the recording (H.264) path.
             CurrentCaptureType = CaptureType.Normal;
+            // An empty pane stands until a camera is shown, so the tabs have a current pane
+            // whatever the devices; a camera found later replaces it (DeviceStateChangedEvent).
+            AddMainFrame(null);
+            CurVisualModel = VisualizerModels[0].SubItems[0];
         }
 
         #endregion
@@ -310,12 +314,18 @@ namespace SoltaRix.ViewModels.Visualizer
         }
 
         /// <summary>
-        /// The single frame of the normal preview, showing the selected device.
+        /// The single frame of the normal preview, showing the selected device, or the first device
+        /// when the selected one is not listed (the placeholder kept while there is no camera).
         /// </summary>
         private void AddOneMainFrame()
         {
             var deviceListOps = DeviceListOps.Instance;
-            AddMainFrame(deviceListOps.CurSelectedDevice ?? deviceListOps.DeviceList?.FirstOrDefault());
+            var device = deviceListOps.CurSelectedDevice;
+            if (device == null || device.CurrentDevice == null || GetDeviceByKey(device.CurrentDevice.Key) != device)
+            {
+                device = deviceListOps.DeviceList?.FirstOrDefault();
+            }
+            AddMainFrame(device);
         }
 
         /// <summary>
@@ -446,13 +456,14 @@ namespace SoltaRix.ViewModels.Visualizer
         }
 
         /// <summary>
-        /// Selects the frame of the selected device, or the first frame showing a device.
+        /// Selects the frame of the selected device, or the first frame showing a device when the
+        /// selected one is not listed or not shown.
         /// </summary>
         private void SetSelectedDevice(DeviceListOps deviceListOps)
         {
             var frames = GetAllFrames();
             var device = deviceListOps.CurSelectedDevice;
-            if (device == null || device.CurrentDevice == null || !frames.Any(o => o.IsVideoModel && o.Key == device.CurrentDevice.Key))
+            if (device == null || device.CurrentDevice == null || GetDeviceByKey(device.CurrentDevice.Key) != device || !frames.Any(o => o.IsVideoModel && o.Key == device.CurrentDevice.Key))
             {
                 var first = frames.FirstOrDefault(o => o.IsVideoModel && o.Key >= 0);
                 device = first == null ? null : GetDeviceByKey(first.Key);
@@ -1632,7 +1643,8 @@ namespace SoltaRix.ViewModels.Visualizer
 
         /// <summary>
         /// Split screen on takes the toolbar's split style (left/right when it names none); off
-        /// goes back to the one-frame preview.
+        /// goes back to the one-frame preview. The whiteboard empties the panes (ClearAllModes), so
+        /// with no pane the layout is built again even when it is already the one wanted.
         /// </summary>
         private void SplitStatusChangedEvent(object sender, SplitStatusChangedEventArg e)
         {
@@ -1644,12 +1656,12 @@ namespace SoltaRix.ViewModels.Visualizer
                 {
                     style = VisualPreviewEnum.LeftRightSplit;
                 }
-                if (style != this.PreviewType)
+                if (style != this.PreviewType || VisualizerModels.Count == 0)
                 {
                     SetScreenType(style);
                 }
             }
-            else if (this.PreviewType != VisualPreviewEnum.Normal)
+            else if (this.PreviewType != VisualPreviewEnum.Normal || VisualizerModels.Count == 0)
             {
                 SetScreenType(VisualPreviewEnum.Normal);
             }
