@@ -1357,7 +1357,7 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 return;
             }
-            int winKey = SDL2Grid.GetSurfaceHandle(GetIndexById(item.Uid)).ToInt32();
+            int winKey = SDL2Pane.GetSurfaceHandle(GetIndexById(item.Uid)).ToInt32();
             item.SetFreeZeen(device, winKey, item.IsFreenZeenVideo);
         }
 
@@ -1747,8 +1747,10 @@ namespace SoltaRix.ViewModels.Visualizer
                 IsFontItalics = e.IsItalics;
                 IsFontUnderLine = e.IsUnderLine;
             }
-            // In move mode the canvas lets the mouse through to the frames.
-            IsCanvasEdit = e.DrawType != DrawTypeEnum.Move;
+            // The canvas takes the mouse only while one of its tools (pen, shape, text, eraser,
+            // select) is on; in move mode, and for the frames' own FigTrans and magnifier tools,
+            // it lets the mouse through to the frames.
+            IsCanvasEdit = e.DrawType != DrawTypeEnum.Move && e.DrawType != DrawTypeEnum.FigTrans && e.DrawType != DrawTypeEnum.Magnifier;
             IsOpenMouseForFigTrans = e.DrawType == DrawTypeEnum.FigTrans;
         }
 

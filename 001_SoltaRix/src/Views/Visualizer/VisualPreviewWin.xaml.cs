@@ -15,15 +15,27 @@ namespace SoltaRix.Views.Visualizer
     /// </summary>
     public partial class VisualPreviewWin : Window
     {
-        public VisualPreviewWin()
+        public VisualPreviewWin() : this(App.RenderMode)
+        {
+        }
+
+        /// <summary>
+        /// mode Overlay gives the form the SDL2 panes show their video in (SDL2Pane).
+        /// </summary>
+        public VisualPreviewWin(Enums.SRenderMode mode)
         {
             InitializeComponent();
             this.Title = App.SoftwareModel.Soft_Name;
             this.Loaded += Window_Loaded;
             // Overlay mode hosts only the native video surface sized to the window; every other
             // mode hosts the full interface with drag-and-drop.
-            if (App.RenderMode == Enums.SRenderMode.Overlay)
+            if (mode == Enums.SRenderMode.Overlay)
             {
+                // It lies behind the main window and never takes the focus, the taskbar or a
+                // frame of its own.
+                ShowInTaskbar = false;
+                ShowActivated = false;
+                ResizeMode = ResizeMode.NoResize;
                 SDL2Grid grid = new SDL2Grid();
                 // Binds to the element named "Win", so the surface follows the window's actual
                 // size as it resizes.
@@ -48,9 +60,8 @@ namespace SoltaRix.Views.Visualizer
 
                 AddChild(grid);
                 // AllowsTransparency can only be set before the window is first shown, which is
-                // why it is set here in the constructor. A transparent window shows no native child
-                // windows, so the SDL2 panes' surfaces need it off.
-                AllowsTransparency = App.RenderMode != Enums.SRenderMode.SDL2;
+                // why it is set here in the constructor.
+                AllowsTransparency = true;
             }
         }
 

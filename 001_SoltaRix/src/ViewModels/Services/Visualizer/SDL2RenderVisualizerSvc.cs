@@ -11,8 +11,8 @@ using SoltaRix.Helpers.CmImage;
 namespace SoltaRix.ViewModels.Services.Visualizer
 {
     /// <summary>
-    /// The SDL2 renderer: each pane is an SDL2Grid whose native surface SDL draws a device into
-    /// (PreViewControl.SDLRenderSvc).
+    /// The SDL2 renderer: each pane is an SDL2Pane whose video window holds the native surface
+    /// SDL draws a device into (PreViewControl.SDLRenderSvc).
     /// </summary>
     public class SDL2RenderVisualizerSvc : IRenderVisulizerOptionSvc
     {
@@ -34,7 +34,7 @@ namespace SoltaRix.ViewModels.Services.Visualizer
             foreach (var item in devPanes)
             {
                 paneDevs[item.Value] = item.Key;
-                IntPtr surface = SDL2Grid.GetSurfaceHandle(item.Value);
+                IntPtr surface = SDL2Pane.GetSurfaceHandle(item.Value);
                 if (surface == IntPtr.Zero)
                 {
                     continue;
@@ -48,7 +48,7 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         public void UpdateViewToDev(int devKey, int paneIndex)
         {
             paneDevs[paneIndex] = devKey;
-            IntPtr surface = SDL2Grid.GetSurfaceHandle(paneIndex);
+            IntPtr surface = SDL2Pane.GetSurfaceHandle(paneIndex);
             if (surface == IntPtr.Zero)
             {
                 return;
@@ -57,8 +57,8 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         }
 
         /// <summary>
-        /// The surface of pane paneIndex has come (SDL2Grid.Loaded, after the layout change the
-        /// pane's device was given for): it shows that device.
+        /// The surface of pane paneIndex has come (its video window has loaded, after the layout
+        /// change the pane's device was given for): it shows that device.
         /// </summary>
         public void PaneLoaded(int paneIndex)
         {
@@ -78,7 +78,7 @@ namespace SoltaRix.ViewModels.Services.Visualizer
         {
             foreach (var pane in paneDevs.Where(p => p.Value == devKey).OrderBy(p => p.Key))
             {
-                IntPtr surface = SDL2Grid.GetSurfaceHandle(pane.Key);
+                IntPtr surface = SDL2Pane.GetSurfaceHandle(pane.Key);
                 SDL2Model.RECT rect;
                 if (surface != IntPtr.Zero && SDL2Model.GetClientRect(surface, out rect))
                 {
