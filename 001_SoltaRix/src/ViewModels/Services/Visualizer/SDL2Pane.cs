@@ -44,6 +44,8 @@ namespace SoltaRix.ViewModels.Services.Visualizer
                     // The surface exists once the video window is first shown: it shows the device
                     // the visualizer gave this pane.
                     overlay.Loaded += (o, a) => (IocContainer.Resolve<IRenderVisulizerOptionSvc>() as SDL2RenderVisualizerSvc)?.PaneLoaded(PaneIndex());
+                    // The application's shutdown closes it too.
+                    overlay.Closed += (o, a) => overlay = null;
                 }
                 IocContainer.Resolve<ITitleBarSvc>().LocationChanged();
             };
@@ -55,12 +57,8 @@ namespace SoltaRix.ViewModels.Services.Visualizer
                 {
                     panes.Remove(this);
                 }
-                if (overlay != null)
-                {
-                    // The surface's SDL2Grid leaves SDL as it unloads with its window.
-                    overlay.Close();
-                    overlay = null;
-                }
+                // The surface's SDL2Grid leaves SDL as it unloads with its window.
+                overlay?.Close();
             };
         }
 
