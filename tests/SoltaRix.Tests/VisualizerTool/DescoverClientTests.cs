@@ -73,7 +73,9 @@ namespace SoltaRix.Tests.VisualizerTool
                 {
                     if (answer)
                     {
-                        Task.Run(() => Answer(responder));
+                        // A thread of its own: the client waits only 1 s for the reply, longer
+                        // than a busy thread pool may take to start a task.
+                        Task.Factory.StartNew(() => Answer(responder), TaskCreationOptions.LongRunning);
                     }
                     start();
                     published.WaitOne(3000);
