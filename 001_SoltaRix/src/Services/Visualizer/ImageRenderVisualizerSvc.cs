@@ -17,15 +17,37 @@ namespace SoltaRix.Services.Visualizer
     public class ImageRenderVisualizerSvc : IRenderVisulizerOptionSvc
     {
         /// <summary>
-        /// Nothing to attach: a pane shows the device whose key its model holds, which the
-        /// visualizer sets before calling.
+        /// Each device of devPanes draws its frames into its pane.
         /// </summary>
         public void AddPreview(Dictionary<int, int> devPanes, VisualPreviewEnum previewType)
         {
+            if (devPanes == null)
+            {
+                return;
+            }
+            foreach (var item in devPanes)
+            {
+                UpdateViewToDev(item.Key, item.Value);
+            }
         }
 
+        /// <summary>
+        /// Device devKey draws its frames (in every device state: the WPF pane has no other
+        /// source) and pane paneIndex, unless frozen, shows them.
+        /// </summary>
         public void UpdateViewToDev(int devKey, int paneIndex)
         {
+            var device = DeviceListOps.Instance.DeviceList?.FirstOrDefault(o => o.CurrentDevice != null && o.CurrentDevice.Key == devKey);
+            if (device == null)
+            {
+                return;
+            }
+            device.IsOpenRGBDraw = true;
+            var pane = GetPanes().ElementAtOrDefault(paneIndex);
+            if (pane != null && !pane.IsFreenZeenVideo)
+            {
+                pane.RefreshView(device.VideoFrame);
+            }
         }
 
         /// <summary>
@@ -51,16 +73,22 @@ namespace SoltaRix.Services.Visualizer
         /// </summary>
         public Rectangle GetFirstContainerRect(int devKey)
         {
+            var pane = GetPanes().OfType<ImageRenderVisualModel>()
+                                 .FirstOrDefault(m => m.Key == devKey);
+            return pane == null ? Rectangle.Empty : new Rectangle(0, 0, pane.PreviewImageRect.Width, pane.PreviewImageRect.Height);
+        }
+
+        /// <summary>
+        /// The visualizer's panes in pane-index order (groups in order, then their sub items).
+        /// </summary>
+        private static IEnumerable<VisualizerModel> GetPanes()
+        {
             var groups = ViewModelLocator.GetInstance().VisualizerViewModel.VisualizerModels;
             if (groups == null)
             {
-                return Rectangle.Empty;
+                return Enumerable.Empty<VisualizerModel>();
             }
-            var pane = groups.Where(g => g.SubItems != null)
-                             .SelectMany(g => g.SubItems)
-                             .OfType<ImageRenderVisualModel>()
-                             .FirstOrDefault(m => m.Key == devKey);
-            return pane == null ? Rectangle.Empty : new Rectangle(0, 0, pane.PreviewImageRect.Width, pane.PreviewImageRect.Height);
+            return groups.Where(g => g.SubItems != null).SelectMany(g => g.SubItems);
         }
 
         /// <summary>
@@ -72,6 +100,9 @@ namespace SoltaRix.Services.Visualizer
             rects = DesktopDetectResult.Parse(rectXml);
         }
 
+        /// <summary>
+        /// OpenSetDesktopDetect drew nothing in the WPF panes, so there is nothing to take away.
+        /// </summary>
         public void CloseDesktopDetect(int devKey)
         {
         }
