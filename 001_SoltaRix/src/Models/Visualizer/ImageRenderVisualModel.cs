@@ -133,6 +133,8 @@ namespace SoltaRix.Models.Visualizer
                 if (value)
                 {
                     IsOneToOne = false;
+                    MOffsetX = 0;
+                    MOffsetY = 0;
                 }
                 RaisePropertyChanged("IsResetLocation");
             }
@@ -156,7 +158,7 @@ namespace SoltaRix.Models.Visualizer
         public ImageRenderVisualModel(string uid)
             : base(uid)
         {
-
+            Scale = MinScale;
         }
 
         /// <summary>
@@ -242,7 +244,7 @@ namespace SoltaRix.Models.Visualizer
 		
 		/// <summary>
 		/// The main view reads the stored delta; any other view writes its delta and flags it, so a
-		/// pan in one view can be mirrored into another.
+		/// pan in one view can be mirrored into another, and moves its picture by it (MOffsetX/Y).
 		/// </summary>
 		public override void OffsetView(bool isMain, ref double offsetX, ref double offsetY)
         {
@@ -255,6 +257,8 @@ namespace SoltaRix.Models.Visualizer
             {
                 this.DeltaOffsetX = offsetX;
                 this.DeltaOffsetY = offsetY;
+                MOffsetX += offsetX;
+                MOffsetY += offsetY;
                 IsOffsetChanged = true;
             }
         }
@@ -336,8 +340,12 @@ namespace SoltaRix.Models.Visualizer
             return CurRotate.RateEnum;
         }
 
+        /// <summary>
+        /// The view scales about the picture's centre, so the centre given is not used.
+        /// </summary>
         public override void SetScaleByAnyCenter(int devKey, double centerX, double centerY, double scaleValue)
         {
+            Scale = System.Math.Max(MinScale, System.Math.Min(MaxScale, Scale * scaleValue));
         }
         #endregion
     }
