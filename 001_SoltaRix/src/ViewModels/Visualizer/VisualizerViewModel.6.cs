@@ -738,7 +738,20 @@ namespace SoltaRix.ViewModels.Visualizer
                         LogHelper.LogInfo("Visual open subcamera failed");
                         return;
                     }
-                    DeviceListOps.Instance.SetRGBDrawStatus(subDevice.CurrentDevice.Key, true);
+                    // The picture-in-picture image has no other source, so the device draws in
+                    // every device state.
+                    subDevice.IsOpenRGBDraw = true;
+                    // Sized as the first commit sizes the sub camera: a quarter of the main
+                    // picture's height at 4:3, at its bottom-right corner.
+                    var mainDevice = GetDeviceByKey(mainKey) ?? subDevice;
+                    var resolution = mainDevice.CurrentPreviewResolution ?? mainDevice.CurrentResolution;
+                    if (resolution != null)
+                    {
+                        PIPCamera.SubCameraHeight = resolution.Height / 4;
+                        PIPCamera.SubCameraWidth = PIPCamera.SubCameraHeight / 0.75;
+                        PIPCamera.SubCameraTopX = resolution.Width - PIPCamera.SubCameraWidth;
+                        PIPCamera.SubCameraTopY = resolution.Height - PIPCamera.SubCameraHeight;
+                    }
                     PIPCamera.CurSubDevice = subDevice.CurrentDevice;
                     PIPCamera.SubCameraFrame = subDevice.VideoFrame;
                     PIPCamera.IsSubCameraVisible = true;
