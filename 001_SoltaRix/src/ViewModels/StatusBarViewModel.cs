@@ -637,11 +637,14 @@ namespace SoltaRix.ViewModels
             {
                 if (e.IsVideoShowing)
                 {
-                    // Devices are appended without a duplicate check, so a repeated event adds the
-                    // same entries again.
+                    // Devices already listed (the visualizer lists its devices here too) are not
+                    // added again.
                     foreach (var device in e.Devices)
                     {
-                        MainDeviceCollection.Add(device.CurrentDevice);
+                        if (!MainDeviceCollection.Contains(device.CurrentDevice))
+                        {
+                            MainDeviceCollection.Add(device.CurrentDevice);
+                        }
                     }
                 }
                 else

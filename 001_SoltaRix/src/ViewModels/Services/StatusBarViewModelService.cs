@@ -171,7 +171,7 @@ namespace SoltaRix.ViewModels.Services
                                // Matches on device Key against the shared device list. If no key
                                // matches, the next line gets null from FirstOrDefault.
                                viewModel.CurrentMainDevice = DeviceListOps.Instance.DeviceList.Where(o => o.CurrentDevice.Key == viewModel.MainDeviceCollection[viewModel.DeviceIndex].Key).FirstOrDefault();
-                               ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel.VisualizerViewModel.SetSelectedFrame(viewModel.CurrentMainDevice.CurrentDevice.Key,(MainDevice)viewModel.CurrentMainDevice);
+                               ViewModelLocator.GetInstance().CommonMainViewModel.VisualMainViewModel.VisualizerViewModel.SelectCameraInPane((MainDevice)viewModel.CurrentMainDevice);
                                // Clears the unselected state once a device has been applied.
                                viewModel.IsUnSelectVideo = false;
                            }

@@ -442,6 +442,10 @@ namespace SoltaRix.ViewModels.Visualizer
                 {
                     this.MainDevices.Add(item.CurrentDevice);
                 }
+                // The status bar offers the same cameras, the one shown chosen.
+                var statusBar = ViewModelLocator.GetInstance().StatusBarViewModel;
+                statusBar.DeviceIndex = this.MainDevices.IndexOf(this.CurVisualModel?.SDevie);
+                statusBar.MainDeviceCollection = this.MainDevices;
 
                 IocContainer.Resolve<IRenderVisulizerOptionSvc>().AddPreview(GetOpenKeys(), VisualPreviewEnum.Normal);
 

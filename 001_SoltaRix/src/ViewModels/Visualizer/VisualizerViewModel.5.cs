@@ -336,6 +336,11 @@ namespace SoltaRix.ViewModels.Visualizer
         /// <param name="parameter"></param>
         private void SelectCamera(EventCommandParameter parameter)
         {
+            // A choice made for the pane by SelectCameraInPane changes this list too.
+            if (isSelectCamera)
+            {
+                return;
+            }
             string strIndex = parameter.Parameter as string;
 
             var e = parameter.EventArgs as SelectionChangedEventArgs;
@@ -371,6 +376,45 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 return;
             }
+            ShowCamera(VMd, preDevice, curDevice);
+        }
+
+        /// <summary>
+        /// The status bar's camera choice (it may call from a worker thread): the selected video
+        /// pane, or the first one, shows device as a choice in the pane's own menu would.
+        /// </summary>
+        public void SelectCameraInPane(MainDevice device)
+        {
+            Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                var frames = GetAllFrames();
+                var pane = frames.FirstOrDefault(o => o.IsVideoModel && o.IsSelected) ?? frames.FirstOrDefault(o => o.IsVideoModel);
+                if (pane == null || device == null || device.CurrentDevice == null)
+                {
+                    return;
+                }
+                if (pane.Key == device.CurrentDevice.Key)
+                {
+                    SetSelectedFrame(pane.Key, device);
+                    return;
+                }
+                isSelectCamera = true;
+                try
+                {
+                    ShowCamera(pane, pane.SDevie, device.CurrentDevice);
+                }
+                finally
+                {
+                    isSelectCamera = false;
+                }
+            }));
+        }
+
+        /// <summary>
+        /// Pane VMd shows curDevice instead of preDevice.
+        /// </summary>
+        private void ShowCamera(VisualizerModel VMd, DeviceModel preDevice, DeviceModel curDevice)
+        {
             // Reselecting the same device key is a no-op.
             if (preDevice == null || curDevice == null || curDevice.Key == preDevice.Key)
             {
