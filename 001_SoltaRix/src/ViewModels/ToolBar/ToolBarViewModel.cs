@@ -2941,10 +2941,10 @@ namespace SoltaRix.ViewModels.ToolBar
             {
                 InkcanvasBackEnabled = true;
             }
-            // After freezing, the button label changes to the unfreeze text. The false argument
-            // pauses the main device scene.
+            // After freezing, the button label changes to the unfreeze text; the visualizer's
+            // current pane freezes.
             FreezeVideoText = LanguageSetHelper.GetLanguage(GenericKey.Key_Visualizer_UnFreezeVideo);
-            DeviceOpManager.PauseDevice(ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene, false);
+            ViewModelLocator.GetInstance().VisualizerViewModel.FreezeCurrentPane(true);
         }
 
         /// <summary>
@@ -2957,10 +2957,9 @@ namespace SoltaRix.ViewModels.ToolBar
             {
                 InkcanvasBackEnabled = true;
             }
-            // The true argument resumes the main device scene, and the label returns to the freeze
-            // text.
+            // The current pane goes live again, and the label returns to the freeze text.
             FreezeVideoText = LanguageSetHelper.GetLanguage(GenericKey.Key_Visualizer_FreezeVideo);
-            DeviceOpManager.PauseDevice(ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene, true);
+            ViewModelLocator.GetInstance().VisualizerViewModel.FreezeCurrentPane(false);
         }
     }
 }

@@ -7,6 +7,7 @@ namespace SoltaRix.ViewModels.Visualizer
     using System.Windows.Input;
     using SoltaRix.Consts;
     using SoltaRix.EventHandlers.NavigationBar;
+    using SoltaRix.EventHandlers.StatusBar;
     using SoltaRix.EventHandlers.VideoManager;
     using SoltaRix.EventHandlers.VisualizerPanel;
     using SoltaRix.Helpers;
@@ -41,6 +42,7 @@ namespace SoltaRix.ViewModels.Visualizer
             EventAggregator<SplitStyleChangedEventArg>.Instance.Event += new Action<object, SplitStyleChangedEventArg>(SplitStyleChangedEvent);
             EventAggregator<SplitStatusChangedEventArg>.Instance.Event += new Action<object, SplitStatusChangedEventArg>(SplitStatusChangedEvent);
             EventAggregator<PIPChangedEventArg>.Instance.Event += new Action<object, PIPChangedEventArg>(PIPChangedEvent);
+            EventAggregator<StatusBarScaleChangedEventArgs>.Instance.Event += new Action<object, StatusBarScaleChangedEventArgs>(StatusBarScaleChangedEvent);
             EventAggregator<NavigationSelectionChangedEventArgs>.Instance.Event += new Action<object, NavigationSelectionChangedEventArgs>(NavigationSelectionChanged);
             EventAggregator<RefreshViewEventArg>.Instance.Event += new Action<object, RefreshViewEventArg>(RefreshView);
             EventAggregator<RemoveOneWhitePageEventArg>.Instance.Event += new Action<object, RemoveOneWhitePageEventArg>(RemoveOneWhitePageEvent);

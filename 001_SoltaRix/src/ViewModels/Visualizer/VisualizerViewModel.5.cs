@@ -387,8 +387,7 @@ namespace SoltaRix.ViewModels.Visualizer
         {
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                var frames = GetAllFrames();
-                var pane = frames.FirstOrDefault(o => o.IsVideoModel && o.IsSelected) ?? frames.FirstOrDefault(o => o.IsVideoModel);
+                var pane = GetCurrentVideoFrame();
                 if (pane == null || device == null || device.CurrentDevice == null)
                 {
                     return;

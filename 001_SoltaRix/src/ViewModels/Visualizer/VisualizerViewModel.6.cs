@@ -13,6 +13,7 @@ using SoltaRix.Enums;
 using SoltaRix.Enums.VideoManager;
 using SoltaRix.Enums.VP;
 using SoltaRix.EventHandlers.NavigationBar;
+using SoltaRix.EventHandlers.StatusBar;
 using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.EventHandlers.VisualizerPanel;
 using SoltaRix.Helpers;
@@ -205,6 +206,16 @@ namespace SoltaRix.ViewModels.Visualizer
         private VisualizerModel GetSelectedItem()
         {
             return GetAllFrames().FirstOrDefault(o => o.IsSelected);
+        }
+
+        /// <summary>
+        /// The pane the tool bar and the status bar act on: the selected video frame, or the
+        /// first video frame when none is selected.
+        /// </summary>
+        private VisualizerModel GetCurrentVideoFrame()
+        {
+            var frames = GetAllFrames();
+            return frames.FirstOrDefault(o => o.IsVideoModel && o.IsSelected) ?? frames.FirstOrDefault(o => o.IsVideoModel);
         }
 
         private MainDevice GetDeviceByKey(int key)
@@ -1385,6 +1396,35 @@ namespace SoltaRix.ViewModels.Visualizer
                 return;
             }
             SetFreezen(item, GetDeviceByKey(item.Key));
+        }
+
+        /// <summary>
+        /// The tool bar's freeze: the current pane freezes, or goes live again, as its own freeze
+        /// choice does.
+        /// </summary>
+        public void FreezeCurrentPane(bool isFreeze)
+        {
+            var item = GetCurrentVideoFrame();
+            if (item == null || item.IsDisableFreeZeenBox)
+            {
+                return;
+            }
+            item.IsFreenZeenVideo = isFreeze;
+            FreeZeenVideo(item.Uid);
+        }
+
+        /// <summary>
+        /// The status bar's zoom: the current pane takes the scale chosen, through the scale its
+        /// zoom slider is bound to.
+        /// </summary>
+        private void StatusBarScaleChangedEvent(object sender, StatusBarScaleChangedEventArgs e)
+        {
+            var item = GetCurrentVideoFrame();
+            if (item == null || e == null)
+            {
+                return;
+            }
+            item.Scale = Math.Max(item.MinScale, Math.Min(item.MaxScale, e.Scale));
         }
 
         /// <summary>
