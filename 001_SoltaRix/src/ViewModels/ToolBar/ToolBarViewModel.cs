@@ -1452,6 +1452,8 @@ namespace SoltaRix.ViewModels.ToolBar
             ToolBarParameter.GridLength = new GridLength(1, GridUnitType.Auto);
             ToolBarParameter.ToolbarGridBrush = Brushes.Transparent;
             ToolBarParameter.ScreenSplitBtnVisible = Visibility.Collapsed;
+            // The magnifier box is offered in the tool bar; it turns the magnifier on and off.
+            ToolBarParameter.MagnifierVisibility = Visibility.Visible;
             ToolBtnVisible = Visibility.Visible;
             //右侧功能栏切换工具按钮显示
             if (App.SoftwareModel.IsHideSwitchTool == 1)

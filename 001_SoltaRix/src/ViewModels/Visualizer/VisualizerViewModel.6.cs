@@ -1829,9 +1829,12 @@ namespace SoltaRix.ViewModels.Visualizer
             MagnifierVisibility = e.IsOpen ? Visibility.Visible : Visibility.Collapsed;
         }
 
+        /// <summary>
+        /// The tool bar sends 0, 1 or 2 (Mini, Mid, Max); the lens magnifies 2, 3 or 4 times.
+        /// </summary>
         private void MagnifierScaleChanged(object sender, VideoMagnifierScaleEventArg e)
         {
-            MagnifierScale = e.MagnifierScale;
+            MagnifierScale = e.MagnifierScale + 2;
         }
 
         private void EraserWidthChanged(object sender, EraserWidthChangedArg e)

@@ -466,7 +466,10 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private int magnifierScale;
+        /// <summary>
+        /// The magnifier's zoom: 2, 3 or 4 for the tool bar's Mini, Mid and Max; Mini at first.
+        /// </summary>
+        private int magnifierScale = 2;
 
         public int MagnifierScale
         {
@@ -536,7 +539,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility curTainVisible;
+        private Visibility curTainVisible = Visibility.Collapsed;
 
         public Visibility CurTainVisible
         {
@@ -614,7 +617,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility figureMaskVisible;
+        private Visibility figureMaskVisible = Visibility.Collapsed;
 
         public Visibility FigureMaskVisible
         {
@@ -629,7 +632,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility ellispeMaskVisible;
+        private Visibility ellispeMaskVisible = Visibility.Collapsed;
 
         public Visibility EllispeMaskVisible
         {
@@ -644,7 +647,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility rightMaskVisible;
+        private Visibility rightMaskVisible = Visibility.Collapsed;
 
         public Visibility RightMaskVisible
         {
@@ -656,7 +659,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility downMaskVisible;
+        private Visibility downMaskVisible = Visibility.Collapsed;
 
         public Visibility DownMaskVisible
         {
@@ -671,7 +674,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility leftMaskVisible;
+        private Visibility leftMaskVisible = Visibility.Collapsed;
 
         public Visibility LeftMaskVisible
         {
@@ -686,7 +689,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility upMaskVisible;
+        private Visibility upMaskVisible = Visibility.Collapsed;
 
         public Visibility UpMaskVisible
         {
