@@ -10,8 +10,6 @@ namespace SoltaRix.Enums.VP
         AP,
         STA,
         RECORDING,
-        None,
-        View,
-        Detected
+        None
     }
 }

@@ -728,7 +728,8 @@ namespace SoltaRix.ViewModels.Visualizer
                     EventAggregator<SplitStatusChangedEventArg>.Instance.Publish(this,
                         new SplitStatusChangedEventArg() { IsOpen = false });
                     toolBarViewModel.ToolBtnVisible = Visibility.Visible;
-                    if (App.DevieStateEnum == DevieStateEnum.Detected)
+                    // Once a device connection is made (any state but None).
+                    if (App.DevieStateEnum != DevieStateEnum.None)
                     {
                         if (DeviceListOps.Instance.DeviceList != null)
                         {

@@ -281,9 +281,9 @@ namespace SoltaRix.ViewModels.Visualizer
 
                 int height = VMd.CurResolution.Height;
 
-                // In View state the camera is closed and reopened at the new size. In any other
-                // state only the device's CurrentResolution is assigned.
-                if (App.DevieStateEnum == DevieStateEnum.View)
+                // A wired camera (any state but the Wi-Fi ones, AP and STA) is closed and reopened
+                // at the new size. A Wi-Fi camera only has its CurrentResolution assigned.
+                if (App.DevieStateEnum != DevieStateEnum.AP && App.DevieStateEnum != DevieStateEnum.STA)
                 {
                     mainDevice.CloseCamera();
 
@@ -425,8 +425,9 @@ namespace SoltaRix.ViewModels.Visualizer
             VMd.Key = curDevice.Key;
 
             var mainDevice = DeviceListOps.Instance.DeviceList[curDevice.Key];
-            // Outside View state the user must pass the login dialog for the chosen device.
-            if (App.DevieStateEnum != DevieStateEnum.View && DeviceListOps.Instance.ShowLoginDialog(mainDevice.CurrentDevice) == false)
+            // For a Wi-Fi camera (AP or STA state) the user must pass the login dialog for the
+            // chosen device.
+            if ((App.DevieStateEnum == DevieStateEnum.AP || App.DevieStateEnum == DevieStateEnum.STA) && DeviceListOps.Instance.ShowLoginDialog(mainDevice.CurrentDevice) == false)
             {
                 VMd.SDevie = preDevice;
                 VMd.Key = preDevice.Key;
@@ -467,7 +468,8 @@ namespace SoltaRix.ViewModels.Visualizer
             var width = LastSettingHelper.ReadValue<int>("Key_PreWidth");
             var height = LastSettingHelper.ReadValue<int>("Key_PreHeight");
             int format = 0;
-            if (App.DevieStateEnum == DevieStateEnum.View)
+            // A wired camera (neither AP nor STA) may record in H.264.
+            if (App.DevieStateEnum != DevieStateEnum.AP && App.DevieStateEnum != DevieStateEnum.STA)
             {
                 if (CurrentCaptureType == CaptureType.Record)
                 {
