@@ -727,7 +727,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 this.PIPCamera.SubCameraFrame = null;
 
                 // A size and format of 0 are passed. A failed open is only logged, and RGB drawing
-                // is still switched on.
+                // is still switched on, in every device state, as the picture in picture has no
+                // other source.
                 if (curMainSubDevice != null && !curMainSubDevice.OpenCamera(0, 0, 0))
                 {
                     LogHelper.LogInfo("Visual switch subcamera to open");
@@ -735,7 +736,8 @@ namespace SoltaRix.ViewModels.Visualizer
 
                 if (curMainSubDevice != null)
                 {
-                    DeviceListOps.Instance.SetRGBDrawStatus(curMainSubDevice.CurrentDevice.Key, true);
+                    curMainSubDevice.IsOpenRGBDraw = true;
+                    this.PIPCamera.SubCameraFrame = curMainSubDevice.VideoFrame;
                 }
             }
         }
