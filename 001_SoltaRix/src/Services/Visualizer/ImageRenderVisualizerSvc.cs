@@ -51,21 +51,12 @@ namespace SoltaRix.Services.Visualizer
         }
 
         /// <summary>
-        /// The empty pane paneIndex now holds device devKey (the visualizer filled its model): the
-        /// device draws its frames and the pane shows the current one at once; later ones reach it
-        /// as the device's frame changes.
+        /// The empty pane paneIndex now holds device devKey (the visualizer filled its model): it
+        /// shows the device as any pane does.
         /// </summary>
         public void SetEmptyViewToVideo(int devKey, int paneIndex)
         {
-            var device = DeviceListOps.Instance.DeviceList?.FirstOrDefault(o => o.CurrentDevice != null && o.CurrentDevice.Key == devKey);
-            var groups = ViewModelLocator.GetInstance().VisualizerViewModel.VisualizerModels;
-            var pane = groups?.Where(g => g.SubItems != null).SelectMany(g => g.SubItems).ElementAtOrDefault(paneIndex);
-            if (device == null || pane == null)
-            {
-                return;
-            }
-            DeviceListOps.Instance.SetRGBDrawStatus(devKey, true);
-            pane.RefreshView(device.VideoFrame);
+            UpdateViewToDev(devKey, paneIndex);
         }
 
         /// <summary>
