@@ -24,6 +24,8 @@ namespace SoltaRix.ViewModels.Services.CompareWindows
         {
             MainViewModelService.IsCanCapture = true;
             CommandManager.InvalidateRequerySuggested();
+            // The lock is static; the next compare window opens unlocked, as its Lock button shows.
+            TransformBehavior.Locked = false;
         }
 
         public static void WinClosing(LanleVel.MVVM.Framework.EventCommandParameter obj)
