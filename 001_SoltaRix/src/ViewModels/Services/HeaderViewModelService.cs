@@ -276,11 +276,12 @@ namespace SoltaRix.ViewModels.Services
         /// The one place where the program closes. With isExit the application shuts down:
         /// SoftClosing and App.IsClosing are set first, so capture loops and hotkeys stop and
         /// CommoMainViewModelService.Close (run again from the main window's Closed event) returns
-        /// at once; Shutdown then closes every window, the main one included, raising its Closing
-        /// and Closed events (a cancel in Closing is ignored during shutdown), and ends the
-        /// application. Anything to save on exit belongs in the main window's Closing handler.
-        /// Then, as the BelsaNex exit does, the cameras are closed and the camera SDK is
-        /// uninitialised, unless its init is still running.
+        /// at once; Shutdown queues the closing of every window, the main one included, raising its
+        /// Closing and Closed events (a cancel in Closing is ignored during shutdown), and the end
+        /// of the application. Anything to save on exit belongs in the main window's Closing
+        /// handler. Before those run, as the BelsaNex exit does, the cameras are closed and the
+        /// camera SDK is uninitialised, unless its init is still running; closing leaves each
+        /// device's current device and resolution, which the last settings read.
         /// Without isExit only win closes. A second call during shutdown does nothing.
         /// </summary>
         public static void CloseWindow(Window win, bool isExit)
