@@ -158,7 +158,7 @@ namespace SoltaRix.Models.Visualizer
         public ImageRenderVisualModel(string uid)
             : base(uid)
         {
-            Scale = MinScale;
+
         }
 
         /// <summary>

@@ -561,7 +561,7 @@ namespace SoltaRix.Models.Visualizer
             set { maxDeviceScale = value; this.RaisePropertyChanged("MaxDeviceScale"); }
         }
 
-        private double scale;
+        private double scale = 1;
         /// <summary>
         /// 最终放大倍数
         /// </summary>

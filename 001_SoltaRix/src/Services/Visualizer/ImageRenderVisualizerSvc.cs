@@ -43,7 +43,7 @@ namespace SoltaRix.Services.Visualizer
                 return;
             }
             device.IsOpenRGBDraw = true;
-            var pane = GetPanes().ElementAtOrDefault(paneIndex);
+            var pane = ViewModelLocator.GetInstance().VisualizerViewModel.GetAllFrames().ElementAtOrDefault(paneIndex);
             if (pane != null && !pane.IsFreenZeenVideo)
             {
                 pane.RefreshView(device.VideoFrame);
@@ -64,22 +64,9 @@ namespace SoltaRix.Services.Visualizer
         /// </summary>
         public Rectangle GetFirstContainerRect(int devKey)
         {
-            var pane = GetPanes().OfType<ImageRenderVisualModel>()
+            var pane = ViewModelLocator.GetInstance().VisualizerViewModel.GetAllFrames().OfType<ImageRenderVisualModel>()
                                  .FirstOrDefault(m => m.Key == devKey);
             return pane == null ? Rectangle.Empty : new Rectangle(0, 0, pane.PreviewImageRect.Width, pane.PreviewImageRect.Height);
-        }
-
-        /// <summary>
-        /// The visualizer's panes in pane-index order (groups in order, then their sub items).
-        /// </summary>
-        private static IEnumerable<VisualizerModel> GetPanes()
-        {
-            var groups = ViewModelLocator.GetInstance().VisualizerViewModel.VisualizerModels;
-            if (groups == null)
-            {
-                return Enumerable.Empty<VisualizerModel>();
-            }
-            return groups.Where(g => g.SubItems != null).SelectMany(g => g.SubItems);
         }
 
         /// <summary>

@@ -444,8 +444,8 @@ namespace SoltaRix.ViewModels.Visualizer
                 }
                 // The status bar offers the same cameras, the one shown chosen.
                 var statusBar = ViewModelLocator.GetInstance().StatusBarViewModel;
-                statusBar.DeviceIndex = this.MainDevices.IndexOf(this.CurVisualModel?.SDevie);
                 statusBar.MainDeviceCollection = this.MainDevices;
+                statusBar.DeviceIndex = this.MainDevices.IndexOf(this.CurVisualModel?.SDevie);
 
                 IocContainer.Resolve<IRenderVisulizerOptionSvc>().AddPreview(GetOpenKeys(), VisualPreviewEnum.Normal);
 

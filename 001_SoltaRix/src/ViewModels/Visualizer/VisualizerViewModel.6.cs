@@ -158,7 +158,7 @@ namespace SoltaRix.ViewModels.Visualizer
         /// Every frame of the layout in pane order (groups in order, then their sub items), the
         /// order GetIndexById counts in.
         /// </summary>
-        private List<VisualizerModel> GetAllFrames()
+        internal List<VisualizerModel> GetAllFrames()
         {
             var frames = new List<VisualizerModel>();
             if (VisualizerModels == null)
@@ -692,7 +692,9 @@ namespace SoltaRix.ViewModels.Visualizer
             var device = GetDeviceByKey(devKey);
             if (isOpen && !AerialModel.IsDisableAerial && device != null && !device.IsDeviceScale)
             {
-                DeviceListOps.Instance.SetRGBDrawStatus(devKey, true);
+                // The aerial image, like a WPF pane, has no other source: the device draws in
+                // every device state.
+                device.IsOpenRGBDraw = true;
                 AerialModel.DevKey = devKey;
                 AerialModel.FrameSource = device.VideoFrame;
                 SetAerialVisible(true);

@@ -57,7 +57,13 @@ namespace SoltaRix.ViewModels.Services.Visualizer
                 {
                     panes.Remove(this);
                 }
-                // The surface's SDL2Grid leaves SDL as it unloads with its window.
+                // The surface leaves SDL while its window still stands; its SDL2Grid's own
+                // removal as it unloads then finds nothing.
+                var surface = overlay?.Content as SDL2Grid;
+                if (surface != null)
+                {
+                    PreViewControl.SDLRenderSvc.SDL2_RemoveView(surface.SurfaceHandle.ToInt32());
+                }
                 overlay?.Close();
             };
         }
