@@ -53,7 +53,6 @@ namespace SoltaRix.ViewModels.Visualizer
             EventAggregator<VideoMagnifierScaleEventArg>.Instance.Event += new Action<object, VideoMagnifierScaleEventArg>(MagnifierScaleChanged);
             EventAggregator<ReSetDevicesEventArg>.Instance.Event += new Action<object, ReSetDevicesEventArg>(ReSetDevicesEvent);
             EventAggregator<VPFullScreenEventArg>.Instance.Event += new Action<object, VPFullScreenEventArg>(VPFullScreenEvent);
-            EventAggregator<VPNavigationSelectedChangedArg>.Instance.Event += new Action<object, VPNavigationSelectedChangedArg>(VPNavigationSelectedChanged);
             EventAggregator<SplitGridNumChangedEventArg>.Instance.Event += new Action<object, SplitGridNumChangedEventArg>(SplitGridNumChangedEvent);
             EventAggregator<SplitSreenHVChangedEventArg>.Instance.Event += new Action<object, SplitSreenHVChangedEventArg>(SplitSreenHVChangedEvent);
             EventAggregator<DeviceStateChangedEventArg>.Instance.Event += new Action<object, DeviceStateChangedEventArg>(DeviceStateChangedEvent);

@@ -586,12 +586,20 @@ namespace SoltaRix.ViewModels.Visualizer
         /// <param name="parameter"></param>
         private void Loaded(EventCommandParameter parameter)
         {
+            bool isFirstLoad = null == this.view;
             this.view = parameter.Parameter as VisualizerView;
 
             // InitAerial and InitStopMotion run after the view is stored and may use it.
             this.XPopIsStaysOpen = true;
             InitAerial();
             InitStopMotion();
+            if (isFirstLoad)
+            {
+                // The tabs make their first selection while the window is built, before this view
+                // has loaded; tab changes are taken from here on, and the live tab's state is set now.
+                EventAggregator<VPNavigationSelectedChangedArg>.Instance.Event += new Action<object, VPNavigationSelectedChangedArg>(VPNavigationSelectedChanged);
+                VPNavigationSelectedChanged(this, new VPNavigationSelectedChangedArg() { NavigationEnum = VPNavigationEnum.Visualizer });
+            }
         }
 
         /// <summary>

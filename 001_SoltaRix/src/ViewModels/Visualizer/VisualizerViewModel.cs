@@ -426,7 +426,7 @@ namespace SoltaRix.ViewModels.Visualizer
             }
         }
 
-        private Visibility magnifierVisibility;
+        private Visibility magnifierVisibility = Visibility.Collapsed;
 
         public Visibility MagnifierVisibility
         {
