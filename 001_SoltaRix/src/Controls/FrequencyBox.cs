@@ -9,15 +9,18 @@ namespace SoltaRix.Controls
 {
     /// <summary>
     /// The anti-flicker choice of a video pane: shows Frequency (50 or 60 Hz, in the order of
-    /// DeviceFrequency) and raises HZChanged with the frequency chosen.
+    /// DeviceFrequency) and raises HZChanged with the frequency the user chooses; showing a bound
+    /// Frequency raises nothing.
     /// </summary>
     public class FrequencyBox : ComboBox
     {
         public static readonly DependencyProperty FrequencyProperty = DependencyProperty.Register(
             "Frequency", typeof(DeviceFrequency), typeof(FrequencyBox),
-            new PropertyMetadata(DeviceFrequency.FiveTiHZ, (d, e) => ((FrequencyBox)d).SelectedIndex = (int)e.NewValue));
+            new PropertyMetadata(DeviceFrequency.FiveTiHZ, (d, e) => ((FrequencyBox)d).Show((DeviceFrequency)e.NewValue)));
 
         public event EventHandler<HZChangedEventArgs> HZChanged;
+
+        private bool isShowingFrequency;
 
         public FrequencyBox()
         {
@@ -32,10 +35,17 @@ namespace SoltaRix.Controls
             set { SetValue(FrequencyProperty, value); }
         }
 
+        private void Show(DeviceFrequency frequency)
+        {
+            isShowingFrequency = true;
+            SelectedIndex = (int)frequency;
+            isShowingFrequency = false;
+        }
+
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            if (SelectedIndex >= 0 && HZChanged != null)
+            if (!isShowingFrequency && SelectedIndex >= 0 && HZChanged != null)
             {
                 HZChanged(this, new HZChangedEventArgs { Frequency = (DeviceFrequency)SelectedIndex });
             }

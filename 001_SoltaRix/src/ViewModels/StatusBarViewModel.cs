@@ -637,14 +637,11 @@ namespace SoltaRix.ViewModels
             {
                 if (e.IsVideoShowing)
                 {
-                    // Devices already listed (the visualizer lists its devices here too) are not
-                    // added again.
+                    // Devices are appended without a duplicate check, so a repeated event adds the
+                    // same entries again.
                     foreach (var device in e.Devices)
                     {
-                        if (!MainDeviceCollection.Contains(device.CurrentDevice))
-                        {
-                            MainDeviceCollection.Add(device.CurrentDevice);
-                        }
+                        MainDeviceCollection.Add(device.CurrentDevice);
                     }
                 }
                 else

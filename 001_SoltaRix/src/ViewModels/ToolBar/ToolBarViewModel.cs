@@ -1452,8 +1452,9 @@ namespace SoltaRix.ViewModels.ToolBar
             ToolBarParameter.GridLength = new GridLength(1, GridUnitType.Auto);
             ToolBarParameter.ToolbarGridBrush = Brushes.Transparent;
             ToolBarParameter.ScreenSplitBtnVisible = Visibility.Collapsed;
-            // The magnifier box is offered in the tool bar; it turns the magnifier on and off.
-            ToolBarParameter.MagnifierVisibility = Visibility.Visible;
+            // The magnifier box turns the lens on and off. The lens magnifies the panes as WPF draws
+            // them, so the box is offered in image mode only: in SDL2 mode other windows draw the video.
+            ToolBarParameter.MagnifierVisibility = App.RenderMode == Enums.SRenderMode.SDL2 ? Visibility.Collapsed : Visibility.Visible;
             ToolBtnVisible = Visibility.Visible;
             //右侧功能栏切换工具按钮显示
             if (App.SoftwareModel.IsHideSwitchTool == 1)
@@ -1969,6 +1970,13 @@ namespace SoltaRix.ViewModels.ToolBar
         /// <param name="e"></param>
         private void OnGridLinesChanged(EventCommandParameter e)
         {
+            // A layout chosen in the box brings its count and index; checking and unchecking the
+            // box keep the last ones.
+            if (e.EventArgs is SplitGridNumChangedEventArg layout)
+            {
+                ToolBarParameter.SplitGirdNum = layout.Num;
+                ToolBarParameter.SplitGridIndex = layout.Index;
+            }
             // This publishes the current grid count, index and on/off state together, so a single
             // change sends the whole grid state.
             EventAggregator<SplitGridNumChangedEventArg>.Instance.Publish(this, new SplitGridNumChangedEventArg

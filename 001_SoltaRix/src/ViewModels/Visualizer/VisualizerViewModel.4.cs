@@ -442,9 +442,9 @@ namespace SoltaRix.ViewModels.Visualizer
                 {
                     this.MainDevices.Add(item.CurrentDevice);
                 }
-                // The status bar offers the same cameras, the one shown chosen.
+                // The status bar offers the same cameras in a list of its own, the one shown chosen.
                 var statusBar = ViewModelLocator.GetInstance().StatusBarViewModel;
-                statusBar.MainDeviceCollection = this.MainDevices;
+                statusBar.MainDeviceCollection = new System.Collections.ObjectModel.ObservableCollection<DeviceModel>(this.MainDevices);
                 statusBar.DeviceIndex = this.MainDevices.IndexOf(this.CurVisualModel?.SDevie);
 
                 IocContainer.Resolve<IRenderVisulizerOptionSvc>().AddPreview(GetOpenKeys(), VisualPreviewEnum.Normal);

@@ -735,8 +735,7 @@ namespace SoltaRix.ViewModels.Visualizer
                 this.PIPCamera.SubCameraFrame = null;
 
                 // A size and format of 0 are passed. A failed open is only logged, and RGB drawing
-                // is still switched on, in every device state, as the picture in picture has no
-                // other source.
+                // is still switched on.
                 if (curMainSubDevice != null && !curMainSubDevice.OpenCamera(0, 0, 0))
                 {
                     LogHelper.LogInfo("Visual switch subcamera to open");
@@ -744,7 +743,7 @@ namespace SoltaRix.ViewModels.Visualizer
 
                 if (curMainSubDevice != null)
                 {
-                    curMainSubDevice.IsOpenRGBDraw = true;
+                    DeviceListOps.Instance.SetRGBDrawStatus(curMainSubDevice.CurrentDevice.Key, true);
                     this.PIPCamera.SubCameraFrame = curMainSubDevice.VideoFrame;
                 }
             }

@@ -680,7 +680,7 @@ namespace SoltaRix.ViewModels.Visualizer
 
         /// <summary>
         /// Opens the aerial view on device devKey (not for lens-zoom devices or while it is
-        /// disabled) and has the device draw the frames it shows. Closing stops that drawing when
+        /// disabled) and has the device draw the frames it shows, over USB as SetRGBDrawStatus allows. Closing stops that drawing when
         /// the SDL renderer draws the frames itself.
         /// </summary>
         private void SetAerialStatus(bool isOpen, int devKey)
@@ -692,9 +692,7 @@ namespace SoltaRix.ViewModels.Visualizer
             var device = GetDeviceByKey(devKey);
             if (isOpen && !AerialModel.IsDisableAerial && device != null && !device.IsDeviceScale)
             {
-                // The aerial image, like a WPF pane, has no other source: the device draws in
-                // every device state.
-                device.IsOpenRGBDraw = true;
+                DeviceListOps.Instance.SetRGBDrawStatus(devKey, true);
                 AerialModel.DevKey = devKey;
                 AerialModel.FrameSource = device.VideoFrame;
                 SetAerialVisible(true);
@@ -751,9 +749,7 @@ namespace SoltaRix.ViewModels.Visualizer
                         LogHelper.LogInfo("Visual open subcamera failed");
                         return;
                     }
-                    // The picture-in-picture image has no other source, so the device draws in
-                    // every device state.
-                    subDevice.IsOpenRGBDraw = true;
+                    DeviceListOps.Instance.SetRGBDrawStatus(subDevice.CurrentDevice.Key, true);
                     // Sized as the first commit sizes the sub camera: a quarter of the main
                     // picture's height at 4:3, at its bottom-right corner.
                     var mainDevice = GetDeviceByKey(mainKey) ?? subDevice;
