@@ -174,7 +174,7 @@ namespace SoltaRix
             {
                 // Blocks the calling thread until StartSing is set. LoadSDK calls this from a pool
                 // task, so the UI thread is not held while waiting. The event starts unsignalled and
-                // only the view's Loaded sets it, so a set that comes after the test above still counts.
+                // nothing resets it, so a set that comes after the test above still counts.
                 StartSing.WaitOne();
                 App.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {

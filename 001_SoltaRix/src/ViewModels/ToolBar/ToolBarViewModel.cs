@@ -1983,7 +1983,9 @@ namespace SoltaRix.ViewModels.ToolBar
             {
                 Num = ToolBarParameter.SplitGirdNum,
                 Index = ToolBarParameter.SplitGridIndex,
-                IsOpen = ToolBarParameter.IsOpenGridLines,
+                // The box's own state: its Checked and Unchecked come before the binding writes
+                // IsOpenGridLines.
+                IsOpen = (e.Sender as ToggleButton)?.IsChecked ?? ToolBarParameter.IsOpenGridLines,
             });
             return;
         }
@@ -2052,7 +2054,8 @@ namespace SoltaRix.ViewModels.ToolBar
             ToolBarParameter.ThicknessValue = LastSettingHelper.ReadValue<double>("Visualizer_LineWeight");
             ToolBarParameter.ThickColor = LastSettingHelper.ReadValue<string>("Visualizer_LineColor");
             ToolBarParameter.LastSettingEraserSize = LastSettingHelper.ReadValue<double>("Visualizer_EraserWeight");
-            ToolBarParameter.IsOpenMagnifier = LastSettingHelper.ReadValue<bool>("Visualizer_IsOpenMagnifier");
+            // A saved open magnifier opens again only where its box is offered (image mode).
+            ToolBarParameter.IsOpenMagnifier = App.RenderMode != Enums.SRenderMode.SDL2 && LastSettingHelper.ReadValue<bool>("Visualizer_IsOpenMagnifier");
             ThreeStatusScaleEnum magnifierScale = LastSettingHelper.ReadValue<ThreeStatusScaleEnum>("Visualizer_MagnifierScale");
             // The three scale flags are mutually exclusive. A stored value outside Mini, Mid and
             // Max leaves all three unchanged.

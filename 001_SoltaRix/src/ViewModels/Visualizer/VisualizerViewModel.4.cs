@@ -443,9 +443,14 @@ namespace SoltaRix.ViewModels.Visualizer
                     this.MainDevices.Add(item.CurrentDevice);
                 }
                 // The status bar offers the same cameras in a list of its own, the one shown chosen.
-                var statusBar = ViewModelLocator.GetInstance().StatusBarViewModel;
-                statusBar.MainDeviceCollection = new System.Collections.ObjectModel.ObservableCollection<DeviceModel>(this.MainDevices);
-                statusBar.DeviceIndex = this.MainDevices.IndexOf(this.CurVisualModel?.SDevie);
+                // After a device reset its own handler appends the devices at Normal priority;
+                // this list replaces that one afterwards, so each camera is listed once.
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    var statusBar = ViewModelLocator.GetInstance().StatusBarViewModel;
+                    statusBar.MainDeviceCollection = new System.Collections.ObjectModel.ObservableCollection<DeviceModel>(this.MainDevices);
+                    statusBar.DeviceIndex = this.MainDevices.IndexOf(this.CurVisualModel?.SDevie);
+                }), System.Windows.Threading.DispatcherPriority.Background);
 
                 IocContainer.Resolve<IRenderVisulizerOptionSvc>().AddPreview(GetOpenKeys(), VisualPreviewEnum.Normal);
 

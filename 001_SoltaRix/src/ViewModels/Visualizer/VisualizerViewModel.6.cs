@@ -680,8 +680,8 @@ namespace SoltaRix.ViewModels.Visualizer
 
         /// <summary>
         /// Opens the aerial view on device devKey (not for lens-zoom devices or while it is
-        /// disabled) and has the device draw the frames it shows, over USB as SetRGBDrawStatus allows. Closing stops that drawing when
-        /// the SDL renderer draws the frames itself.
+        /// disabled). When the SDL renderer draws the panes, opening has the device draw frames
+        /// for the aerial image as SetRGBDrawStatus allows (over USB) and closing stops that.
         /// </summary>
         private void SetAerialStatus(bool isOpen, int devKey)
         {
@@ -692,7 +692,11 @@ namespace SoltaRix.ViewModels.Visualizer
             var device = GetDeviceByKey(devKey);
             if (isOpen && !AerialModel.IsDisableAerial && device != null && !device.IsDeviceScale)
             {
-                DeviceListOps.Instance.SetRGBDrawStatus(devKey, true);
+                // In image mode the device already draws for its pane (UpdateViewToDev).
+                if (IocContainer.Resolve<IRenderVisulizerOptionSvc>() is SDL2RenderVisualizerSvc)
+                {
+                    DeviceListOps.Instance.SetRGBDrawStatus(devKey, true);
+                }
                 AerialModel.DevKey = devKey;
                 AerialModel.FrameSource = device.VideoFrame;
                 SetAerialVisible(true);
