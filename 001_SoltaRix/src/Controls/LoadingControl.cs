@@ -8,8 +8,8 @@ using System.Windows.Shapes;
 namespace SoltaRix.Controls
 {
     /// <summary>
-    /// Turning arc shown while the video loads. Callers show and hide it through Visibility; the
-    /// arc turns only while the control is visible.
+    /// Turning arc shown while the video loads. Callers show it through Visibility; it turns once
+    /// and then hides itself, so nothing of it stays over the picture.
     /// </summary>
     public class LoadingControl : UserControl
     {
@@ -36,8 +36,9 @@ namespace SoltaRix.Controls
         {
             if ((bool)e.NewValue)
             {
-                rotate.BeginAnimation(RotateTransform.AngleProperty,
-                    new DoubleAnimation(0, 360, TimeSpan.FromSeconds(1)) { RepeatBehavior = RepeatBehavior.Forever });
+                var turn = new DoubleAnimation(0, 360, TimeSpan.FromSeconds(1));
+                turn.Completed += (s, a) => Visibility = Visibility.Hidden;
+                rotate.BeginAnimation(RotateTransform.AngleProperty, turn);
             }
             else
             {

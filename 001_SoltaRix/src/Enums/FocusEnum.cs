@@ -2,6 +2,7 @@ namespace SoltaRix.Enums
 {
     public enum FocusEnum
     {
-        FocusBegin
+        FocusBegin,
+        FocusEnd
     }
 }

@@ -1,7 +1,11 @@
+using SoltaRix.Enums;
 using SoltaRix.Enums.VideoManager;
+using SoltaRix.EventHandlers.VideoManager;
 using SoltaRix.Helpers;
 using SoltaRix.Models.VideoManager;
 using LanleVel.Log;
+using LanleVel.MVVM.Framework;
+using System.Threading.Tasks;
 
 namespace SoltaRix.ViewModels.VideoManager
 {
@@ -48,7 +52,9 @@ namespace SoltaRix.ViewModels.VideoManager
         }
 
         /// <summary>
-        /// Starts the device's auto focus. from names the caller for the log.
+        /// Starts the device's auto focus. from names the caller for the log. FocusBegin is
+        /// published first; the SDK call runs on a worker thread, so the focus animation shows
+        /// meanwhile, and FocusEnd is published from there once it returns.
         /// </summary>
         public static void Focus(MainDevice device, string from)
         {
@@ -57,7 +63,15 @@ namespace SoltaRix.ViewModels.VideoManager
                 return;
             }
             LogHelper.LogInfo("Focus " + from);
-            ViewModelLocator.GetInstance().IVideoManagerService.Focus(device.CurrentDevice);
+            var curDevice = device.CurrentDevice;
+            var videoManagerService = ViewModelLocator.GetInstance().IVideoManagerService;
+            var focusState = EventAggregator<VideoFocusStateChangedEventArg>.Instance;
+            focusState.Publish(new VideoFocusStateChangedEventArg { State = FocusEnum.FocusBegin });
+            Task.Factory.StartNew(() => videoManagerService.Focus(curDevice)).ContinueWith(r =>
+            {
+                // Runs whether the call returned or threw, so capture is always allowed again.
+                focusState.Publish(new VideoFocusStateChangedEventArg { State = FocusEnum.FocusEnd });
+            });
         }
 
         /// <summary>
