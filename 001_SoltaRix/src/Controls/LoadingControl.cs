@@ -14,6 +14,7 @@ namespace SoltaRix.Controls
     public class LoadingControl : UserControl
     {
         private readonly RotateTransform rotate = new RotateTransform();
+        private AnimationClock turning;
 
         public LoadingControl()
         {
@@ -36,14 +37,16 @@ namespace SoltaRix.Controls
         {
             if ((bool)e.NewValue)
             {
-                var turn = new DoubleAnimation(0, 360, TimeSpan.FromSeconds(1));
-                turn.Completed += (s, a) => Visibility = Visibility.Hidden;
-                rotate.BeginAnimation(RotateTransform.AngleProperty, turn);
+                // A clock taken off the property may still complete; only the current one hides.
+                turning = new DoubleAnimation(0, 360, TimeSpan.FromSeconds(1)).CreateClock();
+                turning.Completed += (s, a) => { if (s == turning) Visibility = Visibility.Hidden; };
+                rotate.ApplyAnimationClock(RotateTransform.AngleProperty, turning);
             }
             else
             {
-                // A null animation stops the turning, so a hidden control costs nothing.
-                rotate.BeginAnimation(RotateTransform.AngleProperty, null);
+                // A null clock stops the turning, so a hidden control costs nothing.
+                turning = null;
+                rotate.ApplyAnimationClock(RotateTransform.AngleProperty, null);
             }
         }
     }

@@ -52,16 +52,24 @@ namespace SoltaRix.ViewModels.VideoManager
         }
 
         /// <summary>
+        /// Set from a focus's start until its SDK call has returned.
+        /// </summary>
+        private static bool isFocusing;
+
+        /// <summary>
         /// Starts the device's auto focus. from names the caller for the log. FocusBegin is
         /// published first; the SDK call runs on a worker thread, so the focus animation shows
-        /// meanwhile, and FocusEnd is published from there once it returns.
+        /// meanwhile, and FocusEnd is published back on the calling (UI) thread once it returns.
+        /// A press during a focus is ignored, as it was while the call held the UI thread.
         /// </summary>
         public static void Focus(MainDevice device, string from)
         {
-            if (device == null || device.CurrentDevice == null)
+            if (device == null || device.CurrentDevice == null || isFocusing)
             {
                 return;
             }
+            var uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+            isFocusing = true;
             LogHelper.LogInfo("Focus " + from);
             var curDevice = device.CurrentDevice;
             var videoManagerService = ViewModelLocator.GetInstance().IVideoManagerService;
@@ -70,8 +78,9 @@ namespace SoltaRix.ViewModels.VideoManager
             Task.Factory.StartNew(() => videoManagerService.Focus(curDevice)).ContinueWith(r =>
             {
                 // Runs whether the call returned or threw, so capture is always allowed again.
+                isFocusing = false;
                 focusState.Publish(new VideoFocusStateChangedEventArg { State = FocusEnum.FocusEnd });
-            });
+            }, uiScheduler);
         }
 
         /// <summary>
