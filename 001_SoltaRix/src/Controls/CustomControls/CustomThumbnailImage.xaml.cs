@@ -72,6 +72,7 @@ namespace SoltaRix.Controls.CustomControls
                     using (var img = new MemoryStream())
                     {
                         image.Save(img, System.Drawing.Imaging.ImageFormat.Png);
+                        img.Position = 0;
                         BitmapImage bImg = new BitmapImage();
                         bImg.BeginInit();
                         bImg.StreamSource = img;
