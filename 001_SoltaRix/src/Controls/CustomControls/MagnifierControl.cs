@@ -129,26 +129,31 @@ namespace SoltaRix.Controls.CustomControls
         }
 
         /// <summary>
-        /// Builds the lens from the property values as they stand when the control loads. The
+        /// Builds the lens from the property values as they stand when the control first loads. The
         /// property callbacks return early until magnifierBoder exists, so values set before this
         /// point take effect only through the reads made here.
         /// </summary>
         private void MagnifierControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (this.magnifierBoder != null)
+            {
+                return;
+            }
+
             this.rectangle.Width = this.MagifierWidth;
             this.rectangle.Height = this.MagifierWidth;
             // A transparent brush, unlike a null fill, still takes hit tests, so the rectangle
             // receives the pointer under the lens.
             this.rectangle.Fill = new SolidColorBrush(Colors.Transparent);
             this.rectangle.Cursor = Cursors.Arrow;
-            // The Viewbox is in absolute units and starts at 0,0 with the lens size. The drag and
+            // The Viewbox is in absolute units and starts at the lens position with the lens size. The drag and
             // resize handlers move its origin with the lens, so the brush samples the part of
             // MagnifierElement at the lens offset.
             var visualBrush = new VisualBrush()
             {
                 Visual = this.MagnifierElement,
                 ViewboxUnits = BrushMappingMode.Absolute,
-                Viewbox = new Rect(0, 0, this.MagifierWidth, this.MagifierWidth),
+                Viewbox = new Rect(this.MagnifierLeft, this.MagnifierTop, this.MagifierWidth, this.MagifierWidth),
                 RelativeTransform = new TransformGroup()
                 {
                     Children = new TransformCollection()
@@ -209,12 +214,12 @@ namespace SoltaRix.Controls.CustomControls
             this.borderEllipse.PreviewMouseMove += this.BorderEllipse_MouseMove;
             this.borderEllipse.PreviewMouseLeftButtonUp += this.BorderEllipse_MouseLeftButtonUp;
 
-            Canvas.SetLeft(this.magnifierBoder, 0.5);
-            Canvas.SetTop(this.magnifierBoder, 0.5);
-            Canvas.SetLeft(this.borderEllipse, 0.5);
-            Canvas.SetTop(this.borderEllipse, 0.5);
-            Canvas.SetLeft(this.rectangle, 0.5);
-            Canvas.SetTop(this.rectangle, 0.5);
+            Canvas.SetLeft(this.magnifierBoder, this.MagnifierLeft);
+            Canvas.SetTop(this.magnifierBoder, this.MagnifierTop);
+            Canvas.SetLeft(this.borderEllipse, this.MagnifierLeft);
+            Canvas.SetTop(this.borderEllipse, this.MagnifierTop);
+            Canvas.SetLeft(this.rectangle, this.MagnifierLeft);
+            Canvas.SetTop(this.rectangle, this.MagnifierTop);
 
             // Add order is z-order: the ring goes on top so it gets the resize presses before the
             // filled path beneath it.
