@@ -584,6 +584,7 @@ namespace SoltaRix.Controls.CustomControls
                     // result in resPtr is kept and passed on.
                     CmImageHelper.mcvReleaseImage(mattPtr);
                     MBookInfo res = (MBookInfo)Marshal.PtrToStructure(mbookPtr, typeof(MBookInfo));
+                    Marshal.FreeHGlobal(mbookPtr);
                     if (res.TopCount > 0)
                     {
                         if (res.Top != null && res.Top.Length > 0)
