@@ -97,6 +97,7 @@ namespace SoltaRix.Controls.CustomControls
         /// </summary>
         private void UpdateElements()
         {
+            if (this.Template == null) return;
             RadioButton BlackBtn = this.Template.FindName("BlackBtn", this) as RadioButton;
             RadioButton WhiteBtn = this.Template.FindName("WhiteBtn", this) as RadioButton;
             RadioButton RedBtn = this.Template.FindName("RedBtn", this) as RadioButton;
@@ -104,14 +105,14 @@ namespace SoltaRix.Controls.CustomControls
             RadioButton GreenBtn = this.Template.FindName("GreenBtn", this) as RadioButton;
             RadioButton BlueBtn = this.Template.FindName("BlueBtn", this) as RadioButton;
 
-            // Only the matched button is set. Nothing is unchecked here, and the template must
-            // contain the button named for the current colour.
-            if (ThickColor == "#000000") BlackBtn.IsChecked = true;
-            if (ThickColor == "#FFFFFF") WhiteBtn.IsChecked = true;
-            if (ThickColor == "#FF0000") RedBtn.IsChecked = true;
-            if (ThickColor == "#FFFF00") YellowBtn.IsChecked = true;
-            if (ThickColor == "#00FF00") GreenBtn.IsChecked = true;
-            if (ThickColor == "#0000FF") BlueBtn.IsChecked = true;
+            // Only the matched button is set. Nothing is unchecked here, and a button the
+            // template does not hold yet is skipped.
+            if (ThickColor == "#000000" && BlackBtn != null) BlackBtn.IsChecked = true;
+            if (ThickColor == "#FFFFFF" && WhiteBtn != null) WhiteBtn.IsChecked = true;
+            if (ThickColor == "#FF0000" && RedBtn != null) RedBtn.IsChecked = true;
+            if (ThickColor == "#FFFF00" && YellowBtn != null) YellowBtn.IsChecked = true;
+            if (ThickColor == "#00FF00" && GreenBtn != null) GreenBtn.IsChecked = true;
+            if (ThickColor == "#0000FF" && BlueBtn != null) BlueBtn.IsChecked = true;
         }
         #endregion
 
