@@ -441,7 +441,7 @@ namespace SoltaRix.Controls
         /// </summary>
         public double pr = 1;
 
-        public static readonly DependencyProperty ResolutionProperty = DependencyProperty.Register("Resolution", typeof(double), typeof(CustomInkCanvas));
+        public static readonly DependencyProperty ResolutionProperty = DependencyProperty.Register("Resolution", typeof(double), typeof(CustomInkCanvas), new FrameworkPropertyMetadata(new PropertyChangedCallback(CustomInkCanvas.ResolutionChanged)));
         /// <summary>
         /// This flag is static, so it is shared by every CustomInkCanvas in the process: only the
         /// first resolution change across all instances takes this branch.
@@ -458,11 +458,14 @@ namespace SoltaRix.Controls
             {
                 CustomInkCanvas vp = d as CustomInkCanvas;
                 IsFirstLoad = false;
-                // When the old value is 0, this ratio is infinite; the same change also meets the
-                // third case below.
+                // When the old value is 0, this ratio is infinite, so strokes are not moved here;
+                // the same change also meets the third case below.
                 double ratio = (double)e.NewValue / (double)e.OldValue;
                 vp.pr = (double)e.NewValue / vp.defaultResolution;
-                CustomInkCanvas.MoveAllStrokes(ratio, vp);
+                if ((double)e.OldValue > 0)
+                {
+                    CustomInkCanvas.MoveAllStrokes(ratio, vp);
+                }
             }
             if ((double)e.NewValue > 0 && (double)e.OldValue > 0)
             {
@@ -541,10 +544,14 @@ namespace SoltaRix.Controls
                     };
                 }
             }
-            // This cast expects every child to be a TextBox; any other child type gives null here.
+            // Children other than a TextBox (a picture grid, a fading-pen element) are skipped.
             for (int i = 0; i < inkCanvas.Children.Count; i++)
             {
                 var tb = inkCanvas.Children[i] as TextBox;
+                if (tb == null)
+                {
+                    continue;
+                }
                 tb.FontSize = tb.FontSize * p;
                 // A text box's Tag holds its hidden outline stroke, which has already been scaled
                 // in the loop above, so the box is moved back onto that stroke's first point.
@@ -1105,8 +1112,7 @@ namespace SoltaRix.Controls
                 {
                     return;
                 }
-                // An empty box is removed only when it is the last child; the code takes that
-                // child to be the box that just lost focus.
+                // An empty box is removed only when the last child is a text box.
                 if (this.CurrentCanvas.Children[this.CurrentCanvas.Children.Count - 1].GetType() == typeof(TextBox))
                 {
                     var deleteStroke = textBox.Tag as Stroke;
@@ -1115,9 +1121,8 @@ namespace SoltaRix.Controls
                         this.CurrentCanvas.Strokes.Remove(deleteStroke);
                     }
                     {
-                        // This removes by position rather than by reference, so it depends on the
-                        // check above that the last child is a TextBox.
-                        this.CurrentCanvas.Children.RemoveAt(this.CurrentCanvas.Children.Count - 1);
+                        // This removes the box that lost focus by reference.
+                        this.CurrentCanvas.Children.Remove(textBox);
                     }
                     return;
                 }
