@@ -85,7 +85,7 @@ namespace SoltaRix.Controls
             }
             else
             {
-                SetMask(bd.ActualWidth / 2 + thumbCanvas.ActualWidth, bd.ActualHeight / 2 + thumbCanvas.ActualHeight, 1);
+                SetMask(Canvas.GetLeft(bd) + bd.ActualWidth / 2, Canvas.GetTop(bd) + bd.ActualHeight / 2, 1);
             }
         }
         bool isStarting { get; set; }
@@ -130,11 +130,11 @@ namespace SoltaRix.Controls
                 }
                 if (MaskType == 0)
                 {
-                    SetMask(nowP, h, 0);
+                    SetMask(Canvas.GetLeft(bd), Canvas.GetTop(bd), 0);
                 }
                 else
                 {
-                    SetMask(nowP + bd.ActualWidth / 2, h + bd.ActualHeight / 2, 1);
+                    SetMask(Canvas.GetLeft(bd) + bd.ActualWidth / 2, Canvas.GetTop(bd) + bd.ActualHeight / 2, 1);
                 }
                 SetGrid();
                 // The delta is measured from the previous move rather than from the press point,
