@@ -379,6 +379,7 @@ namespace SoltaRix.Controls
             // The size handler is attached only after the first placement. From then on, every
             // resize recentres the frame and discards any user adjustment.
             this.SizeChanged += new SizeChangedEventHandler(ManualFreeCropControl_SizeChanged);
+            ManualFreeCropControl_SizeChanged(this, null);
         }
 
         void ManualFreeCropControl_SizeChanged(object sender, SizeChangedEventArgs e)
