@@ -225,7 +225,7 @@ namespace SoltaRix.Controls
                 {
                     // For a quarter turn the container's sides swap roles: cWidth takes sHeight,
                     // cHeight takes sWidth.
-                    if ((sHeight / sWidth) <= (currentVHeight / currentVWidth))
+                    if ((sWidth / sHeight) <= (currentVHeight / currentVWidth))
                     {
                         cWidth = sHeight;
                         cHeight = (sHeight * currentVHeight / currentVWidth);
