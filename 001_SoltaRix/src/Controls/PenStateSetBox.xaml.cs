@@ -129,7 +129,8 @@ namespace SoltaRix.Controls
         {
             // The callback is registered only on PenStateSetBox, so s is always one.
             var uc = (s as PenStateSetBox);
-            uc.SetImageVisible((SoltaRix.Enums.VP.PenStateEnum)e.NewValue);
+            if (uc.IsLoaded)
+                uc.SetImageVisible((SoltaRix.Enums.VP.PenStateEnum)e.NewValue);
         }
 
         public void SetImageVisible(SoltaRix.Enums.VP.PenStateEnum state)
