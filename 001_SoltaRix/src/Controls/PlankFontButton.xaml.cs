@@ -92,8 +92,8 @@ namespace SoltaRix.Controls
 
         /// <summary>
         /// Must hold the ToString() form of a WPF solid colour brush (for example Brushes.Red gives
-        /// "#FFFF0000"), because UpdateElements compares strings exactly. It must be set before
-        /// UpdateElements runs, since the comparisons call Equals on it.
+        /// "#FFFF0000"), because UpdateElements compares strings exactly. While it is unset,
+        /// UpdateElements treats the colour as red.
         /// </summary>
         public static readonly DependencyProperty LastSettingFontColorProperty =
             DependencyProperty.Register("LastSettingFontColor", typeof(string), typeof(PlankFontButton),
@@ -146,7 +146,7 @@ namespace SoltaRix.Controls
             string LastSettingFontColor = Brushes.Red.ToString();
 
             LastSettingFontWeight = this.LastSettingFontWeight;
-            LastSettingFontColor = this.LastSettingFontColor;
+            LastSettingFontColor = this.LastSettingFontColor ?? LastSettingFontColor;
 
             // A value outside Mini, Mid and Max leaves every size button unchanged.
             switch (LastSettingFontWeight)
