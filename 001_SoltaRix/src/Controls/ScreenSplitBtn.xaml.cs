@@ -108,11 +108,14 @@ namespace SoltaRix.Controls
 
         /// <summary>
         /// Runs for every value change, including ones made before the template is applied.
-        /// UpdateElements then depends on the template parts already being present.
+        /// Until the template parts are present nothing is marked; UC_MouseEnter and UC_TouchDown
+        /// mark the value when the popup is used.
         /// </summary>
         private static void LSPreViewTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var btn = d as ScreenSplitBtn;
+            if (btn.Template == null || btn.Template.FindName("LeftRightSplitBtn", btn) == null)
+                return;
             btn.UpdateElements();
         }
 
