@@ -193,7 +193,7 @@ namespace SoltaRix.Converters
                     try
                     {
                         if (string.IsNullOrEmpty(waitHandlePath) || !File.Exists(waitHandlePath))
-                            break;
+                            continue;
 
 
                         var path = waitHandlePath;
