@@ -488,12 +488,15 @@ namespace SoltaRix.Helpers
         public static extern int camSetCallBackImageSize(int devIndex, int width, int height);
 
         /// <summary>
-        /// This binds the same native export as camSetCallBackImageSize above, but passes one float
-        /// instead of two ints. Changing the EntryPoint of either declaration changes only that one
-        /// binding.
+        /// This scales the device's current resolution by fscale and passes the resulting width and
+        /// height to camSetCallBackImageSize above.
         /// </summary>
-        [DllImport(SDK_DLL_PATH, EntryPoint = "camSetCallBackImageSize", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int SetCallBackImageSize(int devIndex, float fscale);
+        public static int SetCallBackImageSize(int devIndex, float fscale)
+        {
+            int subtype = 0, width = 0, height = 0;
+            camGetCurResolution(devIndex, ref subtype, ref width, ref height);
+            return camSetCallBackImageSize(devIndex, (int)(width * fscale), (int)(height * fscale));
+        }
 
         [DllImport(SDK_DLL_PATH, EntryPoint = "camIsSupportPZT", CallingConvention = CallingConvention.Cdecl)]
         public static extern int camIsSupportPZT(int devIndex, ref int bIsPZT);
