@@ -101,6 +101,11 @@ namespace SoltaRix.Helpers.Export
 
                     processWindow.Close();
                     CommandManager.InvalidateRequerySuggested();
+
+                    if (o.IsFaulted && o.Exception != null)
+                    {
+                        MessageBox.Show(o.Exception.GetBaseException().Message, strDic["EXPORTTIPTITLEKEY"]);
+                    }
                 }));
             });
             // The window is created before the task starts, so Close in the continuation always
