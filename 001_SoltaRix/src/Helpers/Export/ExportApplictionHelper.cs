@@ -379,9 +379,9 @@ namespace SoltaRix.Helpers.Export
             }
             catch (Exception e)
             {
-                // An exception is only logged, so the result keeps its earlier value, which is
-                // true unless a branch before the failure assigned false.
+                // An exception is logged and the export is reported as failed.
                 LanleVel.Log.LogHelper.LogError(e);
+                result = false;
             }
             return result;
         }
