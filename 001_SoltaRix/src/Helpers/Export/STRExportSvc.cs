@@ -295,14 +295,13 @@ namespace SoltaRix.Helpers.Export
                         switch (CurentNameformat)
                         {
                             case NameFormatEnum.IDCardName:
-                                // When recognition is off or has failed, FirstOrDefault is null
-                                // and GetIDName would throw on collection.Keys; the catch below
-                                // then skips the image.
-                                fileName = Instance.GetIDName(serviceModel.IdentityFormat.IDCardTypeMode, collectionList.FirstOrDefault());
+                                // When recognition is off or has failed, FirstOrDefault is null,
+                                // so an empty collection is passed and the name stays empty.
+                                fileName = Instance.GetIDName(serviceModel.IdentityFormat.IDCardTypeMode, collectionList.FirstOrDefault() ?? new Dictionary<string, string>());
                                 dstPath = System.IO.Path.Combine(serviceModel.CurrentNavigationFolderPath, fileName + ".jpg");
                                 break;
                             case NameFormatEnum.IDCardSN:
-                                fileName = Instance.GetIDNumber(serviceModel.IdentityFormat.IDCardTypeMode, collectionList.FirstOrDefault());
+                                fileName = Instance.GetIDNumber(serviceModel.IdentityFormat.IDCardTypeMode, collectionList.FirstOrDefault() ?? new Dictionary<string, string>());
                                 dstPath = System.IO.Path.Combine(serviceModel.CurrentNavigationFolderPath, fileName + ".jpg");
                                 break;
                             case NameFormatEnum.DateNumberDetail:
