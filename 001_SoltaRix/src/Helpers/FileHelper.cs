@@ -326,9 +326,8 @@ namespace SoltaRix.Helpers
             {
                 return false;
             }
-            // Only the part after the last separator is scanned. Path.GetFileName strips anything
-            // up to a "\\" or "/", so those two never count as illegal here.
-            return !System.IO.Path.GetFileName(name).Any(c => new string[] { "\\", "/", ":", "*", "?", "<", ">", "|", "\"" }.Contains(c.ToString()));
+            // The whole name is scanned, so "\\" and "/" also count as illegal here.
+            return !name.Any(c => new string[] { "\\", "/", ":", "*", "?", "<", ">", "|", "\"" }.Contains(c.ToString()));
         }
 
         public static bool MatchExtentName(string firstName,string lastName)
@@ -348,7 +347,7 @@ namespace SoltaRix.Helpers
                 // Matches a trailing "(n)" suffix, so "scan(3)" becomes "scan(4)" and the name is
                 // tried again. A name with no suffix gets "(1)" added. The recursion ends at the
                 // first name not on disk.
-                Regex reg = new Regex(@"[^\x00-\xff]*\([0-9]+\)");
+                Regex reg = new Regex(@"[^\x00-\xff]*\([0-9]+\)$");
                 if (reg.Match(name).Success)
                 {
                     int indexStart = name.LastIndexOf("(") + 1;
@@ -455,13 +454,12 @@ namespace SoltaRix.Helpers
         public static void AddSecurityControll2Folder(string dirPath)
         {
             DirectoryInfo dir = new DirectoryInfo(dirPath);
-            // Reading all sections, including the audit section, may need extra privileges beyond
-            // normal access.
-            DirectorySecurity dirSecurity = dir.GetAccessControl(AccessControlSections.All);
+            // Only the access rules are read, so no audit privileges are needed.
+            DirectorySecurity dirSecurity = dir.GetAccessControl(AccessControlSections.Access);
             InheritanceFlags inherits = InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit;
-            // The rule is inherited by both subfolders and files. "Everyone" is an account name,
-            // so it is only resolved correctly on systems that use English account names.
-            FileSystemAccessRule everyoneFileSystemAccessRule = new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, inherits, PropagationFlags.None, AccessControlType.Allow);
+            // The rule is inherited by both subfolders and files. "Everyone" is given by its
+            // well-known SID, so it resolves regardless of the system language.
+            FileSystemAccessRule everyoneFileSystemAccessRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, inherits, PropagationFlags.None, AccessControlType.Allow);
             bool isModified = false;
             dirSecurity.ModifyAccessRule(AccessControlModification.Add, everyoneFileSystemAccessRule, out isModified);
            

@@ -647,9 +647,9 @@ namespace SoltaRix.ViewModels.Services
         }
 
         /// <summary>
-        /// A rename is accepted only if the extension matches the old name and the full new path
-        /// passes FileHelper.Valid with limit 248. The finally block always leaves the item out of
-        /// edit mode, even on an early return or an error.
+        /// A rename is accepted only if the extension matches the old name and the new name
+        /// passes FileHelper.Valid with room left for the full new path within 248. The finally
+        /// block always leaves the item out of edit mode, even on an early return or an error.
         /// </summary>
         public static void RenameCompleted(EventCommandParameter obj)
         {
@@ -665,7 +665,7 @@ namespace SoltaRix.ViewModels.Services
 
                 if (
                     (FileHelper.MatchExtentName(fileModel.NewName, fileModel.Name) &&
-                    FileHelper.Valid(Path.Combine(Path.GetDirectoryName(fileModel.Path), fileModel.NewName), 248)) == false)
+                    FileHelper.Valid(fileModel.NewName, 248 - Path.GetDirectoryName(fileModel.Path).Length - 1)) == false)
                 {
                     try
                     {

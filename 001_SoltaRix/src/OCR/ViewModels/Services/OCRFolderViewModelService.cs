@@ -83,9 +83,9 @@ namespace SoltaRix.OCR.ViewModels.Services
                     currentFile.IsEditable = false;
                     return;
                 }
-                // The new name must keep the old extension and pass FileHelper.Valid for the full
-                // target path; otherwise only a warning is shown and the file keeps its name.
-                if (!FileHelper.MatchExtentName(currentFile.NewName, currentFile.Name) || !FileHelper.Valid(Path.Combine(Path.GetDirectoryName(currentFile.Path), currentFile.NewName), 0xF8))
+                // The new name must keep the old extension and pass FileHelper.Valid with room left
+                // for the full target path; otherwise only a warning is shown and the file keeps its name.
+                if (!FileHelper.MatchExtentName(currentFile.NewName, currentFile.Name) || !FileHelper.Valid(currentFile.NewName, 0xF8 - Path.GetDirectoryName(currentFile.Path).Length - 1))
                 {
                     try
                     {
