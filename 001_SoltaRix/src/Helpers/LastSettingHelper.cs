@@ -113,7 +113,7 @@ namespace SoltaRix.Helpers
                         }
                         else
                         {
-                            return (T)typeConverter.ConvertTo(value, tp);
+                            return (T)typeConverter.ConvertFrom(value);
                         }
                     }
                 }
@@ -221,7 +221,7 @@ namespace SoltaRix.Helpers
                             }
                             else
                             {
-                                return (T)typeConverter.ConvertTo(value, tp);
+                                return (T)typeConverter.ConvertFrom(value);
                             }
                         }
                     }
