@@ -559,11 +559,18 @@ namespace SoltaRix.Helpers
                 }
                 else
                 {
-                    // BarCode clashes also advance the per-folder count. The index-only key must
-                    // already exist from GetIndex, unless isByUser is set.
+                    // BarCode clashes also advance the counter: FileNo when the user chose it,
+                    // otherwise the per-folder count.
                     if (nameFormat == NameFormatEnum.Number || nameFormat == NameFormatEnum.BarCode)
                     {
-                        pathNumberDict[navigationPath]++;
+                        if (isByUser)
+                        {
+                            UpdateFileNo();
+                        }
+                        else
+                        {
+                            pathNumberDict[navigationPath]++;
+                        }
                     }
                 }
 
