@@ -222,10 +222,9 @@ namespace SoltaRix.Helpers
             double num3 = Math.Sin(d);
             double num4 = 0.5 * w;
             double num5 = 0.5 * h;
-            // These are the rotated extents. Because of Abs on the summed terms, for 90° with w=4
-            // and h=2 they come out as 2×4.
-            double num6 = Math.Abs((double) ((w * num2) + (h * num3)));
-            double num7 = Math.Abs((double) ((h * num2) - (w * num3)));
+            // These are the rotated extents. For 90° with w=4 and h=2 they come out as 2×4.
+            double num6 = Math.Abs((double) (w * num2)) + Math.Abs((double) (h * num3));
+            double num7 = Math.Abs((double) (h * num2)) + Math.Abs((double) (w * num3));
             double num8 = ((x - num4) * num2) + ((y - num5) * num3);
             double num9 = ((y - num5) * num2) - ((x - num4) * num3);
             double num10 = 0.5 * num6;

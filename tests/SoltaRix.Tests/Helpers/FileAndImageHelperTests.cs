@@ -87,5 +87,15 @@ namespace SoltaRix.Tests.Helpers
         {
             Assert.Equal(new Size(120, 80), FitScreenSizeHelper.FitMethod(120, 80));
         }
+
+        [Fact]
+        public void RotatedCentreLandsInTheMiddleOfTheRotatedPicture()
+        {
+            // 100x50 turned by 30 degrees needs a 111.6x93.3 box; its centre is (55.8, 46.6).
+            double x = 50, y = 25;
+            PointHelper.RotatePoint(30, ref x, ref y, 100, 50);
+            Assert.Equal(55, x);
+            Assert.Equal(46, y);
+        }
     }
 }
