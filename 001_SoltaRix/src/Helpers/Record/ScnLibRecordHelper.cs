@@ -84,6 +84,7 @@ namespace SoltaRix.Helpers.Record
             }
         }
         private static ManualResetEvent resetEvent = new ManualResetEvent(false);
+        private static Thread m_RecordThread = null;
 
         /// <summary>
         /// Copies src rows into dest at column offX and row offY for 3-byte pixels. It stops at
@@ -322,8 +323,15 @@ namespace SoltaRix.Helpers.Record
             RecordSDKHepler.ScnLib_SetWebcamDirection(false, true);
 
             //开线程录制
+            if (m_RecordThread != null && m_RecordThread.IsAlive)
+            {
+                g_bStartMultiRecordEx = false;
+                resetEvent.Set();
+                m_RecordThread.Join();
+            }
             g_bStartMultiRecordEx = true;
             Thread thread = new Thread(ThreadMultiRecordFuc);
+            m_RecordThread = thread;
             thread.Start();
 
             foreach (var item in devices)
@@ -450,6 +458,10 @@ namespace SoltaRix.Helpers.Record
                 RecordMicrophone(true);
                 SelectMicrophone(audioindex);
                 MonitorVolumeLevel(true);
+            }
+            else
+            {
+                RecordMicrophone(false);
             }
             m_nRecordFPS = 30;
 

@@ -580,8 +580,8 @@ namespace SoltaRix.Helpers.Record
 
         /// <summary>
         /// Stops any current recording, then records the given region. The microphone is enabled
-        /// and selected only for an index within g_vectorAudioMDeviceList; otherwise the earlier
-        /// audio setting stays.
+        /// and selected only for an index within g_vectorAudioMDeviceList; otherwise it is
+        /// disabled.
         /// </summary>
         public bool StartRecordScreen(string path, int audioindex, int left, int top, int right, int bottom)
         {
@@ -591,6 +591,10 @@ namespace SoltaRix.Helpers.Record
                 RecordMicrophone(true);
                 SelectMicrophone(audioindex);
                 MonitorVolumeLevel(true);
+            }
+            else
+            {
+                RecordMicrophone(false);
             }
             m_nRecordFPS = 30;
             RecordWebcamOnly(false);
