@@ -383,7 +383,7 @@ namespace SoltaRix.Helpers.Record
                                 if ((bm.Height > 0))
                                 {
                                     Rectangle area = new Rectangle(0, 0, bm.Width, bm.Height);
-                                    BitmapData bmpdata = bm.LockBits(area, System.Drawing.Imaging.ImageLockMode.ReadWrite, bm.PixelFormat);
+                                    BitmapData bmpdata = bm.LockBits(area, System.Drawing.Imaging.ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 
 
                                     IntPtr mPtr = bmpdata.Scan0;
@@ -420,8 +420,8 @@ namespace SoltaRix.Helpers.Record
                             index++;
                             LogHelper.LogInfo("Stop Motion one ticks:" + sw.ElapsedMilliseconds + ",index:" + index);
                             // Paces frames by fps. For example, fps 10 with a 40 ms load gives
-                            // (1000-40)/10 = 96 ms.
-                            Thread.Sleep(Math.Max(0, (1000 - (int)ticks) / fps));
+                            // 1000/10-40 = 60 ms.
+                            Thread.Sleep(Math.Max(0, 1000 / fps - (int)ticks));
                         }
                     }
                 }
@@ -597,6 +597,7 @@ namespace SoltaRix.Helpers.Record
                 RecordMicrophone(false);
             }
             m_nRecordFPS = 30;
+            SetVideoFrameRate(false, m_nRecordFPS);
             RecordWebcamOnly(false);
             SetRecordRegion(left, top, right, bottom);
             bool flag = StartRecord(path, 0, 0);
