@@ -307,7 +307,7 @@ namespace SoltaRix.Helpers.Record
 
                     var n = yIndex + i + index;
 
-                    int uIndex = uvOffset + (i / 2);
+                    int uIndex = uvOffset + (i / 2) * 2;
                     int vIndex = uIndex + 1;
                     RGB rgb2 = yuvTorgb(src[n], src[uIndex], src[vIndex]);
 
@@ -345,7 +345,7 @@ namespace SoltaRix.Helpers.Record
                 for (int i = 0; i < width; i++)
                 {
                     var n = yIndex + (i + index);
-                    int uIndex = uvOffset + (i / 2);
+                    int uIndex = uvOffset + (i / 2) * 2;
                     int vIndex = uIndex + 1;
                     RGB rgb2 = yuvTorgb(src[n], src[uIndex], src[vIndex]);
 
@@ -382,7 +382,7 @@ namespace SoltaRix.Helpers.Record
                 for (int i = 0; i < width; i++)
                 {
                     var n = yIndex + (i + index);
-                    int uIndex = uvOffset + (i / 2);
+                    int uIndex = uvOffset + (i / 2) * 2;
                     int vIndex = uIndex + 1;
                     RGB rgb2 = yuvTorgb(src[n], src[vIndex], src[uIndex]);
 
