@@ -3,6 +3,7 @@ namespace SoltaRix.Helpers
     using LanleVel.Log;
     using VideoRecord = SoltaRix.Helpers.Record.RecordSDKHepler;
     using System;
+    using System.Runtime.InteropServices;
     using System.Text;
     using System.Windows;
 
@@ -18,6 +19,31 @@ namespace SoltaRix.Helpers
         private const int ErrorPackSize = 0x800;
         private volatile bool IsEnableds;
         private static RecordHelper instance = new RecordHelper();
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr GetDC(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
+        [DllImport("gdi32.dll")]
+        private static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
+
+        /// <summary>
+        /// Reads a device capability of the primary screen DC (118 = DESKTOPHORZRES, 117 = DESKTOPVERTRES).
+        /// </summary>
+        private static int GetScreenDeviceCaps(int index)
+        {
+            IntPtr hdc = GetDC(IntPtr.Zero);
+            try
+            {
+                return GetDeviceCaps(hdc, index);
+            }
+            finally
+            {
+                ReleaseDC(IntPtr.Zero, hdc);
+            }
+        }
 
         public static RecordHelper Instance =>
             instance;
@@ -65,10 +91,10 @@ namespace SoltaRix.Helpers
                 else
                 {
                     int scnLib_AudioRecordRegionHeight;
-                    // WPF reports the screen size in device-independent units, so on a scaled
-                    // display this can be smaller than the physical pixel size.
-                    int scnLib_AudioRecordRegionWidth = (int) SystemParameters.PrimaryScreenWidth;
-                    int num3 = (int) SystemParameters.PrimaryScreenHeight;
+                    // The screen size is read in physical pixels, so a scaled display is
+                    // recorded in full.
+                    int scnLib_AudioRecordRegionWidth = GetScreenDeviceCaps(118);
+                    int num3 = GetScreenDeviceCaps(117);
                     VideoRecord.ScnLib_SetRecordRegion(0, 0, scnLib_AudioRecordRegionWidth, num3);
                     VideoRecord.ScnLib_SetVideoPathA(path);
                     VideoRecord.ScnLib_RecordMicrophone(true);
