@@ -60,7 +60,7 @@ namespace SoltaRix.Helpers
         /// <param name="nVolume"></param>
         /// <returns>0：成功，失败返回错误码</returns>
         [DllImport(TTSSDK_DLL_PATH, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int ttsGetVolume(int nVolume);
+        public static extern int ttsGetVolume(ref int nVolume);
         /// <summary>
         /// 设置朗读TTS引擎
         /// </summary>
