@@ -14,7 +14,7 @@ namespace SoltaRix.Helpers.VP
 	public class DragMoveHelper
 	{
 		/// <summary>
-		/// Places each TextBox child at the stroke's first point and sizes it from the outline.
+		/// Places the TextBox child whose Tag is the stroke at the stroke's first point and sizes it from the outline.
 		/// Width is p1.X - p0.X and height is p3.Y - p0.Y. Example: the points (10,20) (110,20)
 		/// (110,70) (10,70) give Left 10, Top 20, Width 100, Height 50. The stroke needs at least
 		/// four points.
@@ -24,7 +24,7 @@ namespace SoltaRix.Helpers.VP
 			foreach (object current in CurrentCanvas.Children)
 			{
 				// The exact type is compared, so classes derived from TextBox are not updated.
-				if (current.GetType() == typeof(TextBox))
+				if (current.GetType() == typeof(TextBox) && (current as TextBox).Tag == st)
 				{
 					TextBox textBox = current as TextBox;
 					TextBox textBox2 = current as TextBox;
@@ -59,12 +59,9 @@ namespace SoltaRix.Helpers.VP
 		{
 			try
 			{
-				if (rotate != 0.0)
-				{
-					Stroke stroke = (element as TextBox).Tag as Stroke;
-					DragMoveHelper.ResizeRectToBottomRight(tmpx, tmpy, stroke);
-					DragMoveHelper.UpdateElementByStroke(inkcanvas, stroke);
-				}
+				Stroke stroke = (element as TextBox).Tag as Stroke;
+				DragMoveHelper.ResizeRectToBottomRight(tmpx, tmpy, stroke);
+				DragMoveHelper.UpdateElementByStroke(inkcanvas, stroke);
 			}
 			catch (Exception ex)
 			{
@@ -102,7 +99,7 @@ namespace SoltaRix.Helpers.VP
 
 		/// <summary>
 		/// Rewrites the five outline points of a text box's Tag stroke from the box position after
-		/// the move, shifted by the same delta again. It keeps each point's pressure so that the
+		/// the move. It keeps each point's pressure so that the
 		/// stroke renders the same way. Each point is replaced only when its comparison says it
 		/// differs, which avoids raising collection changes for points already in place.
 		/// </summary>
@@ -111,8 +108,8 @@ namespace SoltaRix.Helpers.VP
 			try
 			{
 				TextBox textBox = element as TextBox;
-				double num = InkCanvas.GetLeft(textBox) + tmpx;
-				double num2 = InkCanvas.GetTop(textBox) + tmpy;
+				double num = InkCanvas.GetLeft(textBox);
+				double num2 = InkCanvas.GetTop(textBox);
 				double width = textBox.Width;
 				double height = textBox.Height;
 				Stroke stroke = textBox.Tag as Stroke;
