@@ -59,7 +59,7 @@ namespace SoltaRix.Helpers.VideoManager
         {            
             if (sw.IsRunning)
             {
-                sw.Reset();
+                sw.Restart();
             }
             else
             {
