@@ -74,9 +74,8 @@ namespace SoltaRix.Models.ExecuteModel
                 // counts as a change.
                 if (this.color == value) return;
                 this.color = value;
-                // The raised name is "ColorValue", not "Color", so a binding to Color does not
-                // refresh from this change.
-                this.RaisePropertyChanged("ColorValue");
+                // The raised name is "Color", so a binding to Color refreshes from this change.
+                this.RaisePropertyChanged("Color");
             }
         }
         private int positionCode;
