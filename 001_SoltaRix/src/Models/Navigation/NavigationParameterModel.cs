@@ -421,10 +421,8 @@ namespace SoltaRix.Models.Navigation
         /// <returns></returns>  
         public NavigationParameterModel Clone()
         {
-            // RecordNameFormat, PunchHoleRemovalIsChecked, IsOpenTTS, IsHaveSubCamera,
-            // NameFormatVisibility, IsUseBookDoubleStretch, CenterLine, BookAngle and
-            // IsNeedEnhancement are not copied, so the clone keeps the constructor or field
-            // defaults for them. The return type is the base class, so derived-class fields are
+            // NameFormatVisibility is not copied, so the clone keeps the field default for it.
+            // The return type is the base class, so derived-class fields are
             // lost as well.
             NavigationParameterModel model = new NavigationParameterModel()
             {
@@ -444,6 +442,14 @@ namespace SoltaRix.Models.Navigation
                 BookCaptureMode = BookCaptureMode,
                 SelectLanguageOption = SelectLanguageOption,
                 CurrentAudioDevice=CurrentAudioDevice,
+                RecordNameFormat = RecordNameFormat,
+                PunchHoleRemovalIsChecked = PunchHoleRemovalIsChecked,
+                IsOpenTTS = IsOpenTTS,
+                IsHaveSubCamera = IsHaveSubCamera,
+                IsUseBookDoubleStretch = IsUseBookDoubleStretch,
+                CenterLine = CenterLine,
+                BookAngle = BookAngle,
+                IsNeedEnhancement = IsNeedEnhancement,
                 ChildPath = ChildPath
             };
             return model;
@@ -492,7 +498,7 @@ namespace SoltaRix.Models.Navigation
             set
             {
                 paperMode = value;
-                base.RaisePropertyChanged("ColorEdgeMode");
+                base.RaisePropertyChanged("PaperMode");
             }
         }
 
