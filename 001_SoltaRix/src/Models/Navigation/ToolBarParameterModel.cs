@@ -202,7 +202,7 @@ namespace SoltaRix.Models.Navigation
             set
             {
                 fullWindowEnable = value;
-                RaisePropertyChanged("fullWindowEnable");
+                RaisePropertyChanged("FullWindowEnable");
             }
         }
 
@@ -260,7 +260,7 @@ namespace SoltaRix.Models.Navigation
             set
             {
                 isManualCropping = value;
-                RaisePropertyChanged("isManualCropping");
+                RaisePropertyChanged("IsManualCropping");
             }
         }
 
