@@ -287,7 +287,11 @@ namespace SoltaRix.Models.NavigationBar
                 LanguageIsEnabled = LanguageIsEnabled,
                 LastSettingKey = LastSettingKey,
                 Name = Name,
-                Navigation = Navigation
+                Navigation = Navigation,
+                ToolTip = ToolTip,
+                TextOrientationIsEnable = TextOrientationIsEnable,
+                IsSetSelected = IsSetSelected,
+                IsTiming = IsTiming
             };
         }
         #endregion
