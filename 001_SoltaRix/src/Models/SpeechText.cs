@@ -367,11 +367,12 @@ namespace SoltaRix.Models
                     this.synth = new SpeechSynthesizer();
                 }
 
-                // Volume and voice are applied to the synthesizer itself, so they remain in effect
+                // Volume, rate and voice are applied to the synthesizer itself, so they remain in effect
                 // for later reading aloud.
                 this.synth.Volume = nVolume;
+                this.synth.Rate = nSpeek;
                 this.synth.SelectVoice(item);
-                using (FileStream stream = File.Open(path, FileMode.OpenOrCreate))
+                using (FileStream stream = File.Open(path, FileMode.Create))
                 {
                     this.synth.SetOutputToWaveStream(stream);
                     this.synth.Speak(content);
