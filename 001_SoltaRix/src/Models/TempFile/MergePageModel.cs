@@ -16,9 +16,10 @@ namespace SoltaRix.Models.TempFile
             {
                 if (this.mergePageType == value) return;
                 this.mergePageType = value;
-                // The field is set directly here, so no "AlertText" change is raised; bindings
-                // refresh only through the MergePageType notification.
+                // The field is set directly here, so the "AlertText" change is raised explicitly
+                // after it.
                 SetAlertText(this.mergePageType);
+                this.RaisePropertyChanged("AlertText");
                 this.RaisePropertyChanged("MergePageType");
             }
         }
