@@ -142,8 +142,17 @@ namespace SoltaRix.Models.VideoManager
 
         public override int GetHashCode()
         {
-            // The hash does not follow Equals, so equal devices can hash differently.
-            return base.GetHashCode();
+            // The hash uses the same fields as Equals, so equal devices hash alike.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (this.VID == null ? 0 : this.VID.GetHashCode());
+                hash = hash * 31 + (this.PID == null ? 0 : this.PID.GetHashCode());
+                hash = hash * 31 + (this.DeviceName == null ? 0 : this.DeviceName.GetHashCode());
+                hash = hash * 31 + this.DeviceType.GetHashCode();
+                hash = hash * 31 + (this.SN == null ? 0 : this.SN.GetHashCode());
+                return hash;
+            }
         }
     }
 }
