@@ -160,7 +160,7 @@ namespace SoltaRix.OCR.Enums
                 case OCRImageSettingEnum.FilterRed:
                     return ImageSettingEnum.FilterRed;
                 case OCRImageSettingEnum.FilterBlue:
-                    return ImageSettingEnum.BlueMode;
+                    return ImageSettingEnum.FilterBlue;
                 case OCRImageSettingEnum.ColorEnhance:
                     return ImageSettingEnum.ColorEnhance;
                 case OCRImageSettingEnum.Gray:
