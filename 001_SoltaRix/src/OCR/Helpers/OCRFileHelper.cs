@@ -57,9 +57,11 @@ namespace SoltaRix.OCR.Helpers
                         {
                             return;
                         }
-                        var img = System.Drawing.Image.FromStream(fs_r);
-                        file.Width = img.Width;
-                        file.Height = img.Height;                      
+                        using (var img = System.Drawing.Image.FromStream(fs_r))
+                        {
+                            file.Width = img.Width;
+                            file.Height = img.Height;
+                        }
                     }
                 }
                 catch (Exception ex)
