@@ -1,5 +1,6 @@
 using SoltaRix.Enums;
 using SoltaRix.OCR.Enums;
+using SoltaRix.OCR.Helpers;
 using Xunit;
 
 namespace SoltaRix.Tests.Helpers
@@ -10,6 +11,13 @@ namespace SoltaRix.Tests.Helpers
         public void FilterBlueImageSettingConvertsToFilterBlue()
         {
             Assert.Equal(ImageSettingEnum.FilterBlue, OCREnumConvertHelper.ConvertOCRImageSetting(OCRImageSettingEnum.FilterBlue));
+        }
+
+        [Fact]
+        public void JpgOutputPathGetsJpgExtension()
+        {
+            string path = OCRPathHelper.CreateFileFullPath("OCRHelperTests", "Scan", OCRNameFormatEnum.Number, OCROutputFormatEnum.JPG);
+            Assert.EndsWith("Scan0001.jpg", path);
         }
     }
 }

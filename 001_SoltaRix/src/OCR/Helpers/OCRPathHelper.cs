@@ -68,10 +68,11 @@ namespace SoltaRix.OCR.Helpers
             {
                 prefix = "_" + prefix;
             }
-            var extensionName = GetExtensionNameFromType(outputFormat, true);
+            var extensionName = GetExtensionNameFromType(outputFormat, outputFormat != OCROutputFormatEnum.None && outputFormat != OCROutputFormatEnum.JPG);
             string fileName, extension;
-            // Retries until a name is free. Only the Number format advances the counter on a
-            // clash; with DateTime the same name repeats until the clock reaches the next second.
+            // Retries until a name is free. Number advances the counter on a clash and any other
+            // format but DateTime falls back to Number; with DateTime the same name repeats until
+            // the clock reaches the next second.
             while (true)
             {
                 fileName = GetFileNameByNameFormatEnum(navigationPath, nameFormat);
@@ -92,6 +93,10 @@ namespace SoltaRix.OCR.Helpers
                     if (nameFormat == OCRNameFormatEnum.Number)
                     {
                         pathNumberDict[navigationPath]++;
+                    }
+                    else if (nameFormat != OCRNameFormatEnum.DateTime)
+                    {
+                        nameFormat = OCRNameFormatEnum.Number;
                     }
                 }
             }
