@@ -94,7 +94,7 @@ namespace SoltaRix.OCR.Models.SubWindow
             set
             {
                 color = value;
-                RaisePropertyChanged("ColorValue");
+                RaisePropertyChanged("Color");
             }
         }
 
