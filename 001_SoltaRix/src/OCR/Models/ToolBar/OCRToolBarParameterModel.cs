@@ -170,7 +170,7 @@ namespace SoltaRix.OCR.Models.ToolBar
             set
             {
                 fullWindowEnable = value;
-                RaisePropertyChanged("fullWindowEnable");
+                RaisePropertyChanged("FullWindowEnable");
             }
         }
 
@@ -225,7 +225,7 @@ namespace SoltaRix.OCR.Models.ToolBar
             set
             {
                 isManualCropping = value;
-                RaisePropertyChanged("isManualCropping");
+                RaisePropertyChanged("IsManualCropping");
             }
         }
         /// <summary>
