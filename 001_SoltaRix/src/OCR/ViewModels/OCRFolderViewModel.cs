@@ -739,8 +739,6 @@ namespace SoltaRix.OCR.ViewModels
                 }
                 CurrentPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), App.SoftwareModel.Soft_Name); //文档/相机小店
             }
-            else
-                CurrentPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal); //文档
         }
 
         /// <summary>
@@ -874,6 +872,7 @@ namespace SoltaRix.OCR.ViewModels
         {
             // Only pictures are selected; any other file is left unselected. The image flag is
             // refreshed from the file type for every row on the way.
+            this.CurrentFiles.Clear();
             foreach (var item in this.FileCollection)
             {
                 if (item.IsSelected)
@@ -886,7 +885,7 @@ namespace SoltaRix.OCR.ViewModels
                 if (item.IsImage)
                 {
                     item.IsSelected = true;
-                    // Items are appended to CurrentFiles without clearing it first. CurSelectCount
+                    // Items are appended to CurrentFiles, which is cleared before the loop. CurSelectCount
                     // counts entries in CurrentFiles, while the per-row SelectCount below counts
                     // rows in FileCollection.
                     this.CurrentFiles.Add(item);
