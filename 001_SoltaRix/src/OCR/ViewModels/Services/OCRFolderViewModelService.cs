@@ -152,6 +152,7 @@ namespace SoltaRix.OCR.ViewModels.Services
                         }
                     });
 
+                vm.FileCollection.Clear();
                 LoadingFolder(vm);
                 PathHelper.CreateDictByNavigationPath(vm.CurrentPath);
                 EventAggregator<OCROutputPathChangedEventArg>.Instance.Publish(null, new OCROutputPathChangedEventArg()
