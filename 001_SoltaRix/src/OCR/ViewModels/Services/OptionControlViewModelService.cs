@@ -539,7 +539,8 @@ namespace SoltaRix.OCR.ViewModels.Services
                 return false;
             }
             //当前项在列表倒数1-2内，可以前进，否则，不可以
-            if (operationHistoryList.FindIndex(s => s.IsCurrent == true) < operationHistoryList.Count - 1)
+            int currentIndex = operationHistoryList.FindIndex(s => s.IsCurrent == true);
+            if (currentIndex >= 0 && currentIndex < operationHistoryList.Count - 1)
             {
                 return true;
             }
