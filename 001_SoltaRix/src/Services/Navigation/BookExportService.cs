@@ -9,6 +9,7 @@ namespace SoltaRix.Services.Navigation
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Runtime.ExceptionServices;
     using System.Threading.Tasks;
     using System.Windows;
     using System.Windows.Controls;
@@ -132,7 +133,10 @@ namespace SoltaRix.Services.Navigation
             string fullText = currentPage + exportMark + allPage;
             IProcessWindowFactory factory = IocContainer.Resolve<IProcessWindowFactory>();
             Window messageDialog = factory.CreateProcessWindow(item, null, fullText, () => isCancel = true, true);
+            Exception error = null;
             Task.Factory.StartNew(delegate {
+                try
+                {
                 for (int i = 0; i < srcPathList.Count; i += 2)
                 {
                     // The cancel flag is written by the dialog callback and read here without
@@ -148,11 +152,23 @@ namespace SoltaRix.Services.Navigation
                     ImageProcessHelper.ToolBar_Merge(srcPathList[i], srcPathList[i + 1], folder, MergeModeEnum.BookAdjust);
                     srcProPathList.Add(folder);
                 }
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                finally
+                {
                 // Closing the window ends ShowDialog, so the merged list is complete, or cut short
-                // by cancelling, by the time isCancel is returned.
+                // by cancelling or an error, by the time isCancel is returned.
                 Application.Current.Dispatcher.BeginInvoke((Action) (() => messageDialog.Close()), new object[0]);
+                }
             });
             messageDialog.ShowDialog();
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Capture(error).Throw();
+            }
             return isCancel;
         }
     }
