@@ -149,6 +149,10 @@ namespace SoltaRix.Services
                         ExitRescan(action, true);
                         break;
                     }
+                    catch (ThreadAbortException)
+                    {
+                        throw;
+                    }
                     catch (Exception e)
                     {
                         // Any failure ends scanning rather than retrying.
@@ -174,7 +178,7 @@ namespace SoltaRix.Services
         public void ExitRescan(Action action, bool isNoNeedAbort = false)
         {
             // With isNoNeedAbort true the caller is the scan thread itself, so aborting is skipped
-            // and only drawing is restored.
+            // and only drawing and the thread field are reset.
             if (!isNoNeedAbort)
             {
                 // Aborts immediately only between passes; otherwise the abort is queued through
@@ -194,6 +198,7 @@ namespace SoltaRix.Services
             }
             else
             {
+                thread = null;
                 DeviceOpManager.IsDrawing = true;
             }
             if (process != null)
@@ -228,9 +233,10 @@ namespace SoltaRix.Services
         {
             if (thread != null)
             {
-                thread.Abort();
+                Thread current = thread;
                 thread = null;
                 DeviceOpManager.IsDrawing = true;
+                current.Abort();
             }
         }
 
