@@ -118,6 +118,7 @@ namespace SoltaRix.Services
                 if (isInit)
                 {
                     thread = new Thread(Work);
+                    thread.IsBackground = true;
                     thread.Start();
                 }
             }
@@ -157,6 +158,7 @@ namespace SoltaRix.Services
                         lock (Models)
                         {
                             ocrModel = Models.Pop();
+                            Models.Clear();
                         }
                     }
                     else
@@ -180,6 +182,8 @@ namespace SoltaRix.Services
                 // leak into the next.
                 destTxts.Clear();
                 // 判断是否已经导出
+                try
+                {
                 if (File.Exists(destTxTPath))
                 {
                     // Type 1 only needs the text for display, so no voice file is made for an
@@ -204,6 +208,12 @@ namespace SoltaRix.Services
                     {
                         CreateVoiceFile(destTxTPath, ocrModel.VoicePath);
                     }
+                    ExportResetEvent.Set();
+                }
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.LogError(ex);
                     ExportResetEvent.Set();
                 }
                 // Type 1 is the text-view mode: the UI overlay is closed with the text file name.
@@ -345,6 +355,10 @@ namespace SoltaRix.Services
             }
 
             string desTempPath = Path.GetTempPath() + @"OCRTempFile\" + CmOCRProcessHelper.CurDirectoryName + @"\";
+            if (!destTxts.All(item => File.Exists(desTempPath + item + ".txt")))
+            {
+                return;
+            }
             // Page files are appended raw in destTxts order, without separators, so the encodings
             // of the page files must match.
             using (FileStream fs = new FileStream(destTxtPath, FileMode.OpenOrCreate))
