@@ -116,13 +116,15 @@ namespace SoltaRix.Services.SubWindows
         }
 
         /// <summary>
-        /// Cancel visibility and the cancel action are left as the last dialog set them, since this
-        /// method doesn't reset them.
+        /// Cancel visibility is collapsed and the cancel action is cleared, so nothing is carried
+        /// over from the last dialog.
         /// </summary>
         public Window CreateProcessWindowNoCancel(string showText, Window ownerWindow, string processText)
         {
             Window win = new ProcessWindow(ownerWindow);
             var vm = ViewModelLocator.GetInstance().ProcessWindowViewModel;
+            vm.CancelVisibility = System.Windows.Visibility.Collapsed;
+            vm.Cancel = null;
             vm.ProgressVisibility = System.Windows.Visibility.Visible;
             vm.IsShowProPos = true;
             vm.ContentText = showText;
