@@ -179,7 +179,7 @@ namespace SoltaRix.Services.VisualizerNavigation
                         if (resModel != null && resModel.trans_result != null)
                         {
                             // Only the first translation entry is used; with an empty trans_result
-                            // FirstOrDefault returns null and this line throws inside the task.
+                            // FirstOrDefault returns null, this line throws and failAction runs.
                             res = resModel.trans_result.FirstOrDefault().dst;
                             var src_tts = resModel.trans_result.FirstOrDefault().src_tts;
                             var dst_tts = resModel.trans_result.FirstOrDefault().dst_tts;
@@ -221,7 +221,15 @@ namespace SoltaRix.Services.VisualizerNavigation
                         failAction?.Invoke();
                     }));
                 }
-            });
+            }).ContinueWith((t) =>
+            {
+                LogHelper.LogInfo("FigTranslate error:" + t.Exception?.GetBaseException().Message);
+                IsRecoging = false;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    failAction?.Invoke();
+                }));
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
@@ -288,6 +296,7 @@ namespace SoltaRix.Services.VisualizerNavigation
             // The struct is read back from the buffer because the native call may have updated
             // TopCount.
             MBookInfo info = (MBookInfo)Marshal.PtrToStructure(lBookInfo, typeof(MBookInfo));
+            Marshal.FreeHGlobal(lBookInfo);
             if (info.Top != null && info.Top.Length > 0 && info.TopCount > 0  )
             {
                 var imageFilePath = PathHelper.CreateSrcTempleImageFilePath(Enums.NavigationEnum.Visualizer, "FigTransImage");
