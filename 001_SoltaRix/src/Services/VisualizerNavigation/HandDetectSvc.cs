@@ -105,7 +105,7 @@ namespace SoltaRix.Services.VisualizerNavigation
             }
             isStop = false;
             // The same Thread object is reused, so after Quit StartDectect won't restart polling.
-            if (!thread.IsAlive)
+            if (!thread.IsAlive && !isQuit)
             {
                 thread.Start();
                 LogHelper.LogInfo("Start two finger check thread");
