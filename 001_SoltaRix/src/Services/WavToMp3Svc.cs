@@ -81,8 +81,8 @@ namespace SoltaRix.Services
             process.StartInfo.FileName = cmdPath;
             process.StartInfo.UseShellExecute = false;     //不使用系统外壳程序启动
             process.StartInfo.RedirectStandardInput = true; //重定向输入
-            process.StartInfo.RedirectStandardOutput = true;//重定向输出
-            process.StartInfo.RedirectStandardError = true; //重定向输出错误
+            process.StartInfo.RedirectStandardOutput = false;//不重定向输出
+            process.StartInfo.RedirectStandardError = false; //不重定向输出错误
             process.StartInfo.CreateNoWindow = true;        //不创建窗口
             string baseInstalledPath = System.AppDomain.CurrentDomain.BaseDirectory + "AudioConvert";
             // Double quotes are removed so a path cannot end the quoted argument early.
