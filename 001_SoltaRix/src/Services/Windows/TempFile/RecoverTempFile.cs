@@ -387,7 +387,7 @@ namespace SoltaRix.Services.Windows.TempFile
             }
 
             var root = new System.IO.DirectoryInfo(dirToDelete);
-            foreach (var fileInfo in root.GetFiles("*.txt"))
+            foreach (var fileInfo in root.GetFiles("*.txt").OrderBy(f => ParseLeadingIndex(f.Name, '_')))
             {
                 var name = fileInfo.Name;
                 // The index is the name part before the first underscore; names that don't start
@@ -465,7 +465,7 @@ namespace SoltaRix.Services.Windows.TempFile
             }
 
             var root = new System.IO.DirectoryInfo(dirToDelete);
-            foreach (var fileInfo in root.GetFiles("*.txt"))
+            foreach (var fileInfo in root.GetFiles("*.txt").OrderBy(f => ParseLeadingIndex(f.Name, '.')))
             {
                 var name = fileInfo.Name;
                 var array = name.Split('.');
@@ -633,6 +633,12 @@ namespace SoltaRix.Services.Windows.TempFile
             }
 
             return true;
+        }
+
+        private static int ParseLeadingIndex(string name, char separator)
+        {
+            int value;
+            return int.TryParse(name.Split(separator)[0], out value) ? value : int.MaxValue;
         }
 
         #endregion
