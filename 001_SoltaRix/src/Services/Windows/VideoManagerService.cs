@@ -234,6 +234,10 @@ namespace SoltaRix.Services.Windows
             int result = CamSDKHelper.camOpenDev(devIndex, videoMediaIndex, width, height);
             if (result == 0)
             {
+                if (curDevice == null)
+                {
+                    return true;
+                }
                 // Here 0 from camIsAutoFocus means focus is available. IsFocusAvailability is only
                 // ever set to true in this method, never reset.
                 if (CamSDKHelper.camIsAutoFocus(devIndex) == 0)
@@ -705,10 +709,13 @@ namespace SoltaRix.Services.Windows
 
             int resultError = CamSDKHelper.StartRecordScreen(path, audioDevice.Key, left, top, right, bottom);
             // The microphone level task starts only when recording started and audio is requested.
-            if (resultError == 0 && isOpenAudio)
+            if (resultError == 0)
             {
-                var task = new Task(() => GetMicrophoneVolume(audioDevice.Key, fun));
-                task.Start();
+                if (isOpenAudio)
+                {
+                    var task = new Task(() => GetMicrophoneVolume(audioDevice.Key, fun));
+                    task.Start();
+                }
                 return true;
             }
             return false;
