@@ -20,6 +20,11 @@ namespace SoltaRix.Services.Windows
             {
                 model._videoFrame = new System.Windows.Media.Imaging.WriteableBitmap(width, height,
                 96.0, 96.0, System.Windows.Media.PixelFormats.Bgr24, null);
+                if (model._tempImageMemory != IntPtr.Zero)
+                {
+                    Marshal.FreeHGlobal(model._tempImageMemory);
+                    model._tempImageMemory = IntPtr.Zero;
+                }
                 model._tempImageMemory = Marshal.AllocHGlobal(size);
                 return _drawYUV.CreateD3DSource(width, height, (int)LanleVel.Controls.Draw.DrawModeEnum.BGR24);
             }
