@@ -1071,9 +1071,9 @@ namespace SoltaRix.ViewModels.BelsaNex
             }
             catch (Exception ex)
             {
-               // The failure path reverts the UI but leaves the timer worker running until
-               // StopRecord sets its flag.
+               // The failure path reverts the UI and sets the flag that ends the timer worker.
                this.IsRecording = false;
+               this.WorkerCalcel = true;
                this.TimeSpan = new TimeSpan();
                this.MenuBtnVisible = Visibility.Visible;
                this.CaptureBtnVisible = Visibility.Visible;
@@ -1091,15 +1091,14 @@ namespace SoltaRix.ViewModels.BelsaNex
         {
             int maxSecond = 3;
             this.IsCanStop = false;
+            // The flag is cleared before the worker starts, and StopRecord sets it to true to end
+            // the loop. Starting a worker before an earlier one has seen the flag resets it for both.
+            this.WorkerCalcel = false;
             // A new worker is created for every recording. ReportProgress needs
             // WorkerReportsProgress set to true, or it throws.
             BackgroundWorker Worker = new BackgroundWorker() { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
             Worker.DoWork += (object s, DoWorkEventArgs e) =>
             {
-                // The flag is cleared inside the worker, and StopRecord sets it to true to end
-                // this loop. A worker that starts before an earlier one has seen the flag will
-                // reset it for both.
-                this.WorkerCalcel = false;
                 int endCount = 0;
                 // The progress value -1 and the ProgressChanged handler below do no work. The call
                 // only meets the worker's reporting contract.
@@ -1441,12 +1440,13 @@ namespace SoltaRix.ViewModels.BelsaNex
                              this.NoDeviceTipVisible = Visibility.Collapsed;
                              SettingViewModel.AudioSetViewModel.IsRecordAudio = isRecordAudio;
                              // The count guard requires at least audioId + 1 devices. The key is
-                             // then matched by value, so FirstOrDefault can still give null when
-                             // no key equals the saved ID.
+                             // then matched by value; when no key equals the saved ID, the first
+                             // device in the collection is used.
                              if (SettingViewModel.AudioSetViewModel.AudioDeviceCollection != null
                                  && SettingViewModel.AudioSetViewModel.AudioDeviceCollection.Count >= audioId + 1)
 {
-                                 this.SettingViewModel.AudioSetViewModel.CurrentAudioDevice = this.SettingViewModel.AudioSetViewModel.AudioDeviceCollection.FirstOrDefault(O => O.Key == audioId);
+                                 this.SettingViewModel.AudioSetViewModel.CurrentAudioDevice = this.SettingViewModel.AudioSetViewModel.AudioDeviceCollection.FirstOrDefault(O => O.Key == audioId)
+                                     ?? this.SettingViewModel.AudioSetViewModel.AudioDeviceCollection.FirstOrDefault();
                              }
                          }
                          this.SetWaterImage();
@@ -1455,7 +1455,10 @@ namespace SoltaRix.ViewModels.BelsaNex
                          BaseDevice reDevice = DevicesPresenter.Instance.CurrentOPDevice;
                          // The stretch of the main stream is restored from the device's own
                          // parameters, not from paras.
-                         this.SetViewStretch(0, reDevice.VideoPameters[0].IsFitScreen);
+                         if (reDevice != null && reDevice.CurrentDevice != null)
+                         {
+                             this.SetViewStretch(0, reDevice.VideoPameters[0].IsFitScreen);
+                         }
         }, preDeviceVID, preDevicePID, 1, paras);
         }
 
