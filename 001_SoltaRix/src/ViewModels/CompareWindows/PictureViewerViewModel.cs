@@ -620,6 +620,7 @@ namespace SoltaRix.ViewModels.CompareWindows
                 this.scale = this.Controller.Scale;
             };
             this.ToolBarPosition = position;
+            this.ToooltipFilepath = file;
             // An empty or null path makes ReloadFile return early, so the parameterless
             // constructor starts with no picture loaded.
             this.ReloadFile(file);
