@@ -629,6 +629,11 @@ namespace SoltaRix.ViewModels
             PingYinText = "";
             Parts = "";
             ZhDetail = "";
+            Wording = "";
+            Worddone = "";
+            WordPast = "";
+            Wordpl = "";
+            WordThird = "";
             ExChangeVisible = Visibility.Collapsed;
             YingBiaoVisible = Visibility.Collapsed;
             PingYingVisible = Visibility.Collapsed;
@@ -900,9 +905,9 @@ namespace SoltaRix.ViewModels
                                         {
                                             ExChangeVisible = Visibility.Visible;
                                         }
-                                        // Only non-empty forms are assigned. ClearValue does not
-                                        // reset these five properties, so a form missing from a
-                                        // new result keeps the text from the previous word.
+                                        // Only non-empty forms are assigned. ClearValue resets
+                                        // these five properties, so a form missing from a
+                                        // new result stays empty.
                                         if (!string.IsNullOrEmpty(wordIng))
                                         {
                                             Wording = wordIng;
