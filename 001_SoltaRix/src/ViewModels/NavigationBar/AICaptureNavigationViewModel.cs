@@ -307,13 +307,25 @@ namespace SoltaRix.ViewModels.NavigationBar
             {
                 singleProcessPathList.Add(serviceModel.SrcPath);
                 singleProcessObjectList.Add(serviceModel, fpList);
+                // The worker is started only when it is idle. If it is already running, its loop or
+                // its completion handler picks up the new path.
+                if (!documentVm.SingleImageProcessThread.IsBusy)
+                {
+                    documentVm.IsImageProcess = true;
+                    documentVm.SingleImageProcessThread.RunWorkerAsync(documentVm);
+                }
             }
-            // The worker is started only when it is idle. If it is already running, its loop picks
-            // up the new path.
-            if (!documentVm.SingleImageProcessThread.IsBusy)
+        }
+
+        private void SingleImageProcessThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            lock (singleProcessPathList)
             {
-                documentVm.IsImageProcess = true;
-                documentVm.SingleImageProcessThread.RunWorkerAsync(documentVm);
+                if (singleProcessPathList.Count > 0 && !SingleImageProcessThread.IsBusy)
+                {
+                    IsImageProcess = true;
+                    SingleImageProcessThread.RunWorkerAsync(this);
+                }
             }
         }
 
@@ -470,6 +482,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
             SingleImageProcessThread = new BackgroundWorker();
             SingleImageProcessThread.DoWork += SingleImageProcessThread_DoWork;
+            SingleImageProcessThread.RunWorkerCompleted += SingleImageProcessThread_RunWorkerCompleted;
             // Required because DoWork calls CancelAsync once the queue is empty.
             SingleImageProcessThread.WorkerSupportsCancellation = true;
 
@@ -567,7 +580,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 finally
                 {
                     // Clear the Dictionary.
-                    lock (singleProcessObjectList)
+                    lock (singleProcessPathList)
                     {
                         singleProcessObjectList.Remove(serviceModel);
                     }
