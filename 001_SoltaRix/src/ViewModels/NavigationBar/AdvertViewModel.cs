@@ -27,6 +27,8 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         private AdvertWin Win { get; set; }
 
+        private WebBrowser DisposedBrowser { get; set; }
+
         public System.Windows.Input.ICommand LoadedCommand { get; set; }
         public System.Windows.Input.ICommand UnLoadedCommand { get; set; }
         #endregion
@@ -84,6 +86,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             // Detaches the handler before disposing so the disposed browser no longer refers back
             // to this view model.
             Win.browser.LoadCompleted -= Browser_LoadCompleted;
+            DisposedBrowser = Win.browser;
             Win.browser.Dispose();
         }
 
@@ -117,9 +120,9 @@ namespace SoltaRix.ViewModels.NavigationBar
                                                 // Only the advert with pos 1 is opened here; if none
                                                 // matches, the browser stays on its current page.
                                                 AdvertContent advert = adverts.FirstOrDefault(o => o.pos == 1);
-                                                if (advert != null)
+                                                if (advert != null && Win == win && !ReferenceEquals(win.browser, DisposedBrowser))
                                                 {
-                                                    Win.browser.Navigate(new Uri(advert.url));
+                                                    win.browser.Navigate(new Uri(advert.url));
                                                 }
                                             }));
                                         });
