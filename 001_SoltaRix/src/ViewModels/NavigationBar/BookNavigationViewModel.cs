@@ -376,7 +376,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             set
             {
                 this.paperName = value;
-                this.RaisePropertyChanged("Paper");
+                this.RaisePropertyChanged("PaperName");
             }
         }
 
