@@ -52,7 +52,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             {
                 if (captureButtonIsEnable == value) return;
                 captureButtonIsEnable = value;
-                RaisePropertyChanged("CaptureButtonCanIsEnable");
+                RaisePropertyChanged("CaptureButtonIsEnable");
             }
         }
 

@@ -250,7 +250,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             {
 
                 captureButtonIsEnable = value;
-                RaisePropertyChanged("CaptureButtonCanIsEnable");
+                RaisePropertyChanged("CaptureButtonIsEnable");
             }
         }
 

@@ -57,9 +57,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 }
 
                 captureButtonIsEnable = value;
-                // Raises "CaptureButtonCanIsEnable", a name different from the property, so
-                // bindings to CaptureButtonIsEnable are not notified by this setter.
-                this.RaisePropertyChanged("CaptureButtonCanIsEnable");
+                this.RaisePropertyChanged("CaptureButtonIsEnable");
             }
         }
         
