@@ -173,7 +173,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             set
             {
                 captureButtonIsEnable = value;
-                RaisePropertyChanged("CaptureButtonCanIsEnable");
+                RaisePropertyChanged("CaptureButtonIsEnable");
             }
         }
         private bool captureButtonIsEnable = true;
