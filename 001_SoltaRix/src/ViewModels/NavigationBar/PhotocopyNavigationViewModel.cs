@@ -374,6 +374,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             //更新ServiceModel
             if (!vm.UpdateServiceModel(ref serviceModel))
             {
+                vm.PrintButtonIsEnable = true;
                 return;
             }
 
