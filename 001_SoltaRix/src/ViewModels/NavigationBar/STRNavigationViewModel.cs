@@ -651,7 +651,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             {
                 CaptureButtonIsEnable = false;
                 // The path list is the lock object for both collections. The worker removes
-                // dictionary entries under a lock on the dictionary, which is a different object.
+                // dictionary entries under the same lock.
                 lock (folderWaitProcessPath)
                 {
                     folderWaitProcessPath.Add(service.SrcPath);
@@ -854,9 +854,12 @@ namespace SoltaRix.ViewModels.NavigationBar
                     }
                 }
                 // After turning cloud recognition off, the selection falls to the first remaining
-                // item. If no ID templates exist, TicketType is null and the next line throws.
+                // item. If no ID templates exist, TicketType is null and the category is kept.
                 STRParameterModel.TicketType = TicketTypes.FirstOrDefault();
-                STRParameterModel.TicketCategory = STRParameterModel.TicketType.TicketCategory;
+                if (STRParameterModel.TicketType != null)
+                {
+                    STRParameterModel.TicketCategory = STRParameterModel.TicketType.TicketCategory;
+                }
                 SetNameFormatByTicketCategory();
             }
         }
@@ -1117,9 +1120,9 @@ namespace SoltaRix.ViewModels.NavigationBar
                 currentProcess.IsProcessComplate = true;
             }
             
-            // This lock uses the dictionary object, but MultiCapture adds entries under a lock on
-            // the path list, so the two locks do not exclude each other.
-            lock (multipleProcessObjectList)
+            // This lock uses the path list, the same object MultiCapture locks when it adds
+            // entries, so the two exclude each other.
+            lock (multipleProcessPathList)
             {
                 if (multipleProcessObjectList.Any(o => o.Key.SrcPath == serviceModel.SrcPath))
                 {
@@ -1413,7 +1416,7 @@ namespace SoltaRix.ViewModels.NavigationBar
 
         private void RemoveWaitProcessList(ServiceModel serviceModel)
         {
-            lock(folderWaitProcessImage)
+            lock(folderWaitProcessPath)
             {
                 folderWaitProcessImage.Remove(serviceModel);
             }
@@ -1458,13 +1461,12 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                 // A failed request or bad JSON leaves resp null. The template list then stays
                 // empty, and callers see no new templates.
-                if (resp == null)
+                if (resp == null || resp.result == null)
                 {
                     return;
                 }
 
-                // A null result list in an otherwise valid response would throw here, because only
-                // resp itself is checked.
+                // Both resp and its result list are checked above before the list is read.
                 foreach (ModelContent modelContent in resp.result)
                 {
                     newTemplateTicketTypes.Add(new TicketTypeModel
