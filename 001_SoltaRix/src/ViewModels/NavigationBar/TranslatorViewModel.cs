@@ -658,6 +658,7 @@ namespace SoltaRix.ViewModels.NavigationBar
             // shared.
             FolderImageProcessThread = new BackgroundWorker();
             FolderImageProcessThread.DoWork += new DoWorkEventHandler(FolderImageProcessThread_DoWork);
+            FolderImageProcessThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(FolderImageProcessThread_RunWorkerCompleted);
             FolderImageProcessThread.WorkerSupportsCancellation = true;
 
             // Registers this view under the education group.
@@ -821,13 +822,13 @@ namespace SoltaRix.ViewModels.NavigationBar
                 {
                     folderWaitProcessPath.Add(service.SrcPath);
                     folderWaitProcessImage.Add(service, folder.Value);
-                }
 
-                // One worker drains the whole queue. It is only started when idle, so a capture
-                // made while it runs is picked up by its loop.
-                if (!FolderImageProcessThread.IsBusy)
-                {
-                    FolderImageProcessThread.RunWorkerAsync(this);
+                    // One worker drains the whole queue. It is only started when idle, so a capture
+                    // made while it runs is picked up by its loop or by its completion handler.
+                    if (!FolderImageProcessThread.IsBusy)
+                    {
+                        FolderImageProcessThread.RunWorkerAsync(this);
+                    }
                 }
 
                 // The entry is dropped once queued, so the next capture of the same source path
@@ -1356,7 +1357,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 {
                     // The entry is removed even when processing failed, so the queue cannot stall
                     // on it.
-                    lock (folderWaitProcessImage)
+                    lock (folderWaitProcessPath)
                     {
                         folderWaitProcessImage.Remove(serviceModel);
                     }
@@ -1382,6 +1383,17 @@ namespace SoltaRix.ViewModels.NavigationBar
             // The loop has already ended. Cancellation here only marks the worker as cancelled for
             // the next run.
             FolderImageProcessThread.CancelAsync();
+        }
+
+        private void FolderImageProcessThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            lock (folderWaitProcessPath)
+            {
+                if (folderWaitProcessPath.Count > 0 && !CommoMainViewModelService.SoftClosing && !FolderImageProcessThread.IsBusy)
+                {
+                    FolderImageProcessThread.RunWorkerAsync(this);
+                }
+            }
         }
 
         /// <summary>
