@@ -1103,9 +1103,8 @@ namespace SoltaRix.ViewModels.NavigationBar
             int i = 0;
             foreach (var v in collection)
             {
-                // v.Value.ToString() throws on a null value, for example from a CCINT item that
-                // has no value.
-                if (!string.IsNullOrEmpty(v.Value.ToString()))
+                // A null value, for example from a CCINT item that has no value, counts as empty.
+                if (!string.IsNullOrEmpty(v.Value))
                 {
                     // The separator depends on the position in the whole collection, not on the
                     // position among non-empty values. For values ("a", "b", "") the result is "a
@@ -1381,6 +1380,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                                                     }
                                                 }
                                             }
+                                            CmImageHelper.mcvReleaseImage(img);
                                         }
                                     }
 
@@ -1442,7 +1442,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                 {
                     // The dictionary entry is removed whether processing succeeded or failed, so a
                     // failed item is never retried.
-                    lock (folderWaitProcessImage)
+                    lock (folderWaitProcessPath)
                         folderWaitProcessImage.Remove(serviceModel);
 
                     // Saving the source image and disposing native buffers run off the worker
