@@ -222,8 +222,9 @@ namespace SoltaRix.ViewModels
                 catch (Exception ex)
                 {
                     LogHelper.LogError("select new word error:" + ex.StackTrace);
-                    // On failure, isSelecting stays true, so later selects and deletes are skipped
-                    // until an export reaches the reset below.
+                    // On failure, isSelecting is reset before returning, so later selects and
+                    // deletes still run.
+                    isSelecting = false;
                     return;
                 }
             }
@@ -299,6 +300,8 @@ namespace SoltaRix.ViewModels
                 {
                     NewWordList.Clear();
                 }
+                this.MyWordDirectory = Path.GetDirectoryName(fileName);
+                this.isLoaded = false;
                 LoadXml(fileName, null);
                 // The imported file becomes the current list name, so later adds, selects and
                 // deletes use that file.
@@ -619,24 +622,25 @@ namespace SoltaRix.ViewModels
                     // file.
                     if (finf.Length >= maxXmlLength)
                     {
-                        // After rolling over, the new entry goes into the "_N" file, but
-                        // NewWordTxtName is not changed, so later selects, deletes and exports
-                        // still read the original file.
+                        // After rolling over, the new entry goes into the "_N" file, and
+                        // NewWordTxtName is switched to it, so later adds, selects, deletes and
+                        // exports use that file.
                         myWordFilePath = ReNameXml();
                         if (!string.IsNullOrEmpty(myWordFilePath))
                         {
-                            // The new file is created empty, but doc still holds the old file's
-                            // contents, so HasChildNodes is true, no new root is built, and the
-                            // full old document plus the new entry is saved into the "_N" file.
+                            // The new file is created empty and doc is started afresh, so a new
+                            // root is built and only the new entry is saved into the "_N" file.
                             File.Create(myWordFilePath).Dispose();
+                            doc = new XmlDocument();
+                            this.NewWordTxtName = Path.GetFileNameWithoutExtension(myWordFilePath);
                         }
                         ShowDialogHelper.ShowAutoCloseWindow("", LanguageHelper.CurrentPackage["CLEARWARINGKEY"], "When the previous word file size has reached the limit, it has been renamed to" + myWordFilePath);
                     }
                     
                 }
 
-                // An empty document means no file existed yet, so the declaration and root are
-                // built here before the first entry is added.
+                // An empty document means no file existed yet or a new file was started, so the
+                // declaration and root are built here before the first entry is added.
                 if (!doc.HasChildNodes)
                 {
                     var dec = doc.CreateXmlDeclaration("1.0", "utf-8", "");
@@ -710,6 +714,7 @@ namespace SoltaRix.ViewModels
             {
                 control.Foreground = (SolidColorBrush)Application.Current.Resources["BookEditTTS"];
                 var myWordFilePath = Path.Combine(this.MyWordDirectory, NewWordTxtName + ".xml");
+                this.isLoaded = false;
                 if (NewWordList != null && NewWordList.Count > 0)
                 {
                     NewWordList.Clear();
