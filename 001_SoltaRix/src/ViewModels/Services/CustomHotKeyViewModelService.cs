@@ -106,7 +106,7 @@ namespace SoltaRix.ViewModels.Services
                 // string matches only while they are still down.
                 string downKeyStr = GetCurrentKeyStr(downKey.ToString());
 
-                configKeyStr = TrimLeftRight(configKeyStr);
+                configKeyStr = string.Join(ShopConsts.ContactPlus, configKeyStr.Split(ShopConsts.ContactCharPlus).Select(s => TrimLeftRight(s)));
 
                 return IsKeyDownEqaulConfig(downKeyStr, configKeyStr);
             }
@@ -127,13 +127,13 @@ namespace SoltaRix.ViewModels.Services
 
 
                 // The main key goes last, e.g. "Ctrl" + "Alt" + "A" joined with ContactPlus.
-                modifierKeyStrS.Add(downKey);
+                modifierKeyStrS.Add(TrimLeftRight(downKey));
 
                 string cursubit = string.Join(ShopConsts.ContactPlus, modifierKeyStrS);
 
-                // Only one "Right" or "Left" is removed from the whole joined string, such as
+                // The side marker is removed from the main key alone, such as
                 // "Shift+RightAlt" becoming "Shift+Alt".
-                return TrimLeftRight(cursubit);
+                return cursubit;
             }
             catch (Exception ex)
             {
@@ -180,7 +180,7 @@ namespace SoltaRix.ViewModels.Services
             {
                 // A combination is rejected when it is already bound to any model in the settings
                 // view.
-                if (ViewModelLocator.GetInstance().SettingsViewModel.CustomHotKeyViewModel.CustomHotKeyModels.Any(s => s.CustomKeyBordValueForBinding == combineText))
+                if (ViewModelLocator.GetInstance().SettingsViewModel.CustomHotKeyViewModel.CustomHotKeyModels.Any(s => s.CustomKeyBordValue == combineText))
                 {
                     return false;
                 }
