@@ -104,6 +104,7 @@ namespace SoltaRix.ViewModels.Services
                         return;
                     }
                     marg.Handled = true;
+                    return;
                 }
                 // Clicking the OCR tab opens the OCR window as a dialog and marks the click
                 // handled, so the selected tab does not change.
@@ -1224,7 +1225,7 @@ namespace SoltaRix.ViewModels.Services
                 {
                     if (string.IsNullOrEmpty(PathHelper.GetProcessDirByNavigationEnum(navigationEnum)))
                     {
-                        PathHelper.CreateTemplePath(NavigationEnum.Book);
+                        PathHelper.CreateTemplePath(navigationEnum);
                     }
                 }
             }
