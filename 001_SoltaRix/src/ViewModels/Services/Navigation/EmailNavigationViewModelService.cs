@@ -88,10 +88,21 @@ namespace SoltaRix.ViewModels.Services.Navigation
             emailVm.ToolBarParameter.SubCameraVisibility =
                 ViewModelLocator.GetInstance().ISubCamaraEnable.GetSubCamaraVisibility(emailVm.Navigation);
            
-            // Only DoWork is wired up; the worker reports no progress or completion, and the UI
-            // learns of results through IsImageProcess and the page flags.
+            // DoWork does the processing; on completion the worker only restarts for shots queued
+            // as it finished, and the UI learns of results through IsImageProcess and the page flags.
             emailVm.ImageProcessThread = new BackgroundWorker();
             emailVm.ImageProcessThread.DoWork += ImageProcessThread_DoWork;
+            emailVm.ImageProcessThread.RunWorkerCompleted += (s, args) =>
+            {
+                lock (waitProcessPath)
+                {
+                    if (waitProcessPath.Count > 0 && !emailVm.ImageProcessThread.IsBusy)
+                    {
+                        emailVm.IsImageProcess = true;
+                        emailVm.ImageProcessThread.RunWorkerAsync(emailVm);
+                    }
+                }
+            };
             emailVm.ImageProcessThread.WorkerSupportsCancellation = true;
           
         }
@@ -163,7 +174,7 @@ namespace SoltaRix.ViewModels.Services.Navigation
                     // taken off the queue rather than left processing.
                     processPageModel.IsProcessing = false;
                     processPageModel.IsProcessComplate = true;
-                    lock (waitProcessImage)
+                    lock (waitProcessPath)
                     {
                         waitProcessImage.Remove(processServiceModel);
                     }
