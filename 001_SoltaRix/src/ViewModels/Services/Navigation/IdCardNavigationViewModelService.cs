@@ -410,19 +410,25 @@ namespace SoltaRix.ViewModels.Services.Navigation
                 || idCardVm.IDCardParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Excel_JPG)
             {
                 var _excelService = ViewModelLocator.GetInstance().IExcelService;
-                string excelName = Path.Combine(idCardVm.FolderParameter.CurrentFolderPath, fName);
-                if (_excelService.ExcelIsExist(excelName))
+                var excelNames = new List<string> { Path.Combine(idCardVm.FolderParameter.CurrentFolderPath, fName) };
+                if (Directory.Exists(idCardVm.FolderParameter.CurrentFolderPath))
+                    excelNames.AddRange(Directory.GetFiles(idCardVm.FolderParameter.CurrentFolderPath, Path.GetFileNameWithoutExtension(fName) + "_*Model" + Path.GetExtension(fName)));
+                foreach (string excelName in excelNames)
                 {
-                    try
+                    if (_excelService.ExcelIsExist(excelName))
                     {
-                        // Opening for read throws when another program holds the file exclusively,
-                        // which is taken to mean it is open in Excel.
-                        File.OpenRead(excelName).Close();
-                    }
-                    catch
-                    {
-                        isOpen = true;
-                        ShowDialogHelper.ShowExcelOpenWarn(GetIdentifyName(idCardVm.IDCardParameter.OutputFormat.OutputFormatMode, idCardVm.IDCardParameter.SelectedIDCardType.IDCardTypeMode));
+                        try
+                        {
+                            // Opening for read throws when another program holds the file exclusively,
+                            // which is taken to mean it is open in Excel.
+                            File.OpenRead(excelName).Close();
+                        }
+                        catch
+                        {
+                            isOpen = true;
+                            ShowDialogHelper.ShowExcelOpenWarn(GetIdentifyName(idCardVm.IDCardParameter.OutputFormat.OutputFormatMode, idCardVm.IDCardParameter.SelectedIDCardType.IDCardTypeMode));
+                            break;
+                        }
                     }
                 }
             }
@@ -1005,7 +1011,7 @@ namespace SoltaRix.ViewModels.Services.Navigation
         /// <param name="serviceModel">服务对象</param>
         internal static void RemoveWaitProcessList(ServiceModel serviceModel)
         {
-            lock (folderWaitProcessImage)
+            lock (folderWaitProcessPath)
                 folderWaitProcessImage.Remove(serviceModel);
         }
 
