@@ -62,9 +62,16 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             }
             else
             {
-                // Invalid JSON makes DeserializeObject throw here, and that exception is not
-                // caught in this method.
-                var resp = JsonConvert.DeserializeObject<GetAdvertResp>(result);
+                // Invalid JSON is logged and treated like an empty response.
+                GetAdvertResp resp = null;
+                try
+                {
+                    resp = JsonConvert.DeserializeObject<GetAdvertResp>(result);
+                }
+                catch (JsonException ex)
+                {
+                    LanleVel.Log.LogHelper.LogError(ex.Message);
+                }
                 if (resp != null && resp.result != null)
                 {
                     if (type == 0)
