@@ -699,7 +699,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         /// </param>
         private static void RemoveWaitProcessList(ServiceModel serviceModel)
         {
-            lock (folderWaitProcessImage)
+            lock (folderWaitProcessPath)
             {
                 folderWaitProcessImage.Remove(serviceModel);
             }
