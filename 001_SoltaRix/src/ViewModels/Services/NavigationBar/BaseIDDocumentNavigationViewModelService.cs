@@ -141,9 +141,9 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 }
                 finally
                 {
-                    // Removal here uses a lock on the dictionary itself, while enqueue and dequeue
-                    // lock the path list, so the two kinds of access use different locks.
-                    lock (singleProcessObjectList)
+                    // Removal here locks singleProcessPathList, the same lock enqueue and
+                    // dequeue use.
+                    lock (singleProcessPathList)
                     {
                         singleProcessObjectList.Remove(serviceModel);
                     }
@@ -189,6 +189,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             {
                 // A zero handle means this crop produced no image; OCR is still attempted on its
                 // path and falls into the warning branch if it fails.
+                var navigationImageProcess = IocContainer.Resolve<INavigationImageProcess>();
+                navigationImageProcess.NavigationImageProcess(serviceModel, i);
                 IntPtr image = serviceModel.DstList[i];
                 if (image != IntPtr.Zero)
                     ImageProcessHelper.SaveImage(serviceModel.DstPathList[i], image, serviceModel.xDPI, serviceModel.yDPI, 100);
@@ -266,15 +268,16 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 });
                 // In montage mode the unmerged crop and the sub-camera source are deleted in the
                 // background once the merged file has been published. SubCameraSrcPath is shared
-                // by every crop, so it is removed after the first crop.
+                // by every crop, so it is removed after the last crop.
                 if (vm.Navigation == NavigationEnum.IDDocument && (App.SoftwareModel.Soft_Name.Contains("JalviFen")) && ViewModelLocator.GetInstance().SmallVideoSetViewModel.IsMontage && vm.ToolBarParameter.IsOpenSubCamera)
                 {
+                    bool isLastCrop = i == serviceModel.DstList.Count - 1;
                     Task.Factory.StartNew(delegate
                     {
                         if (!string.IsNullOrEmpty(newPath))
                             File.Delete(newPath);
                         
-                        if (!string.IsNullOrEmpty(serviceModel.SubCameraSrcPath))
+                        if (isLastCrop && !string.IsNullOrEmpty(serviceModel.SubCameraSrcPath))
                             File.Delete(serviceModel.SubCameraSrcPath);
                     }); 
                 }
@@ -443,9 +446,9 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                         currentProcess.IsProcessing = false;
                         currentProcess.IsProcessComplate = true;
                     }
-                    // Removal here locks the dictionary, while enqueue and dequeue lock
-                    // multipleProcessPathList, so the two kinds of access use different locks.
-                    lock (multipleProcessObjectList)
+                    // Removal here locks multipleProcessPathList, the same lock enqueue and
+                    // dequeue use.
+                    lock (multipleProcessPathList)
                     {
                         multipleProcessObjectList.Remove(serviceModel);
                     }
@@ -1446,7 +1449,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             LastSettingHelper.WriteValue("Document_Path", documentVm.FolderParameter.CurrentFolderPath);
             // The prefix passed here must match the one used in InitializedModel, so that the
             // settings round-trip.
-            documentVm.WriteWatermarkAndSubCamera("Document_");
+            documentVm.WriteWatermarkAndSubCamera("IDDocument_");
         }
     }
 }
