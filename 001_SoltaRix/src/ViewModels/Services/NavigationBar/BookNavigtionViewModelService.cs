@@ -43,8 +43,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         /// <summary>
         /// Shared by every capture: the capture callbacks add to it and ImageProcessThread_DoWork
         /// drains it in order. Each entry's ImagePath must match the SrcPath of a key in
-        /// waitProcessImage or waitProcessCover, because the worker looks the model up by that path
-        /// with First and throws if it is missing.
+        /// waitProcessImage or waitProcessCover, because the worker looks the model up by that path;
+        /// a missing spread is skipped and a missing cover throws.
         /// </summary>
         private static List<BookWaitPorcessPageModel> waitProcessPath = new List<BookWaitPorcessPageModel>();
         /// <summary>
@@ -515,8 +515,15 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         /// </summary>
         private static void NormalImageProcessFor660(string imagePath, BookNavigationViewModel bkVm)
         {
-            KeyValuePair<ServiceModel, BookPageModel> imageModelKV =
-                waitProcessImage.First(x => x.Key.SrcPath == imagePath);
+            KeyValuePair<ServiceModel, BookPageModel> imageModelKV;
+            lock (waitProcessPath)
+            {
+                imageModelKV = waitProcessImage.FirstOrDefault(x => x.Key.SrcPath == imagePath);
+            }
+            if (imageModelKV.Key == null)
+            {
+                return;
+            }
             ServiceModel serviceModel = imageModelKV.Key;
             BookPageModel pageModel = imageModelKV.Value;
 
@@ -631,7 +638,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             {
                 CommandManager.InvalidateRequerySuggested();
                 // Removed even on failure, so a failed spread never stays in the map.
-                lock (waitProcessImage)
+                lock (waitProcessPath)
                 {
                     waitProcessImage.Remove(serviceModel);
                 }
@@ -656,8 +663,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
 
                     // The pages are enabled and written for recovery only when both output paths
                     // exist.
-                    if (!string.IsNullOrEmpty(serviceModel.DstPathList[0]) &&
-                        !string.IsNullOrEmpty(serviceModel.DstPathList[1]))
+                    if (File.Exists(serviceModel.DstPathList[0]) &&
+                        File.Exists(serviceModel.DstPathList[1]))
                     {
                         ApplicationHelper.Invoke(() =>
                         {
@@ -685,8 +692,11 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
         /// </summary>
         private static void CoverImageProcess(string imagePath, BookNavigationViewModel bookNavigtionViewModel)
         {
-            KeyValuePair<ServiceModel, BookSinglePageModel> imageModelKV =
-                waitProcessCover.First(x => x.Key.SrcPath == imagePath);
+            KeyValuePair<ServiceModel, BookSinglePageModel> imageModelKV;
+            lock (waitProcessPath)
+            {
+                imageModelKV = waitProcessCover.First(x => x.Key.SrcPath == imagePath);
+            }
             ServiceModel serviceModel = imageModelKV.Key;
             BookSinglePageModel pageModel = imageModelKV.Value;
 
@@ -739,7 +749,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     CommandManager.InvalidateRequerySuggested();
 
                 }));
-                lock (waitProcessCover)
+                lock (waitProcessPath)
                 {
                     waitProcessCover.Remove(serviceModel);
                 }
