@@ -171,7 +171,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     
                     // The model is removed from the pending map before it is disposed, so no other
                     // lookup can find a disposed model.
-                    lock (singleProcessObjectList)
+                    lock (singleProcessPathList)
                     {
                         singleProcessObjectList.Remove(serviceModel);
                     }
@@ -446,7 +446,6 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 catch (Exception exc)
                 {
                     LogHelper.LogError("MultipleImageProcessThread_DoWork error:" + exc);
-                    EndAction(currentService, currentProcess);
                 }
                 finally
                 {
@@ -472,7 +471,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 currentProcess.IsProcessing = false;
                 currentProcess.IsProcessComplate = true;
             }
-            lock (multipleProcessObjectList)
+            lock (multipleProcessPathList)
             {
                 // The existence check is made by SrcPath before removing, so a call for a shot
                 // that is already gone does nothing to the map.
@@ -1206,7 +1205,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             }
             //初始化TTS功能
             //mp3和wav需要判断
-            if (documentVm.NavigationParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Mp3 || documentVm.NavigationParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Wav)
+            if (documentVm.NavigationParameter.OutputFormat != null &&
+                (documentVm.NavigationParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Mp3 || documentVm.NavigationParameter.OutputFormat.OutputFormatMode == OutputFormatEnum.Wav))
             {
                 if (documentVm.IsCanTTS)
                 {
