@@ -85,6 +85,15 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             // the queue is empty.
             photocopyVm.ImageProcessThread.DoWork += ImageProcessThread_DoWork;
             photocopyVm.ImageProcessThread.WorkerSupportsCancellation = true;
+            // Pages queued while the worker was finishing are picked up by starting it again.
+            photocopyVm.ImageProcessThread.RunWorkerCompleted += (s, e) => ApplicationHelper.Invoke(() =>
+            {
+                if (waitProcessPath.Count > 0 && !photocopyVm.ImageProcessThread.IsBusy)
+                {
+                    photocopyVm.IsImageProcess = true;
+                    photocopyVm.ImageProcessThread.RunWorkerAsync(photocopyVm);
+                }
+            });
         }
 
 
@@ -400,8 +409,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                     waitProcessImage.Add(service, page);
                 }
 
-                // When the worker is already running it drains the new entry itself, so it is only
-                // started here when idle.
+                // When the worker is already running its loop or its completion handler picks up the
+                // new entry, so it is only started here when idle.
                 if (!photoVm.ImageProcessThread.IsBusy)
                 {
                     photoVm.IsImageProcess = true;
@@ -450,15 +459,17 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 {
                     // The oldest queued source path is matched back to its service and page by
                     // SrcPath, so two queued services with the same SrcPath would resolve to the
-                    // first match; First throws if DeleteImageFormWaitProcess removed the
-                    // dictionary entry but not the path.
-                    pair = waitProcessImage.First(x => x.Key.SrcPath == waitProcessPath[0]);
+                    // first match; a path whose dictionary entry DeleteImageFormWaitProcess
+                    // removed is skipped.
+                    if (waitProcessPath.Count == 0) break;
+                    pair = waitProcessImage.FirstOrDefault(x => x.Key.SrcPath == waitProcessPath[0]);
                     if (waitProcessPath.Count > 0)
                     {
                         waitProcessPath.RemoveAt(0);
                     }
                 }
 
+                if (pair.Key == null) continue;
                 ServiceModel processServiceModel = pair.Key;
                 BasePageModel processPageModel = pair.Value;
 
@@ -556,7 +567,8 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
             // These keys must match the ones read in the Initailized methods, or the saved choice
             // is ignored on next start.
             LastSettingHelper.WriteValue("Photocopy_Timing", photocopyViewModel.NavigationParameter.Scan.ScanMode);
-            LastSettingHelper.WriteValue("Photocopy_Crop", photocopyViewModel.NavigationParameter.Cropping.CroppingMode);
+            if (photocopyViewModel.NavigationParameter.Cropping != null)
+                LastSettingHelper.WriteValue("Photocopy_Crop", photocopyViewModel.NavigationParameter.Cropping.CroppingMode);
             LastSettingHelper.WriteValue("Photocopy_Effect", photocopyViewModel.NavigationParameter.ImageSetting.ImageSettingMode);
             LastSettingHelper.WriteValue("Photocopy_Output", photocopyViewModel.NavigationParameter.OutputFormat.OutputFormatMode);
             LastSettingHelper.WriteValue("Photocopy_Prefix", photocopyViewModel.NavigationParameter.Prefix);
