@@ -281,7 +281,7 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                 catch (Exception ex)
                 {
                     // On an exception the toolbar and timing state are reset on the UI thread. The
-                    // countdown worker is not cancelled here.
+                    // countdown worker is cancelled in the continuation.
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         videoVm.IsTiming = false;
@@ -309,6 +309,21 @@ namespace SoltaRix.ViewModels.Services.NavigationBar
                                 VideoRecordingPath = videoVm.FolderParameter.CurrentFolderPath,
                                 IsBegin = true
                             });
+                    }));
+                }
+                else
+                {
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                    {
+                        videoVm.WorkerCalcel = true;
+                        videoVm.IsTiming = false;
+                        videoVm.IsImageProcess = false;
+                        EventAggregator<CaptureStatusChangedEventArg>.Instance.Publish(null, new CaptureStatusChangedEventArg() { IsBegin = videoVm.IsTiming, IsVideoing = false });
+                        EventAggregator<FolderEndItemProcessEventArg>.Instance.Publish(null, new FolderEndItemProcessEventArg(folderPreview, true));
+                        videoVm.StopVideoVisibility = Visibility.Collapsed;
+                        videoVm.StartVideoVisibility = Visibility.Visible;
+                        videoVm.TimeSpan = new TimeSpan();
+                        videoVm.StartedUI = Visibility.Collapsed;
                     }));
                 }
             });
