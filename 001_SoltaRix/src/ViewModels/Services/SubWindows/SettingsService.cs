@@ -272,9 +272,9 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         {
             var window = parameter.Parameter as SettingsDialog;
             var vm = window.DataContext as SettingsViewModel;
-            // Hotkeys are grouped by their stored value, so two cleared ("") hotkeys also count as
-            // a duplicate and block saving.
-            var datas = vm.CustomHotKeyViewModel.CustomHotKeyModels.GroupBy(x => x.CustomKeyBordValue).Where(x => x.Count() > 1).ToList();
+            // Hotkeys are grouped by their stored value; cleared ("") hotkeys are left out, so they
+            // never count as a duplicate.
+            var datas = vm.CustomHotKeyViewModel.CustomHotKeyModels.Where(x => !string.IsNullOrEmpty(x.CustomKeyBordValue)).GroupBy(x => x.CustomKeyBordValue).Where(x => x.Count() > 1).ToList();
             if (datas.Count > 0)
             {
                 ShowDialogHelper.ShowKeyButtonWarn();
