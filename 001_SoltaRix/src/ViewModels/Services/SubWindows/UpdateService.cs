@@ -26,7 +26,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         private static int tempStepModel = 3;
         private static string updateExePath = "SoltaRixUpdate\\"; //默认temp产生程序升级路径
         private static string updateExeFileName = "AutoUpdate.ZipUpdate.exe";//默认Temp产生的自动升级程序
-        private static string appExePath = "C:\\Program Files (x86)\\SoltaRix\\";//默认app升级的路径
+        private static string appExePath = AppDomain.CurrentDomain.BaseDirectory;//默认app升级的路径
         private static string appExeFile = "SoltaRix.exe";//当前升级的app名称
 
         [DllImport("kernel32")]
