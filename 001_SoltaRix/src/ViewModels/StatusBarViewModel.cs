@@ -637,8 +637,9 @@ namespace SoltaRix.ViewModels
             {
                 if (e.IsVideoShowing)
                 {
-                    // Devices are appended without a duplicate check, so a repeated event adds the
-                    // same entries again.
+                    // The list is cleared in place and refilled, so a repeated event leaves only
+                    // the devices it carries.
+                    MainDeviceCollection.Clear();
                     foreach (var device in e.Devices)
                     {
                         MainDeviceCollection.Add(device.CurrentDevice);
