@@ -301,6 +301,11 @@ namespace SoltaRix.ViewModels.SubWindows
                         }
                     }
                     window.Close();
+                    if (r.IsFaulted)
+                    {
+                        MessageBox.Show(r.Exception.GetBaseException().Message);
+                        return;
+                    }
                     // This announces the new PDF to listeners of the folder-add event so it can
                     // appear in the file list.
                     FolderAddItemEventArg folderAddItemEventArg = new FolderAddItemEventArg((string)null);
