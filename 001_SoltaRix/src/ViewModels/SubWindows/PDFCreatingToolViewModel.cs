@@ -712,15 +712,14 @@ namespace SoltaRix.ViewModels.SubWindows
             NameFormatEnum nameFormat = this.ServiceModel.OutputInfo.NameFormat;
             FileName = PathHelper.CreateFileFullPath(CurrentPath, prefix, nameFormat, outputFormat, extensionName,false);
             //如果是原文件名,则需要从第一个文件中获取原文件名
-            if (nameFormat == NameFormatEnum.ORIGINAL_NAME)
+            if (nameFormat == NameFormatEnum.ORIGINAL_NAME && FileCollection.Count > 0)
             {
                 //获取第一个文件的文件夹
                 string oldDirPath = Path.GetDirectoryName(FileCollection[0].Path);
                 // Under ORIGINAL_NAME the name built above is replaced by the first file's own
                 // name with the new extension, in that file's folder rather than CurrentPath. For
                 // example, a first file at "D:\scans\page.jpg" with extension "pdf" gives
-                // "D:\scans\page.pdf". This reads FileCollection[0], so it throws on an empty
-                // list.
+                // "D:\scans\page.pdf". With an empty list the name built above is kept.
                 FileName = Path.Combine(oldDirPath, Path.GetFileNameWithoutExtension(FileCollection[0].Name) + "." + extensionName);
             }
         }
