@@ -490,6 +490,8 @@ namespace SoltaRix.ViewModels.SubWindows
                   });
             this.NoMontageCommand = new DelegateCommand<EventCommandParameter>(NoMontage);
             this.ConfirmCommand = new DelegateCommand<EventCommandParameter>(Confrim);
+            this.DeviceSelectionChanged = new DelegateCommand<EventCommandParameter>(DeviceSelectionChange);
+            this.ResolutionSelected = new DelegateCommand<EventCommandParameter>(ResolutionSelectedChanged);
 
         }
 
