@@ -146,9 +146,9 @@ namespace SoltaRix.ViewModels.SubWindows
                 return;
             }
             // The setting is read from the window's own DataContext as a
-            // BookAnimatedTutorialViewModel, not from this instance. If the cast gives null,
+            // TranslatorAnimatedViewModel, not from this instance. If the cast gives null,
             // nothing is saved but the window still closes.
-            var viewModel =win.DataContext as BookAnimatedTutorialViewModel;
+            var viewModel =win.DataContext as TranslatorAnimatedViewModel;
             if (viewModel != null)
             {
                 WriteLastSetting(viewModel.NotAutoOpenVideoIsEnabled);
