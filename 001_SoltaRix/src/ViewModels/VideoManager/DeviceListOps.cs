@@ -433,17 +433,18 @@ namespace SoltaRix.ViewModels.VideoManager
             // reinitialisations are not started from repeated notifications.
             if (IsResetDevice) return;
             if (DeviceOpManager.isUpdateVideoManager) return;
+            IsResetDevice = true;
             DeviceOpManager.IsDrawing = false;
 
             EventAggregator<DeviceStateChangedEventArg>.Instance.Publish(null, new DeviceStateChangedEventArg() { IsVideoShow = false,DevieState=devieState });
-            // Runs the teardown and rediscovery off the UI thread. IsResetDevice is set inside the
-            // thread, so a second call arriving before the thread starts still passes the guard
-            // above.
+            // Runs the teardown and rediscovery off the UI thread. IsResetDevice is set before the
+            // thread starts, so a second call is stopped by the guard above.
             Thread t = new Thread(delegate ()
             {
                 IsResetDevice = true;
                 videoManager.UnInitVideoManager();
-             
+                Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
                 if (DeviceList != null)
                 {
                     // Removes devices from the end so indexes stay valid during removal. Each
@@ -457,6 +458,7 @@ namespace SoltaRix.ViewModels.VideoManager
                     DeviceList.Clear();
                 }
                 DeviceList = null;
+                }));
                 DeviceOpManager.RegisterDarwImageType();
                 CamSDKHelper.camSetDiscoverType(state);
                 int res = ViewModelLocator.GetInstance().IVideoManagerService.InitService();
