@@ -623,7 +623,7 @@ namespace SoltaRix.ViewModels.VideoManager
                     subCamHs[0] = MainDeviceScene.CurrentVideoResolution.Height;
                 }
             }
-            if (SubDevice != null)
+            if (SubDevice != null && SubDevice.CurrentDevice != null)
             {
                 deviceCollection.Add(SubDevice.CurrentDevice);
                 double maxFrameWidth = MainDeviceScene.CurrentPreviewResolution.Width;
