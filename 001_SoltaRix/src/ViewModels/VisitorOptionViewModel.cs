@@ -734,23 +734,23 @@ namespace SoltaRix.ViewModels
                            // name, notes, image path.
                            if (rowValue.PhysicalNumberOfCells >= 1)
                            {
-                               model.Date = rowValue.GetCell(0).StringCellValue;
+                               model.Date = CellText(rowValue.GetCell(0));
                            }
                            if (rowValue.PhysicalNumberOfCells >= 2)
                            {
-                               model.Time = rowValue.GetCell(1).StringCellValue;
+                               model.Time = CellText(rowValue.GetCell(1));
                            }
                            if (rowValue.PhysicalNumberOfCells >= 3)
                            {
-                               model.Name = rowValue.GetCell(2).StringCellValue;
+                               model.Name = CellText(rowValue.GetCell(2));
                            }
                            if (rowValue.PhysicalNumberOfCells >= 4)
                            {
-                               model.Notes = rowValue.GetCell(3).StringCellValue;
+                               model.Notes = CellText(rowValue.GetCell(3));
                            }
                            if (rowValue.PhysicalNumberOfCells >= 5)
                            {
-                               model.ImageFile = new FileModel { Path = rowValue.GetCell(4).StringCellValue };
+                               model.ImageFile = new FileModel { Path = CellText(rowValue.GetCell(4)) };
                            }
                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                {
@@ -763,6 +763,11 @@ namespace SoltaRix.ViewModels
                    {
                        workBook.Close();
                    });
+        }
+
+        private static string CellText(NPOI.SS.UserModel.ICell cell)
+        {
+            return cell == null ? null : cell.ToString();
         }
 
         private void DeleteOne(object parameter)
@@ -1028,7 +1033,10 @@ namespace SoltaRix.ViewModels
             }
             // The page selector is told the page size, the total count and that the last page is
             // current.
-            SelectCtrl.Config(18, AllRecogModels.Count, TotalPage);
+            if (SelectCtrl != null)
+            {
+                SelectCtrl.Config(18, AllRecogModels.Count, TotalPage);
+            }
             CurSelectedIndex = RecogModels.Count - 1;
         }
         #endregion
