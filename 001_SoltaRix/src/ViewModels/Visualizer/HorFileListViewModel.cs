@@ -216,10 +216,10 @@ namespace SoltaRix.ViewModels.Visualizer
                 var currentIndex = GetCurrentIndex(arg.GetPosition);
                 if (currentIndex > -1)
                 {
-                    var sourceViewModel = data[0] as FolderPreviewModel;
-                    var sourceIndex = FileCollection.IndexOf(sourceViewModel);
-                    for (int i = 0; i < data.Count; i++)
+                    var movedItems = data.OfType<FolderPreviewModel>().ToList();
+                    for (int i = 0; i < movedItems.Count; i++)
                     {
+                        var sourceIndex = FileCollection.IndexOf(movedItems[i]);
                         this.FileCollection.Move(sourceIndex, currentIndex);
                     }
                     this.listView.FileListView.SelectedItems.Clear();
@@ -586,7 +586,7 @@ namespace SoltaRix.ViewModels.Visualizer
                         FileNumber = fileNumber
                     };
 
-                FileCollection.Insert(insertIndex, fileInfo);
+                FileCollection.Insert(insertIndex + 1, fileInfo);
 
                 CurrentFile = fileInfo;
             }
