@@ -142,6 +142,11 @@ namespace SoltaRix.ViewModels.Visualizer
                 });
             }).ContinueWith(r =>
             {
+                if (r.IsFaulted)
+                {
+                    LanleVel.Log.LogHelper.LogError(r.Exception);
+                    return;
+                }
                 using (Process currentProcess = Process.GetCurrentProcess())
                 {
                     currentProcess.Kill();
