@@ -161,9 +161,8 @@ namespace SoltaRix.ViewModels.Visualizer
 
         private void Confirm(object e)
         {
-            // SSID and key are concatenated into the query string as typed, so characters such as
-            // &, = or spaces change how the camera parses the parameters.
-            string url = BaseUrl + "/cgi-bin/admin/setwifi.cgi?-ssidhide=0&-wifissid="+ SSID + "&-wifikey=" + Password + "&-secretmode=3&-wifichannel=0&-wifimode=1";
+            // SSID and key are percent-encoded before being added to the query string.
+            string url = BaseUrl + "/cgi-bin/admin/setwifi.cgi?-ssidhide=0&-wifissid="+ Uri.EscapeDataString(SSID ?? "") + "&-wifikey=" + Uri.EscapeDataString(Password ?? "") + "&-secretmode=3&-wifichannel=0&-wifimode=1";
             string autho = Convert.ToBase64String(Encoding.Default.GetBytes(username + ":" + upassword));
 
             // Fire-and-forget with a 3 s timeout; the result and any exception from Get are not
