@@ -379,14 +379,14 @@ namespace SoltaRix.ViewModels.Visualizer
                         {
                             if (chidren is Border border)
                             {
-                                // Each border that is checked overwrites CanvasGridBackground, so
-                                // the result comes from the last border in the collection.
+                                // Only the visible border sets CanvasGridBackground, so the
+                                // result follows the page that is shown.
                                 border.Background.Opacity = 1;
                                 if (border.Visibility == Visibility.Visible && border.Background is VisualBrush)
                                 {
                                     this.CanvasGridBackground = Brushes.White;
                                 }
-                                else
+                                else if (border.Visibility == Visibility.Visible)
                                 {
                                     this.CanvasGridBackground = Brushes.Transparent;
                                 }
@@ -665,8 +665,11 @@ namespace SoltaRix.ViewModels.Visualizer
             switch (curType)
             {
                 case VPNavigationEnum.SplitScreen:
-                    // CurVisualModel must not be null here, because its Key is read directly.
-                    SetAerialStatus(false, CurVisualModel.Key);
+                    // CurVisualModel is null after the whiteboard emptied the model list.
+                    if (this.CurVisualModel != null)
+                    {
+                        SetAerialStatus(false, CurVisualModel.Key);
+                    }
                     isSplitScreen = true;
                     this.IsWhiteBorder = false;
                     this.XPopIsStaysOpen = true;
@@ -762,12 +765,15 @@ namespace SoltaRix.ViewModels.Visualizer
                     toolBarViewModel.SetMoveModel();
                     this.view.CustomInkCanvas.SetDrawTypeParameter(DrawType);
                     HideWhiteBorderCanvas();
-                    // The first sub-item becomes the current model; SetAerialStatus below needs it
-                    // to be non-null.
+                    // The first sub-item becomes the current model; it is null when the whiteboard
+                    // emptied the model list.
                     this.CurVisualModel = VisualizerModels.FirstOrDefault()?.SubItems.FirstOrDefault();
 
                     this.isOpmationSize = true;
-                    SetAerialStatus(!SoltaRix.Models.Visualizer.AerialModel.IsDisableAerial, CurVisualModel.Key);
+                    if (this.CurVisualModel != null)
+                    {
+                        SetAerialStatus(!SoltaRix.Models.Visualizer.AerialModel.IsDisableAerial, CurVisualModel.Key);
+                    }
                     viewModel.FullViusalVisible = Visibility.Collapsed;
                     viewModel.MalCaptureVisible = Visibility.Visible;
                     SetCaptureType(CurrentCaptureType);
@@ -782,7 +788,10 @@ namespace SoltaRix.ViewModels.Visualizer
                     HandDetectSvc.Instance.StopDectect();
                     DeviceListOps.Instance.SetHandWrite(false);
                     isDisableSoftMove = false;
-                    SetAerialStatus(false, CurVisualModel.Key);
+                    if (this.CurVisualModel != null)
+                    {
+                        SetAerialStatus(false, CurVisualModel.Key);
+                    }
                     isSplitScreen = false;
                     this.IsWhiteBorder = true;
                     this.XPopIsStaysOpen = false;
