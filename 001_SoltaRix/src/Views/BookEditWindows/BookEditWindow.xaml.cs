@@ -57,9 +57,9 @@ namespace SoltaRix.Views.BookEditWindows
             bool isEnableTooltip = LastSettingHelper.ReadValue<bool>("Key_NavigationTooltipsEnabled");
             ToolTipsChanged(null, new ToolTipsChangeEventArg() { IsEnabled = isEnableTooltip });
             BookEditWindowViewModel vModel = DataContext as BookEditWindowViewModel;
-            // The text-update and reading handlers are attached only when speech is on and the
-            // text box is editable, not just showing recognized text.
-            if (vModel.IsOpenTTS && !vModel.IsOnlyShowOCRText)
+            // The text-update handler is attached when speech is on; the reading handlers only when
+            // the text box is editable, not just showing recognized text.
+            if (vModel.IsOpenTTS)
             {
                 EventAggregator<UpdateImageTextEventArg>.Instance.Event += UpdateImageTextEvent; 
                 if (!vModel.IsOnlyShowOCRText)
@@ -204,9 +204,12 @@ namespace SoltaRix.Views.BookEditWindows
             //窗口关闭时，需要清理
             BookEditWindowService.WinClosed(this);
             RecogTheadSvc.Instance.StopAll();
+            EventAggregator<ToolTipsChangeEventArg>.Instance.Event -= ToolTipsChanged;
             if ((DataContext as BookEditWindowViewModel).IsOpenTTS)
             {
                 EventAggregator<UpdateImageTextEventArg>.Instance.Event -= UpdateImageTextEvent;
+                EventAggregator<TTSSelectedTextChangedArg>.Instance.Event -= this.TTSSelectedTextChanged;
+                EventAggregator<TTSSpeakerComplatedEventArg>.Instance.Event -= this.TTSSpeakerComplatedEvent;
             }
         }
 
