@@ -29,12 +29,14 @@ namespace SoltaRix.Views.SubWindows.CustomMessage
         {
             this.dispatcher.Interval = TimeSpan.FromSeconds(3);
             this.dispatcher.Tick += Dispatcher_Tick;
+            this.Closed += (s, e) => this.dispatcher.Stop();
             this.dispatcher.Start();
         }
 
         private void Dispatcher_Tick(object sender, EventArgs e)
         {
             // Closes after three seconds without setting any dialog result.
+            this.dispatcher.Stop();
             this.Close();
         }
     }
