@@ -366,7 +366,7 @@ namespace LanleVel.Controls.Transforms.Behaviors {
             // Width/Height are the unrotated size. When rotated, the fitted on-screen size is
             // swapped back, and the int casts truncate to whole pixels.
             if (IsHorzontal) {
-                if (size.Width > Controller.OriginalHeight && !Controller.MainScaleFitSrceen) {
+                if (size.Width > Controller.OriginalHeight && !IsVideoPreview && !Controller.MainScaleFitSrceen) {
                     AssociatedObject.Width = (int)Controller.OriginalWidth;
                     AssociatedObject.Height = (int)Controller.OriginalHeight;
                 } else {
@@ -374,7 +374,7 @@ namespace LanleVel.Controls.Transforms.Behaviors {
                     AssociatedObject.Height = (int)size.Width;
                 }
             } else {
-                if (size.Width > Controller.OriginalWidth && !Controller.MainScaleFitSrceen) {
+                if (size.Width > Controller.OriginalWidth && !IsVideoPreview && !Controller.MainScaleFitSrceen) {
                     AssociatedObject.Width = (int)Controller.OriginalWidth;
                     AssociatedObject.Height = (int)Controller.OriginalHeight;
                 } else {
@@ -600,6 +600,7 @@ namespace LanleVel.Controls.Transforms.Behaviors {
 
         protected override void OnAttached() {
             base.OnAttached();
+            if (!LockedInstanceCache.Contains(this)) LockedInstanceCache.Add(this);
             // A Controller and a ContainerCanvas are required here: either Container set
             // beforehand or a ContainerCanvas as visual parent. Both are dereferenced before any
             // null check.
@@ -625,14 +626,7 @@ namespace LanleVel.Controls.Transforms.Behaviors {
                 this.Controller.ViewModeChangedEvent += ControllerViewModeChangedEvent;
                 // The aggregator instance is shared, so publications are filtered by comparing the
                 // sender's ToString() with Controller.Name.
-                EventAggregator<OriginalWidthHeightChangedEventArgs>.Instance.Event += (s, e) => {
-                    var tag = s.ToString();
-                    if (tag == Controller.Name) {
-                        SynchronizationAngle(Controller.Angle);
-                        OptimalSize();
-                    }
-                }
-                ;
+                EventAggregator<OriginalWidthHeightChangedEventArgs>.Instance.Event += OriginalWidthHeightChanged;
             }
 
             // Kept in a field so OnDetaching removes the same delegate.
@@ -640,8 +634,18 @@ namespace LanleVel.Controls.Transforms.Behaviors {
             Container.SizeChanged += changeSizeHandler;
         }
 
+        private void OriginalWidthHeightChanged(object s, OriginalWidthHeightChangedEventArgs e) {
+            var tag = s.ToString();
+            if (tag == Controller.Name) {
+                SynchronizationAngle(Controller.Angle);
+                OptimalSize();
+            }
+        }
+
         protected override void OnDetaching() {
             base.OnDetaching();
+            LockedInstanceCache.Remove(this);
+            EventAggregator<OriginalWidthHeightChangedEventArgs>.Instance.Event -= OriginalWidthHeightChanged;
             AssociatedObject.MouseLeftButtonDown -= AssociatedObjectMouseLeftButtonDown;
             AssociatedObject.MouseMove -= AssociatedObjectMouseMove;
             AssociatedObject.MouseLeftButtonUp -= AssociatedObjectMouseLeftButtonUp;
