@@ -123,6 +123,9 @@ namespace SDL2
             uint Rmask, uint Gmask, uint Bmask, uint Amask);
 
         [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void SDL_FreeSurface(IntPtr surface);
+
+        [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr SDL_RWFromFile([MarshalAs(UnmanagedType.LPStr)] string file, [MarshalAs(UnmanagedType.LPStr)] string mode);
 
         [DllImport(nativeLibName, CallingConvention = CallingConvention.Cdecl)]

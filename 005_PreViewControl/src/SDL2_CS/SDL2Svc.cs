@@ -149,6 +149,7 @@ namespace PreViewControl.SDL2_CS
                     {
                         SDL.SDL_DestroyTexture(model.pTexture);
                     }
+                    model.pTexture = IntPtr.Zero;
                     if (model != null && model.pRender != IntPtr.Zero)
                     {
                         SDL.SDL_DestroyRenderer(model.pRender);
@@ -902,6 +903,7 @@ namespace PreViewControl.SDL2_CS
             }
 
             SDL.SDL_SaveBMP(bmp, path);
+            SDL.SDL_FreeSurface(bmp);
         }
         /// <summary>
         /// 解码
