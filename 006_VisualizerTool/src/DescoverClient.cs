@@ -137,7 +137,8 @@ namespace VisualizerTool
                     if (so == null)
                         return;
                     // STA mode waits for up to three replies, other modes for one; each wait ends
-                    // after the 1000 ms receive timeout, which throws and skips publishing.
+                    // after the 1000 ms receive timeout. A timeout after at least one reply publishes
+                    // what arrived; with no reply it throws and skips publishing.
                     var times = 1;
                     if (Mode() == VisualizerTool.Enums.WifiMode.STA)
                     {
@@ -148,7 +149,15 @@ namespace VisualizerTool
                     {
                         byte[] recData = new byte[10240];
                         // A reply longer than 10240 bytes is cut to the buffer size.
-                        int i3 = so.ReceiveFrom(recData, ref ep);
+                        int i3;
+                        try
+                        {
+                            i3 = so.ReceiveFrom(recData, ref ep);
+                        }
+                        catch (SocketException ex) when (ex.SocketErrorCode == SocketError.TimedOut && stringData.Count > 0)
+                        {
+                            break;
+                        }
                         string strData = Encoding.UTF8.GetString(recData, 0, i3);
                         stringData.Add(strData);
                         LogHelper.LogInfo($"Recv data:{strData}");

@@ -16,7 +16,10 @@ namespace SoltaRix.Tests.VisualizerTool
     /// <summary>
     /// Device discovery of both programs (006's DescoverClient and 001's), pointed at 127.0.0.1
     /// through their DiscoveryAddress setting, where the test runs a small UDP responder.
+    /// Run alone: under Mono each garbage collection interrupts a waiting receive, which then
+    /// starts its 1 s timeout again, so after busy tests a timeout can come seconds late.
     /// </summary>
+    [Collection("UdpDiscovery")]
     public class DescoverClientTests
     {
         [Fact]
@@ -40,6 +43,19 @@ namespace SoltaRix.Tests.VisualizerTool
         }
 
         [Fact]
+        public void Tool006InStaModeListsTheOneDeviceThatAnswers()
+        {
+            int port = FreePort();
+            Tool.DescoverClient.Settings = new NameValueCollection { { "RestPort", port.ToString() }, { "DiscoveryAddress", "127.0.0.1" } };
+            Tool.DescoverClient.Mode = () => Tool.Enums.WifiMode.STA;
+
+            List<string> replies = Discover<Tool.DesCoryClientEventArg>(port, true, e => e.Message, Tool.DescoverClient.GetDeviceInfo, Tool.DescoverClient.StopDescory, 1, 10000);
+
+            Assert.NotNull(replies);
+            Assert.Single(replies);
+        }
+
+        [Fact]
         public void SoltaRixFindsTheDeviceThatAnswersAndNoneWhenNothingDoes()
         {
             Main.Models.DescoverClient.DiscoveryAddress = () => "127.0.0.1";
@@ -54,10 +70,10 @@ namespace SoltaRix.Tests.VisualizerTool
         }
 
         /// <summary>
-        /// Starts a discovery while a responder on 127.0.0.1:port answers every ping (answer) or
-        /// none, and returns the replies the client publishes within 3 s, or null.
+        /// Starts a discovery while a responder on 127.0.0.1:port answers up to answers pings
+        /// (answer) or none, and returns the replies the client publishes within wait ms, or null.
         /// </summary>
-        private static List<string> Discover<T>(int port, bool answer, Func<T, List<string>> message, Action start, Action stop)
+        private static List<string> Discover<T>(int port, bool answer, Func<T, List<string>> message, Action start, Action stop, int answers = 20, int wait = 3000)
         {
             List<string> replies = null;
             var published = new ManualResetEvent(false);
@@ -75,10 +91,10 @@ namespace SoltaRix.Tests.VisualizerTool
                     {
                         // A thread of its own: the client waits only 1 s for the reply, longer
                         // than a busy thread pool may take to start a task.
-                        Task.Factory.StartNew(() => Answer(responder), TaskCreationOptions.LongRunning);
+                        Task.Factory.StartNew(() => Answer(responder, answers), TaskCreationOptions.LongRunning);
                     }
                     start();
-                    published.WaitOne(3000);
+                    published.WaitOne(wait);
                 }
             }
             finally
@@ -90,14 +106,15 @@ namespace SoltaRix.Tests.VisualizerTool
         }
 
         /// <summary>
-        /// Answers up to 20 pings with a camera's reply; ends when the responder is closed.
+        /// Answers up to the given number of pings with a camera's reply; ends when the responder
+        /// is closed.
         /// </summary>
-        private static void Answer(UdpClient responder)
+        private static void Answer(UdpClient responder, int answers)
         {
             byte[] reply = Encoding.UTF8.GetBytes(DiscoveryParsingTests.Reply);
             try
             {
-                for (int i = 0; i < 20; i++)
+                for (int i = 0; i < answers; i++)
                 {
                     IPEndPoint from = null;
                     responder.Receive(ref from);
@@ -116,5 +133,10 @@ namespace SoltaRix.Tests.VisualizerTool
                 return ((IPEndPoint)udp.Client.LocalEndPoint).Port;
             }
         }
+    }
+
+    [CollectionDefinition("UdpDiscovery", DisableParallelization = true)]
+    public class UdpDiscoveryCollection
+    {
     }
 }
