@@ -695,7 +695,7 @@ namespace VisualizerTool
                     string base64Str = Convert.ToBase64String(System.Text.Encoding.Default.GetBytes(username + ":" + password));
 
                     string url = ConfigurationManager.AppSettings["SetSTAModelUrl"];
-                    string setSTAurl = url + "-ssid=" + CurSSID.SSID + "&-psw=" + App.PWD;
+                    string setSTAurl = url + "-ssid=" + Uri.EscapeDataString(CurSSID.SSID) + "&-psw=" + Uri.EscapeDataString(App.PWD);
                     // This runs on a worker, so the window is made visible again at the end of
                     // Connect before the work finishes.
                     Task.Factory.StartNew(() =>
