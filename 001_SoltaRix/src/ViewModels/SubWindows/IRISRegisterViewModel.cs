@@ -890,9 +890,8 @@ namespace SoltaRix.ViewModels.SubWindows
                 string lastName = LastName.Clone().ToString();
                 string company = Company.Clone().ToString();
                 string email = Email.Clone().ToString();
-                // CurCountry is null until the user picks a country, and then this line throws
-                // into the outer catch, which closes the window.
-                string country = CurCountry.Code.Clone().ToString();
+                // CurCountry is null until the user picks a country; the country is then left null.
+                string country = CurCountry?.Code?.Clone().ToString();
                 string deviceModel = DeviceModel.Clone().ToString();
 
                 // Example: a name "SoltaRix" with label "V1.2" gives "SoltaRix-V1.2-IRIS".
