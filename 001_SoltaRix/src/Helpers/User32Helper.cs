@@ -53,15 +53,15 @@ namespace SoltaRix.Helpers
         {
            
             // A null class name matches any window class, so only the exact title is compared.
-            IntPtr windowFlag = FindWindow(null, winName);
+            IntPtr windowHandle = FindWindow(null, winName);
 
-            if (windowFlag != IntPtr.Zero)
+            if (windowHandle != IntPtr.Zero)
             {
                 // 1 is SW_SHOWNORMAL, which restores a minimized window before it is brought to
                 // the front.
-                ShowWindowAsync(windowFlag, 1);
+                ShowWindowAsync(windowHandle, 1);
 
-                SetForegroundWindow(windowFlag);
+                SetForegroundWindow(windowHandle);
             }
             else
             {
@@ -70,11 +70,11 @@ namespace SoltaRix.Helpers
                 // earlier. The file must hold only a decimal number, or Convert.ToInt64 throws.
                 if (File.Exists(App.WindowHandlerTxt))
                 {
-                    string flag=FileHelper.ReadFile(App.WindowHandlerTxt);
+                    string savedHandle=FileHelper.ReadFile(App.WindowHandlerTxt);
 
                     // A stale handle from a closed window is not checked. Both calls then simply
                     // fail without raising.
-                    IntPtr startPtr = new IntPtr(Convert.ToInt64(flag));
+                    IntPtr startPtr = new IntPtr(Convert.ToInt64(savedHandle));
 
                     ShowWindowAsync(startPtr, 1);
 

@@ -552,14 +552,14 @@ namespace SoltaRix.Helpers.Record
             LogHelper.LogInfo(string.Format("StartRecord-B w:{0} h:{1}", width, height));
             RecordSDKHepler.ScnLib_SetVideoResolution(width, height);
             RecordSDKHepler.ScnLib_SetVideoPathA(filePath);
-            bool flag = RecordSDKHepler.ScnLib_StartRecording();
-            if (flag)
+            bool started = RecordSDKHepler.ScnLib_StartRecording();
+            if (started)
             {
                 LogHelper.LogInfo("ScnLib_StartRecording-TRUE");
-                return flag;
+                return started;
             }
             LogHelper.LogInfo("ScnLib_StartRecording-FALSE");
-            return flag;
+            return started;
         }
 
         /// <summary>
@@ -600,8 +600,8 @@ namespace SoltaRix.Helpers.Record
             SetVideoFrameRate(false, m_nRecordFPS);
             RecordWebcamOnly(false);
             SetRecordRegion(left, top, right, bottom);
-            bool flag = StartRecord(path, 0, 0);
-            if (!flag)
+            bool started = StartRecord(path, 0, 0);
+            if (!started)
             {
                 LogHelper.LogError("camStartRecord-ERR_UNKNOW;");
                 return false;
@@ -640,17 +640,17 @@ namespace SoltaRix.Helpers.Record
         /// </summary>
         public List<string> GetAllMicrophoneName()
         {
-            List<string> flag = new List<string>();
-            int num = CamSDKHelper.camGetAudioDevsCount();
-            for (int i = 0; i < num; i++)
+            List<string> microphoneNames = new List<string>();
+            int microphoneCount = CamSDKHelper.camGetAudioDevsCount();
+            for (int i = 0; i < microphoneCount; i++)
             {
                 System.Text.StringBuilder pszBuffer = new System.Text.StringBuilder("".PadLeft(256, '\0'));
                 CamSDKHelper.camGetAudioName(i, pszBuffer);
 
-                flag.Add(pszBuffer.ToString());
+                microphoneNames.Add(pszBuffer.ToString());
             }
-            g_vectorAudioMDeviceList = flag;
-            return flag;
+            g_vectorAudioMDeviceList = microphoneNames;
+            return microphoneNames;
         }
 
         private bool GetMicrophoneName(int nIndex, System.Text.StringBuilder pszBuffer)

@@ -209,7 +209,7 @@ namespace SoltaRix.ViewModels.Visualizer
                 {
                     // This captures the device object itself, not the index, so the task below
                     // uses the device found at this moment.
-                    MainDevice deviceList = DeviceListOps.Instance.DeviceList[m.Key];
+                    MainDevice device = DeviceListOps.Instance.DeviceList[m.Key];
                     // Parameter type 8 is the same value that OpenBacklightSet reads with. Change
                     // both together, or the slider range and the value written will refer to
                     // different parameters.
@@ -223,7 +223,7 @@ namespace SoltaRix.ViewModels.Visualizer
                     // overlap and finish in any order.
                     Task.Factory.StartNew(
                         () => {
-                            CamSDKHelper.camSetVideoParameter(deviceList.CurrentDevice.Key, curSelectType, curVideoParameterType, toSetValue, flag);
+                            CamSDKHelper.camSetVideoParameter(device.CurrentDevice.Key, curSelectType, curVideoParameterType, toSetValue, flag);
                         }
                     );
                 }
@@ -244,7 +244,7 @@ namespace SoltaRix.ViewModels.Visualizer
             {
                 if (m.Key >= 0 && DeviceListOps.Instance.DeviceList != null && DeviceListOps.Instance.DeviceList.Count >= (m.Key + 1))
                 {
-                    MainDevice deviceList = DeviceListOps.Instance.DeviceList[m.Key];
+                    MainDevice device = DeviceListOps.Instance.DeviceList[m.Key];
                     int curSelectType = 0, curVideoParameterType = 8;
                     int minRange = 0;
                     int maxRange = 0;
@@ -254,7 +254,7 @@ namespace SoltaRix.ViewModels.Visualizer
                     // This read is synchronous and runs on the calling thread. The locals start at
                     // 0, so if the call leaves the refs untouched, the model gets 0 for the value,
                     // default, min and max.
-                    CamSDKHelper.camGetVideoParameter(deviceList.CurrentDevice.Key, curSelectType, curVideoParameterType, ref minRange, ref maxRange, ref currentPos, ref defaultValue, ref supportFlag);
+                    CamSDKHelper.camGetVideoParameter(device.CurrentDevice.Key, curSelectType, curVideoParameterType, ref minRange, ref maxRange, ref currentPos, ref defaultValue, ref supportFlag);
                     m.BacklightValue = currentPos;
                     m.DefaultBacklightValue = defaultValue;
 
