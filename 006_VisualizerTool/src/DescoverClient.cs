@@ -149,16 +149,16 @@ namespace VisualizerTool
                     {
                         byte[] recData = new byte[10240];
                         // A reply longer than 10240 bytes is cut to the buffer size.
-                        int i3;
+                        int receivedLength;
                         try
                         {
-                            i3 = so.ReceiveFrom(recData, ref ep);
+                            receivedLength = so.ReceiveFrom(recData, ref ep);
                         }
                         catch (SocketException ex) when (ex.SocketErrorCode == SocketError.TimedOut && stringData.Count > 0)
                         {
                             break;
                         }
-                        string strData = Encoding.UTF8.GetString(recData, 0, i3);
+                        string strData = Encoding.UTF8.GetString(recData, 0, receivedLength);
                         stringData.Add(strData);
                         LogHelper.LogInfo($"Recv data:{strData}");
                     }

@@ -129,25 +129,25 @@ public partial class Magnifier : MagnifierControl
 			return;
 		}
 		Point position = e.GetPosition(this);
-		double num = position.X - startMovePoint.X;
-		double num2 = position.Y - startMovePoint.Y;
-		double num3 = Canvas.GetLeft(magnifierBoder) + num;
-		double num4 = Canvas.GetTop(magnifierBoder) + num2;
+		double deltaX = position.X - startMovePoint.X;
+		double deltaY = position.Y - startMovePoint.Y;
+		double newLeft = Canvas.GetLeft(magnifierBoder) + deltaX;
+		double newTop = Canvas.GetTop(magnifierBoder) + deltaY;
 		VisualBrush visualBrush = (VisualBrush)magnifierBoder.Fill;
 		Rect viewbox = visualBrush.Viewbox;
-		if (!IsOverRangeX(num3, borderEllipse.Width))
+		if (!IsOverRangeX(newLeft, borderEllipse.Width))
 		{
 			foreach (UIElement child in base.Children)
 			{
-				Canvas.SetLeft(child, Canvas.GetLeft(child) + num);
+				Canvas.SetLeft(child, Canvas.GetLeft(child) + deltaX);
 			}
 			viewbox.X = Canvas.GetLeft(magnifierBoder);
 		}
-		if (!IsOverRangeY(num4, borderEllipse.Height))
+		if (!IsOverRangeY(newTop, borderEllipse.Height))
 		{
-			foreach (UIElement child2 in base.Children)
+			foreach (UIElement child in base.Children)
 			{
-				Canvas.SetTop(child2, Canvas.GetTop(child2) + num2);
+				Canvas.SetTop(child, Canvas.GetTop(child) + deltaY);
 			}
 			viewbox.Y = Canvas.GetTop(magnifierBoder);
 		}
@@ -189,7 +189,7 @@ public partial class Magnifier : MagnifierControl
 			return;
 		}
 		Point position = e.GetPosition(this);
-		double num = position.X - startPoint.X;
+		double deltaX = position.X - startPoint.X;
 		// Only horizontal motion drives the size; width and height change together, so the lens
 		// stays round.
 		bool isZoomOut = position.X > startPoint.X;
@@ -198,16 +198,16 @@ public partial class Magnifier : MagnifierControl
 		switch (mouseLocation)
 		{
 		case MouseLocation.RightBottom:
-			UpdateUiWhenMoveRightBottom(isZoomOut, num);
+			UpdateUiWhenMoveRightBottom(isZoomOut, deltaX);
 			break;
 		case MouseLocation.RightTop:
-			UpdateUiWhenMoveRightTop(isZoomOut, num, ref viewbox);
+			UpdateUiWhenMoveRightTop(isZoomOut, deltaX, ref viewbox);
 			break;
 		case MouseLocation.LeftTop:
-			UpdateUiWhenMoveLeftTop(isZoomOut, num, ref viewbox);
+			UpdateUiWhenMoveLeftTop(isZoomOut, deltaX, ref viewbox);
 			break;
 		case MouseLocation.LeftBottom:
-			UpdateUiWhenMoveLeftBottom(isZoomOut, num, ref viewbox);
+			UpdateUiWhenMoveLeftBottom(isZoomOut, deltaX, ref viewbox);
 			break;
 		}
 		// The viewbox takes on the new size, so the magnified area matches the lens diameter.
@@ -364,25 +364,25 @@ public partial class Magnifier : MagnifierControl
 	/// </summary>
 	private MouseLocation UpdateCursor(Point mousePoint)
 	{
-		double num = borderEllipse.Width / 2.0;
-		double num2 = borderEllipse.Height / 2.0;
+		double centerX = borderEllipse.Width / 2.0;
+		double centerY = borderEllipse.Height / 2.0;
 		MouseLocation result = MouseLocation.None;
-		if (mousePoint.X > num && mousePoint.Y > num2)
+		if (mousePoint.X > centerX && mousePoint.Y > centerY)
 		{
 			HorizontalCursors();
 			result = MouseLocation.RightBottom;
 		}
-		else if (mousePoint.X > num && mousePoint.Y < num2)
+		else if (mousePoint.X > centerX && mousePoint.Y < centerY)
 		{
 			VerticalCursor();
 			result = MouseLocation.RightTop;
 		}
-		else if (mousePoint.X < num && mousePoint.Y < num2)
+		else if (mousePoint.X < centerX && mousePoint.Y < centerY)
 		{
 			HorizontalCursors();
 			result = MouseLocation.LeftTop;
 		}
-		else if (mousePoint.X < num && mousePoint.Y > num2)
+		else if (mousePoint.X < centerX && mousePoint.Y > centerY)
 		{
 			VerticalCursor();
 			result = MouseLocation.LeftBottom;

@@ -54,26 +54,26 @@ namespace SoltaRix.Controls
         {
             // Resizes this canvas to cWidth by cHeight, keeping its own aspect ratio, and returns
             // the factor used. Width and Height are changed as a side effect.
-            double mL = 1;
+            double scale = 1;
             // Only 0, 180 and 360 count as upright; every other angle is handled as a quarter
             // turn, with the sides swapped.
             if (angle == 0 || angle == 180 || angle == 360)
             {
                 // Example: canvas 200x100, target 300x300: 1 is not above 2, so Width becomes 300,
-                // mL 1.5 and Height 150.
+                // scale 1.5 and Height 150.
                 if (cWidth / cHeight > this.Width / this.Height)
                 {
                     var mtempHeight = this.Height;
                     this.Height = cHeight;
-                    mL = this.Height / mtempHeight;
-                    this.Width = this.Width * mL;
+                    scale = this.Height / mtempHeight;
+                    this.Width = this.Width * scale;
                 }
                 else
                 {
                     var mtempwwidth = this.Width;
                     this.Width = cWidth;
-                    mL = this.Width / mtempwwidth;
-                    this.Height = this.Height * mL;
+                    scale = this.Width / mtempwwidth;
+                    this.Height = this.Height * scale;
                 }
             }
             else
@@ -84,18 +84,18 @@ namespace SoltaRix.Controls
                 {
                     var mtempwwidth = this.Width;
                     this.Width = cHeight;
-                    mL = this.Width / mtempwwidth;
-                    this.Height = this.Height * mL;
+                    scale = this.Width / mtempwwidth;
+                    this.Height = this.Height * scale;
                 }
                 else
                 {
                     var mtempHeight = this.Height;
                     this.Height = cWidth;
-                    mL = this.Height / mtempHeight;
-                    this.Width = this.Width * mL;
+                    scale = this.Height / mtempHeight;
+                    this.Width = this.Width * scale;
                 }
             }
-            return mL;
+            return scale;
         }
 
         /// <summary>

@@ -31,12 +31,12 @@ namespace SoltaRix.Helpers
                 MImage structure = (MImage) Marshal.PtrToStructure(src, typeof(MImage));
                 double width = ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.CurrentPreviewResolution.Width;
                 double height = ViewModelLocator.GetInstance().VideoManagerViewModel.MainDeviceScene.CurrentPreviewResolution.Height;
-                double num3 = structure.Width;
-                double num4 = structure.Height;
+                double imageWidth = structure.Width;
+                double imageHeight = structure.Height;
                 // Per-axis scale. For example, an image 3264 wide under a 1632-wide preview gives
                 // 2.0, so preview X 100 becomes 200.
-                double num5 = num3 / width;
-                double num6 = num4 / height;
+                double scaleX = imageWidth / width;
+                double scaleY = imageHeight / height;
                 if (rectRs != null)
                 {
                     foreach (MRectR ar in rectRs)
@@ -45,7 +45,7 @@ namespace SoltaRix.Helpers
                         // origin counts as collapsed and is reset to the full image.
                         if (IsMoreMin(ar))
                         {
-                            UpdateRectPoints(ar, num3, num4);
+                            UpdateRectPoints(ar, imageWidth, imageHeight);
                         }
                         for (int i = 0; i < ar.Points.Length; i++)
                         {
@@ -55,13 +55,13 @@ namespace SoltaRix.Helpers
                             {
                                 // One out-of-range corner resets all four corners. Any later
                                 // corners in the same loop are then scaled from full-image values.
-                                UpdateRectPoints(ar, num3, num4);
+                                UpdateRectPoints(ar, imageWidth, imageHeight);
                             }
                             else
                             {
                                 // The cast truncates toward zero, so 100.7 becomes 100.
-                                ar.Points[i].X = ((int) (((double) ar.Points[i].X) * num5));
-                                ar.Points[i].Y = ((int) (((double) ar.Points[i].Y) * num6));
+                                ar.Points[i].X = ((int) (((double) ar.Points[i].X) * scaleX));
+                                ar.Points[i].Y = ((int) (((double) ar.Points[i].Y) * scaleY));
                             }
                         }
                     }
@@ -73,7 +73,7 @@ namespace SoltaRix.Helpers
                         MRectR item = new MRectR {
                             Points = new MPoint[4]
                         };
-                        UpdateRectPoints(item, num3, num4);
+                        UpdateRectPoints(item, imageWidth, imageHeight);
                         rectRs.Add(item);
                     }
                 }
@@ -97,10 +97,10 @@ namespace SoltaRix.Helpers
                 MImage structure = (MImage) Marshal.PtrToStructure(serviceModel.Src, typeof(MImage));
                 double width = structure.Width;
                 double height = structure.Height;
-                double num = 1.0;
-                double num2 = 1.0;
+                double scaleX = 1.0;
+                double scaleY = 1.0;
                 // With the factors fixed at 1.0 this branch is never taken.
-                if ((num == 0.0) || (num2 == 0.0))
+                if ((scaleX == 0.0) || (scaleY == 0.0))
                 {
                     return rectRs;
                 }
@@ -120,8 +120,8 @@ namespace SoltaRix.Helpers
                             }
                             else
                             {
-                                ar.Points[i].X = ((int) (((double) ar.Points[i].X) * num));
-                                ar.Points[i].Y = ((int) (((double) ar.Points[i].Y) * num2));
+                                ar.Points[i].X = ((int) (((double) ar.Points[i].X) * scaleX));
+                                ar.Points[i].Y = ((int) (((double) ar.Points[i].Y) * scaleY));
                             }
                         }
                     }
@@ -187,15 +187,15 @@ namespace SoltaRix.Helpers
         {
             double width = video.MainDeviceScene.CurrentPreviewResolution.Width;
             double height = video.MainDeviceScene.CurrentPreviewResolution.Height;
-            double num3 = video.MainDeviceScene.CurrentResolution.Width;
-            double num4 = video.MainDeviceScene.CurrentResolution.Height;
-            double num5 = num3 / width;
-            double num6 = num4 / height;
+            double imageWidth = video.MainDeviceScene.CurrentResolution.Width;
+            double imageHeight = video.MainDeviceScene.CurrentResolution.Height;
+            double scaleX = imageWidth / width;
+            double scaleY = imageHeight / height;
             if (isX)
             {
-                return ((int) (value * num5));
+                return ((int) (value * scaleX));
             }
-            return ((int) (value * num6));
+            return ((int) (value * scaleY));
         }
 
         /// <summary>
@@ -217,20 +217,20 @@ namespace SoltaRix.Helpers
         /// </summary>
         public static void RotatePoint(double angle, ref double x, ref double y, double w, double h)
         {
-            double d = -angle * 3.1415926535897931 / 180.0;
-            double num2 = Math.Cos(d);
-            double num3 = Math.Sin(d);
-            double num4 = 0.5 * w;
-            double num5 = 0.5 * h;
+            double radians = -angle * 3.1415926535897931 / 180.0;
+            double cos = Math.Cos(radians);
+            double sin = Math.Sin(radians);
+            double centerX = 0.5 * w;
+            double centerY = 0.5 * h;
             // These are the rotated extents. For 90° with w=4 and h=2 they come out as 2×4.
-            double num6 = Math.Abs((double) (w * num2)) + Math.Abs((double) (h * num3));
-            double num7 = Math.Abs((double) (h * num2)) + Math.Abs((double) (w * num3));
-            double num8 = ((x - num4) * num2) + ((y - num5) * num3);
-            double num9 = ((y - num5) * num2) - ((x - num4) * num3);
-            double num10 = 0.5 * num6;
-            double num11 = 0.5 * num7;
-            x = (int) (num8 + num10);
-            y = (int) (num9 + num11);
+            double rotatedWidth = Math.Abs((double) (w * cos)) + Math.Abs((double) (h * sin));
+            double rotatedHeight = Math.Abs((double) (h * cos)) + Math.Abs((double) (w * sin));
+            double rotatedX = ((x - centerX) * cos) + ((y - centerY) * sin);
+            double rotatedY = ((y - centerY) * cos) - ((x - centerX) * sin);
+            double halfRotatedWidth = 0.5 * rotatedWidth;
+            double halfRotatedHeight = 0.5 * rotatedHeight;
+            x = (int) (rotatedX + halfRotatedWidth);
+            y = (int) (rotatedY + halfRotatedHeight);
         }
 
         /// <summary>

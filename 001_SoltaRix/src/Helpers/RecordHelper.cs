@@ -81,8 +81,8 @@ namespace SoltaRix.Helpers
                 {
                     byte[] buffer = new byte[ErrorPackSize];
                     VideoRecord.ScnLib_GetErrorMessageA(buffer, ErrorPackSize);
-                    string str2 = Encoding.Default.GetString(buffer);
-                    LogHelper.LogError("ScnLib_Initialize error msg:" + str2);
+                    string errorMessage = Encoding.Default.GetString(buffer);
+                    LogHelper.LogError("ScnLib_Initialize error msg:" + errorMessage);
                     // Uninitialize also runs on failure, so the next Start begins from a clean
                     // state.
                     VideoRecord.ScnLib_Uninitialize();
@@ -90,23 +90,23 @@ namespace SoltaRix.Helpers
                 }
                 else
                 {
-                    int scnLib_AudioRecordRegionHeight;
+                    int videoHeight;
                     // The screen size is read in physical pixels, so a scaled display is
                     // recorded in full.
-                    int scnLib_AudioRecordRegionWidth = GetScreenDeviceCaps(118);
-                    int num3 = GetScreenDeviceCaps(117);
-                    VideoRecord.ScnLib_SetRecordRegion(0, 0, scnLib_AudioRecordRegionWidth, num3);
+                    int screenWidth = GetScreenDeviceCaps(118);
+                    int screenHeight = GetScreenDeviceCaps(117);
+                    VideoRecord.ScnLib_SetRecordRegion(0, 0, screenWidth, screenHeight);
                     VideoRecord.ScnLib_SetVideoPathA(path);
                     VideoRecord.ScnLib_RecordMicrophone(true);
-                    scnLib_AudioRecordRegionHeight = num3;
-                    VideoRecord.ScnLib_SetVideoResolution(scnLib_AudioRecordRegionWidth, scnLib_AudioRecordRegionHeight);
+                    videoHeight = screenHeight;
+                    VideoRecord.ScnLib_SetVideoResolution(screenWidth, videoHeight);
                 }
                 if (!VideoRecord.ScnLib_StartRecording())
                 {
                     byte[] buffer2 = new byte[ErrorPackSize];
                     VideoRecord.ScnLib_GetErrorMessageA(buffer2, ErrorPackSize);
-                    string str3 = Encoding.Default.GetString(buffer2);
-                    LogHelper.LogError("ScnLib_StartRecording error msg:" + str3);
+                    string errorMessage = Encoding.Default.GetString(buffer2);
+                    LogHelper.LogError("ScnLib_StartRecording error msg:" + errorMessage);
                     // Stop and uninitialize run even after a failed start, so nothing stays half
                     // open.
                     VideoRecord.ScnLib_StopRecording();

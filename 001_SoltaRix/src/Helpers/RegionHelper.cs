@@ -31,21 +31,21 @@ namespace SoltaRix.Helpers
         /// </summary>
         public static PointF GetIntersection(PointF lineFirstStar, PointF lineFirstEnd, PointF lineSecondStar, PointF lineSecondEnd)
         {
-            float num = 0f;
-            float num2 = 0f;
-            int num3 = 0;
+            float firstSlope = 0f;
+            float secondSlope = 0f;
+            int slopedLines = 0;
             if (lineFirstStar.X != lineFirstEnd.X)
             {
-                num = ((float) (((double) (lineFirstEnd.Y - lineFirstStar.Y)) / ((double) (lineFirstEnd.X - lineFirstStar.X))));
+                firstSlope = ((float) (((double) (lineFirstEnd.Y - lineFirstStar.Y)) / ((double) (lineFirstEnd.X - lineFirstStar.X))));
                 // Bit 1 marks that the first line has a slope, and bit 2 the second.
-                num3 |= 1;
+                slopedLines |= 1;
             }
             if (lineSecondStar.X != lineSecondEnd.X)
             {
-                num2 = ((float) (((double) (lineSecondEnd.Y - lineSecondStar.Y)) / ((double) (lineSecondEnd.X - lineSecondStar.X))));
-                num3 |= 2;
+                secondSlope = ((float) (((double) (lineSecondEnd.Y - lineSecondStar.Y)) / ((double) (lineSecondEnd.X - lineSecondStar.X))));
+                slopedLines |= 2;
             }
-            switch (num3)
+            switch (slopedLines)
             {
                 case 0:
                     return new PointF(0f, 0f);
@@ -55,25 +55,25 @@ namespace SoltaRix.Helpers
                 case 1:
                 {
                     float x = lineSecondStar.X;
-                    float y = (((lineFirstStar.X - x) * -num) + lineFirstStar.Y);
+                    float y = (((lineFirstStar.X - x) * -firstSlope) + lineFirstStar.Y);
                     return new PointF(x, y);
                 }
                 case 2:
                 {
-                    float f = lineFirstStar.X;
-                    float num7 = (((lineSecondStar.X - f) * -num2) + lineSecondStar.Y);
-                    return new PointF(f, num7);
+                    float x = lineFirstStar.X;
+                    float y = (((lineSecondStar.X - x) * -secondSlope) + lineSecondStar.Y);
+                    return new PointF(x, y);
                 }
                 case 3:
                 {
-                    if (num == num2)
+                    if (firstSlope == secondSlope)
                     {
                         return new PointF(0f, 0f);
                     }
                     // Solves m1(x - x1) + y1 = m2(x - x2) + y2 for x.
-                    float num8 = (((((num * lineFirstStar.X) - (num2 * lineSecondStar.X)) - lineFirstStar.Y) + lineSecondStar.Y) / (num - num2));
-                    float num9 = (num * num8) - (num * lineFirstStar.X) + lineFirstStar.Y;
-                    return new PointF(num8, num9);
+                    float x = (((((firstSlope * lineFirstStar.X) - (secondSlope * lineSecondStar.X)) - lineFirstStar.Y) + lineSecondStar.Y) / (firstSlope - secondSlope));
+                    float y = (firstSlope * x) - (firstSlope * lineFirstStar.X) + lineFirstStar.Y;
+                    return new PointF(x, y);
                 }
             }
             return new PointF(0f, 0f);

@@ -38,10 +38,10 @@ namespace SoltaRix.Helpers
                     try
                     {
                         System.Windows.Size key = new System.Windows.Size((double) Convert.ToInt32(node.Attributes[0].Value), (double) Convert.ToInt32(node.Attributes[1].Value));
-                        string str2 = node.Attributes[2].Value;
+                        string displayName = node.Attributes[2].Value;
                         // A duplicate size throws, and that entry is logged and skipped, so the
                         // first name wins.
-                        ResolutionTranslate.Add(key, str2);
+                        ResolutionTranslate.Add(key, displayName);
                     }
                     catch (Exception exception)
                     {

@@ -41,12 +41,12 @@ namespace SoltaRix.Helpers.VP
 		/// and the box is then re-fitted from it, so the stroke is the source of truth. Any
 		/// exception, including a missing Tag, is only logged.
 		/// </summary>
-		public static void ResizeTextBoxToLeftBottom(double tmpx, double tmpy, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
+		public static void ResizeTextBoxToLeftBottom(double offsetX, double offsetY, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
 		{
 			try
 			{
 				Stroke stroke = (element as TextBox).Tag as Stroke;
-				DragMoveHelper.ResizeRectToBottomLeft(tmpx, tmpy, stroke);
+				DragMoveHelper.ResizeRectToBottomLeft(offsetX, offsetY, stroke);
 				DragMoveHelper.UpdateElementByStroke(inkcanvas, stroke);
 			}
 			catch (Exception ex)
@@ -55,12 +55,12 @@ namespace SoltaRix.Helpers.VP
 			}
 		}
 
-		public static void ResizeTextBoxToRightBottom(double tmpx, double tmpy, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
+		public static void ResizeTextBoxToRightBottom(double offsetX, double offsetY, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
 		{
 			try
 			{
 				Stroke stroke = (element as TextBox).Tag as Stroke;
-				DragMoveHelper.ResizeRectToBottomRight(tmpx, tmpy, stroke);
+				DragMoveHelper.ResizeRectToBottomRight(offsetX, offsetY, stroke);
 				DragMoveHelper.UpdateElementByStroke(inkcanvas, stroke);
 			}
 			catch (Exception ex)
@@ -69,12 +69,12 @@ namespace SoltaRix.Helpers.VP
 			}
 		}
 
-		public static void ResizeTextBoxToRightUp(double tmpx, double tmpy, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
+		public static void ResizeTextBoxToRightUp(double offsetX, double offsetY, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
 		{
 			try
 			{
 				Stroke stroke = (element as TextBox).Tag as Stroke;
-				DragMoveHelper.ResizeRectToTopRightUp(tmpx, tmpy, stroke);
+				DragMoveHelper.ResizeRectToTopRightUp(offsetX, offsetY, stroke);
 				DragMoveHelper.UpdateElementByStroke(inkcanvas, stroke);
 			}
 			catch (Exception ex)
@@ -83,12 +83,12 @@ namespace SoltaRix.Helpers.VP
 			}
 		}
 
-		public static void ResizeTextBoxToLeftUp(double tmpx, double tmpy, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
+		public static void ResizeTextBoxToLeftUp(double offsetX, double offsetY, InkCanvas inkcanvas, UIElement element, double rotate = 0.0)
 		{
 			try
 			{
 				Stroke stroke = (element as TextBox).Tag as Stroke;
-				DragMoveHelper.ResizeRectToLeftUp(tmpx, tmpy, stroke);
+				DragMoveHelper.ResizeRectToLeftUp(offsetX, offsetY, stroke);
 				DragMoveHelper.UpdateElementByStroke(inkcanvas, stroke);
 			}
 			catch (Exception ex)
@@ -103,53 +103,53 @@ namespace SoltaRix.Helpers.VP
 		/// stroke renders the same way. Each point is replaced only when its comparison says it
 		/// differs, which avoids raising collection changes for points already in place.
 		/// </summary>
-		private static void UpdateStrokeByTB(UIElement element, double tmpx, double tmpy)
+		private static void UpdateStrokeByTB(UIElement element, double offsetX, double offsetY)
 		{
 			try
 			{
 				TextBox textBox = element as TextBox;
-				double num = InkCanvas.GetLeft(textBox);
-				double num2 = InkCanvas.GetTop(textBox);
+				double left = InkCanvas.GetLeft(textBox);
+				double top = InkCanvas.GetTop(textBox);
 				double width = textBox.Width;
 				double height = textBox.Height;
 				Stroke stroke = textBox.Tag as Stroke;
 
 				//赋值给stroke
-				if (stroke.StylusPoints[0].X != num || stroke.StylusPoints[0].Y != num2)
+				if (stroke.StylusPoints[0].X != left || stroke.StylusPoints[0].Y != top)
 				{
-					stroke.StylusPoints[0] = new StylusPoint(num, num2)
+					stroke.StylusPoints[0] = new StylusPoint(left, top)
 					{
 						PressureFactor = stroke.StylusPoints.First<StylusPoint>().PressureFactor
 					};
 				}
 
-				if (stroke.StylusPoints[1].X != num || stroke.StylusPoints[1].Y != num2 + height)
+				if (stroke.StylusPoints[1].X != left || stroke.StylusPoints[1].Y != top + height)
 				{
-					stroke.StylusPoints[1] = new StylusPoint(num + width, num2)
+					stroke.StylusPoints[1] = new StylusPoint(left + width, top)
 					{
 						PressureFactor = stroke.StylusPoints[1].PressureFactor
 					};
 				}
 
-				if (stroke.StylusPoints[2].X != num + width || stroke.StylusPoints[2].Y != num2)
+				if (stroke.StylusPoints[2].X != left + width || stroke.StylusPoints[2].Y != top)
 				{
-					stroke.StylusPoints[2] = new StylusPoint(num + width, num2 + height)
+					stroke.StylusPoints[2] = new StylusPoint(left + width, top + height)
 					{
 						PressureFactor = stroke.StylusPoints[2].PressureFactor
 					};
 				}
 
-				if (stroke.StylusPoints[3].X != num + width || stroke.StylusPoints[3].Y != num2 + height)
+				if (stroke.StylusPoints[3].X != left + width || stroke.StylusPoints[3].Y != top + height)
 				{
-					stroke.StylusPoints[3] = new StylusPoint(num, num2 + height)
+					stroke.StylusPoints[3] = new StylusPoint(left, top + height)
 					{
 						PressureFactor = stroke.StylusPoints[3].PressureFactor
 					};
 				}
 
-				if (stroke.StylusPoints[4].X != num || stroke.StylusPoints[4].Y != num2)
+				if (stroke.StylusPoints[4].X != left || stroke.StylusPoints[4].Y != top)
 				{
-					stroke.StylusPoints[4] = new StylusPoint(num, num2)
+					stroke.StylusPoints[4] = new StylusPoint(left, top)
 					{
 						PressureFactor = stroke.StylusPoints[4].PressureFactor
 					};
@@ -164,13 +164,13 @@ namespace SoltaRix.Helpers.VP
 		/// <summary>
 		/// The box is moved first, and the outline stroke is then rebuilt from the moved box.
 		/// </summary>
-		public static void MoveTextBox(double tmpx, double tmpy, UIElement element)
+		public static void MoveTextBox(double offsetX, double offsetY, UIElement element)
 		{
 			try
 			{
-				InkCanvas.SetLeft(element, InkCanvas.GetLeft(element) + tmpx);
-				InkCanvas.SetTop(element, InkCanvas.GetTop(element) + tmpy);
-				DragMoveHelper.UpdateStrokeByTB(element, tmpx, tmpy);
+				InkCanvas.SetLeft(element, InkCanvas.GetLeft(element) + offsetX);
+				InkCanvas.SetTop(element, InkCanvas.GetTop(element) + offsetY);
+				DragMoveHelper.UpdateStrokeByTB(element, offsetX, offsetY);
 			}
 			catch (Exception e)
 			{
@@ -179,7 +179,7 @@ namespace SoltaRix.Helpers.VP
 
 		}
 
-		public static void ResizeArrow(double tmpx, double tmpy, Stroke stroke, double pr = 1.0)
+		public static void ResizeArrow(double offsetX, double offsetY, Stroke stroke, double pr = 1.0)
 		{
 			try
 			{
@@ -187,10 +187,10 @@ namespace SoltaRix.Helpers.VP
 				// barbs, and [4] repeating the tip so the stroke runs tail, tip, barb, barb, tip.
 				// The barb half-angle is 15 degrees, in radians here, and each barb is 100 * pr
 				// units long.
-				double num = 15.0 * 3.1415926535897931 / 180.0;
-				double num2 = 100.0 * pr;
+				double barbHalfAngle = 15.0 * 3.1415926535897931 / 180.0;
+				double barbLength = 100.0 * pr;
 				StylusPoint stylusPoint = stroke.StylusPoints[1];
-				StylusPoint stylusPoint2 = new StylusPoint(stylusPoint.X + tmpx, stylusPoint.Y + tmpy)
+				StylusPoint stylusPoint2 = new StylusPoint(stylusPoint.X + offsetX, stylusPoint.Y + offsetY)
 				{
 					PressureFactor = stylusPoint.PressureFactor
 				};
@@ -200,20 +200,20 @@ namespace SoltaRix.Helpers.VP
 				// direction loses its sign here. When the shaft is vertical the division gives an
 				// infinity and Atan returns ±90 degrees. When the tip sits on the tail it gives
 				// NaN, every comparison below is false, and nothing is written.
-				double num3 = Math.Atan((y - stroke.StylusPoints[0].Y) / (x - stroke.StylusPoints[0].X));
-				double num4 = num3 - num;
-				double num5 = num3 + num;
+				double shaftAngle = Math.Atan((y - stroke.StylusPoints[0].Y) / (x - stroke.StylusPoints[0].X));
+				double barbAngle1 = shaftAngle - barbHalfAngle;
+				double barbAngle2 = shaftAngle + barbHalfAngle;
 				// This restores the lost sign. The barbs have to point back toward the tail, so
 				// they step in -x from a tip that lies right of the tail and in +x from a tip at
 				// or left of it.
-				int num6 = (x <= stroke.StylusPoints[0].X) ? 1 : -1;
+				int barbDirection = (x <= stroke.StylusPoints[0].X) ? 1 : -1;
 				// Worked example: tail (0,0), new tip (100,0), pr 1. The angle is 0 and the sign
 				// is -1, so this barb lands at x = 100 - 100*cos(-15°) ≈ 3.4, y = 0 -
 				// 100*sin(-15°) ≈ 25.9. The other barb lands at (3.4, -25.9).
-				double x2 = x + (double)num6 * num2 * Math.Cos(num4);
-				double y2 = y + (double)num6 * num2 * Math.Sin(num4);
-				double x3 = x + (double)num6 * num2 * Math.Cos(num5);
-				double y3 = y + (double)num6 * num2 * Math.Sin(num5);
+				double x2 = x + (double)barbDirection * barbLength * Math.Cos(barbAngle1);
+				double y2 = y + (double)barbDirection * barbLength * Math.Sin(barbAngle1);
+				double x3 = x + (double)barbDirection * barbLength * Math.Cos(barbAngle2);
+				double y3 = y + (double)barbDirection * barbLength * Math.Sin(barbAngle2);
 				StylusPoint stylusPoint3 = new StylusPoint(x2, y2)
 				{
 					PressureFactor = stroke.StylusPoints[2].PressureFactor
@@ -247,7 +247,7 @@ namespace SoltaRix.Helpers.VP
 			}
 		}
 
-		public static void ResizeRectToBottomLeft(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeRectToBottomLeft(double offsetX, double offsetY, Stroke stroke)
 		{
 			StylusPoint stylusPoint = stroke.StylusPoints[0];
 			StylusPoint stylusPoint2 = stroke.StylusPoints[1];
@@ -263,25 +263,25 @@ namespace SoltaRix.Helpers.VP
 			if (stylusPoint.X < stylusPoint2.X && stylusPoint.Y == stylusPoint2.Y && stylusPoint2.X == stylusPoint3.X && stylusPoint2.Y < stylusPoint3.Y && stylusPoint3.Y == stroke.StylusPoints[3].Y && stylusPoint3.X > stroke.StylusPoints[3].X)
 			{
 				// In every block, the corner being dragged moves by both deltas and its two
-				// neighbours move by one delta each: the neighbour sharing its X takes tmpx, the
-				// one sharing its Y takes tmpy. The opposite corner stays put. Example: drag (10,
+				// neighbours move by one delta each: the neighbour sharing its X takes offsetX, the
+				// one sharing its Y takes offsetY. The opposite corner stays put. Example: drag (10,
 				// 20) on the corners (0,0) (100,0) (100,50) (0,50), reading the bottom-left corner
 				// as dragged. This gives (10,0) (100,0) (100,70) (10,70).
 				StylusPoint newPoint = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					X = stroke.StylusPoints[3].X + offsetX,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint2 = new StylusPoint
 				{
 					X = stylusPoint3.X,
-					Y = stylusPoint3.Y + tmpy,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint3 = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
+					X = stylusPoint.X + offsetX,
 					Y = stylusPoint.Y,
 					PressureFactor = stylusPoint.PressureFactor
 				};
@@ -298,19 +298,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint4 = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
-					Y = stylusPoint3.Y + tmpy,
+					X = stylusPoint3.X + offsetX,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint5 = new StylusPoint
 				{
 					X = stroke.StylusPoints[3].X,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint6 = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
+					X = stylusPoint2.X + offsetX,
 					Y = stylusPoint2.Y,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
@@ -322,19 +322,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint7 = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
-					Y = stylusPoint.Y + tmpy,
+					X = stylusPoint.X + offsetX,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint8 = new StylusPoint
 				{
 					X = stylusPoint2.X,
-					Y = stylusPoint2.Y + tmpy,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint9 = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
+					X = stroke.StylusPoints[3].X + offsetX,
 					Y = stroke.StylusPoints[3].Y,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
@@ -347,19 +347,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint10 = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
-					Y = stylusPoint2.Y + tmpy,
+					X = stylusPoint2.X + offsetX,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint11 = new StylusPoint
 				{
 					X = stylusPoint.X,
-					Y = stylusPoint.Y + tmpy,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint12 = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
+					X = stylusPoint3.X + offsetX,
 					Y = stylusPoint3.Y,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
@@ -370,7 +370,7 @@ namespace SoltaRix.Helpers.VP
 			}
 		}
 
-		public static void ResizeRectToBottomRight(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeRectToBottomRight(double offsetX, double offsetY, Stroke stroke)
 		{
 			StylusPoint stylusPoint = stroke.StylusPoints[0];
 			StylusPoint stylusPoint2 = stroke.StylusPoints[1];
@@ -383,19 +383,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
-					Y = stylusPoint3.Y + tmpy,
+					X = stylusPoint3.X + offsetX,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint2 = new StylusPoint
 				{
 					X = stroke.StylusPoints[3].X,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint3 = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
+					X = stylusPoint2.X + offsetX,
 					Y = stylusPoint2.Y,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
@@ -407,19 +407,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint4 = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					X = stroke.StylusPoints[3].X + offsetX,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint5 = new StylusPoint
 				{
 					X = stylusPoint3.X,
-					Y = stylusPoint3.Y + tmpy,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint6 = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
+					X = stylusPoint.X + offsetX,
 					Y = stylusPoint.Y,
 					PressureFactor = stylusPoint.PressureFactor
 				};
@@ -432,19 +432,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint7 = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
-					Y = stylusPoint2.Y + tmpy,
+					X = stylusPoint2.X + offsetX,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint8 = new StylusPoint
 				{
 					X = stylusPoint.X,
-					Y = stylusPoint.Y + tmpy,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint9 = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
+					X = stylusPoint3.X + offsetX,
 					Y = stylusPoint3.Y,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
@@ -457,19 +457,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint10 = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
-					Y = stylusPoint.Y + tmpy,
+					X = stylusPoint.X + offsetX,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint11 = new StylusPoint
 				{
 					X = stylusPoint2.X,
-					Y = stylusPoint2.Y + tmpy,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint12 = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
+					X = stroke.StylusPoints[3].X + offsetX,
 					Y = stroke.StylusPoints[3].Y,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
@@ -480,7 +480,7 @@ namespace SoltaRix.Helpers.VP
 			}
 		}
 
-		public static void ResizeRectToTopRightUp(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeRectToTopRightUp(double offsetX, double offsetY, Stroke stroke)
 		{
 			StylusPoint stylusPoint = stroke.StylusPoints[0];
 			StylusPoint stylusPoint2 = stroke.StylusPoints[1];
@@ -492,19 +492,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
-					Y = stylusPoint2.Y + tmpy,
+					X = stylusPoint2.X + offsetX,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint2 = new StylusPoint
 				{
 					X = stylusPoint.X,
-					Y = stylusPoint.Y + tmpy,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint3 = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
+					X = stylusPoint3.X + offsetX,
 					Y = stylusPoint3.Y,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
@@ -517,19 +517,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint4 = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
-					Y = stylusPoint.Y + tmpy,
+					X = stylusPoint.X + offsetX,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint5 = new StylusPoint
 				{
 					X = stylusPoint2.X,
-					Y = stylusPoint2.Y + tmpy,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint6 = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
+					X = stroke.StylusPoints[3].X + offsetX,
 					Y = stroke.StylusPoints[3].Y,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
@@ -542,19 +542,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint7 = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
-					Y = stylusPoint3.Y + tmpy,
+					X = stylusPoint3.X + offsetX,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint8 = new StylusPoint
 				{
 					X = stroke.StylusPoints[3].X,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint9 = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
+					X = stylusPoint2.X + offsetX,
 					Y = stylusPoint2.Y,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
@@ -566,19 +566,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint10 = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					X = stroke.StylusPoints[3].X + offsetX,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint11 = new StylusPoint
 				{
 					X = stylusPoint3.X,
-					Y = stylusPoint3.Y + tmpy,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint12 = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
+					X = stylusPoint.X + offsetX,
 					Y = stylusPoint.Y,
 					PressureFactor = stylusPoint.PressureFactor
 				};
@@ -590,12 +590,12 @@ namespace SoltaRix.Helpers.VP
 		}
 
 		/// <summary>
-		/// Dragging the left edge shifts Left by tmpx and shrinks Width by the same amount, so the
-		/// right edge stays fixed. Example: Left 50, Width 100, tmpx 30 gives Left 80, Width 70.
+		/// Dragging the left edge shifts Left by offsetX and shrinks Width by the same amount, so the
+		/// right edge stays fixed. Example: Left 50, Width 100, offsetX 30 gives Left 80, Width 70.
 		/// The method returns false, changing nothing, when the image is null or the new width or
 		/// height would be zero or negative.
 		/// </summary>
-		public static bool ReSizeImageToLeftBootom(double tmpx, double tmpy, Image image)
+		public static bool ReSizeImageToLeftBootom(double offsetX, double offsetY, Image image)
 		{
 			bool result;
 			if (image == null)
@@ -604,12 +604,12 @@ namespace SoltaRix.Helpers.VP
 			}
 			else
 			{
-				if (image.Width - tmpx > 0.0 && image.Height + tmpy > 0.0)
+				if (image.Width - offsetX > 0.0 && image.Height + offsetY > 0.0)
 				{
-					double num = InkCanvas.GetLeft(image) + tmpx;
-					double width = image.Width - tmpx;
-					double height = image.Height + tmpy;
-					InkCanvas.SetLeft(image, num);
+					double newLeft = InkCanvas.GetLeft(image) + offsetX;
+					double width = image.Width - offsetX;
+					double height = image.Height + offsetY;
+					InkCanvas.SetLeft(image, newLeft);
 					image.Width = width;
 					image.Height = height;
 					result = true;
@@ -627,7 +627,7 @@ namespace SoltaRix.Helpers.VP
 		/// Only the size changes, because the top-left anchor stays where it is. It returns false
 		/// with no change for a null image or a size that is not positive.
 		/// </summary>
-		public static bool ReSizeImageToRightBottom(double tmpx, double tmpy, Image image)
+		public static bool ReSizeImageToRightBottom(double offsetX, double offsetY, Image image)
 		{
 			bool result;
 			if (image == null)
@@ -637,10 +637,10 @@ namespace SoltaRix.Helpers.VP
 			else
 			{
 
-				if (image.Width + tmpx > 0.0 && image.Height + tmpy > 0.0)
+				if (image.Width + offsetX > 0.0 && image.Height + offsetY > 0.0)
 				{
-					double width = image.Width + tmpx;
-					double height = image.Height + tmpy;
+					double width = image.Width + offsetX;
+					double height = image.Height + offsetY;
 					image.Width = width;
 					image.Height = height;
 					result = true;
@@ -655,10 +655,10 @@ namespace SoltaRix.Helpers.VP
 		}
 
 		/// <summary>
-		/// Dragging the top edge moves Top by tmpy and takes the same amount off Height, so the
+		/// Dragging the top edge moves Top by offsetY and takes the same amount off Height, so the
 		/// bottom edge stays fixed.
 		/// </summary>
-		public static bool ReSizeImageToRightUp(double tmpx, double tmpy, Image image)
+		public static bool ReSizeImageToRightUp(double offsetX, double offsetY, Image image)
 		{
 			bool result;
 			if (image == null)
@@ -668,12 +668,12 @@ namespace SoltaRix.Helpers.VP
 			else
 			{
 
-				if (image.Width + tmpx > 0.0 && image.Height - tmpy > 0.0)
+				if (image.Width + offsetX > 0.0 && image.Height - offsetY > 0.0)
 				{
-					double num = InkCanvas.GetTop(image) + tmpy;
-					double width = image.Width + tmpx;
-					double height = image.Height - tmpy;
-					InkCanvas.SetTop(image, num);
+					double newTop = InkCanvas.GetTop(image) + offsetY;
+					double width = image.Width + offsetX;
+					double height = image.Height - offsetY;
+					InkCanvas.SetTop(image, newTop);
 					image.Width = width;
 					image.Height = height;
 					result = true;
@@ -693,7 +693,7 @@ namespace SoltaRix.Helpers.VP
 		/// Both Left and Top shift, so the bottom-right corner stays fixed while width and height
 		/// shrink by the deltas.
 		/// </summary>
-		public static bool ReSizeImageToLeftUp(double tmpx, double tmpy, Image image)
+		public static bool ReSizeImageToLeftUp(double offsetX, double offsetY, Image image)
 		{
 			bool result;
 			if (image == null)
@@ -703,14 +703,14 @@ namespace SoltaRix.Helpers.VP
 			else
 			{
 
-				if (image.Width - tmpx > 0.0 && image.Height - tmpy > 0.0)
+				if (image.Width - offsetX > 0.0 && image.Height - offsetY > 0.0)
 				{
-					double num = InkCanvas.GetLeft(image) + tmpx;
-					double num2 = InkCanvas.GetTop(image) + tmpy;
-					double width = image.Width - tmpx;
-					double height = image.Height - tmpy;
-					InkCanvas.SetTop(image, num2);
-					InkCanvas.SetLeft(image, num);
+					double newLeft = InkCanvas.GetLeft(image) + offsetX;
+					double newTop = InkCanvas.GetTop(image) + offsetY;
+					double width = image.Width - offsetX;
+					double height = image.Height - offsetY;
+					InkCanvas.SetTop(image, newTop);
+					InkCanvas.SetLeft(image, newLeft);
 					image.Width = width;
 					image.Height = height;
 					result = true;
@@ -725,7 +725,7 @@ namespace SoltaRix.Helpers.VP
 		}
 
 
-		public static void ResizeRectToLeftUp(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeRectToLeftUp(double offsetX, double offsetY, Stroke stroke)
 		{
 			StylusPoint stylusPoint = stroke.StylusPoints[0];
 			StylusPoint stylusPoint2 = stroke.StylusPoints[1];
@@ -737,19 +737,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
-					Y = stylusPoint.Y + tmpy,
+					X = stylusPoint.X + offsetX,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint2 = new StylusPoint
 				{
 					X = stylusPoint2.X,
-					Y = stylusPoint2.Y + tmpy,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint3 = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
+					X = stroke.StylusPoints[3].X + offsetX,
 					Y = stroke.StylusPoints[3].Y,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
@@ -762,19 +762,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint4 = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
-					Y = stylusPoint2.Y + tmpy,
+					X = stylusPoint2.X + offsetX,
+					Y = stylusPoint2.Y + offsetY,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
 				StylusPoint newPoint5 = new StylusPoint
 				{
 					X = stylusPoint.X,
-					Y = stylusPoint.Y + tmpy,
+					Y = stylusPoint.Y + offsetY,
 					PressureFactor = stylusPoint.PressureFactor
 				};
 				StylusPoint newPoint6 = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
+					X = stylusPoint3.X + offsetX,
 					Y = stylusPoint3.Y,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
@@ -787,19 +787,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint7 = new StylusPoint
 				{
-					X = stroke.StylusPoints[3].X + tmpx,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					X = stroke.StylusPoints[3].X + offsetX,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint8 = new StylusPoint
 				{
 					X = stylusPoint3.X,
-					Y = stylusPoint3.Y + tmpy,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint9 = new StylusPoint
 				{
-					X = stylusPoint.X + tmpx,
+					X = stylusPoint.X + offsetX,
 					Y = stylusPoint.Y,
 					PressureFactor = stylusPoint.PressureFactor
 				};
@@ -812,19 +812,19 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint newPoint10 = new StylusPoint
 				{
-					X = stylusPoint3.X + tmpx,
-					Y = stylusPoint3.Y + tmpy,
+					X = stylusPoint3.X + offsetX,
+					Y = stylusPoint3.Y + offsetY,
 					PressureFactor = stylusPoint3.PressureFactor
 				};
 				StylusPoint newPoint11 = new StylusPoint
 				{
 					X = stroke.StylusPoints[3].X,
-					Y = stroke.StylusPoints[3].Y + tmpy,
+					Y = stroke.StylusPoints[3].Y + offsetY,
 					PressureFactor = stroke.StylusPoints[3].PressureFactor
 				};
 				StylusPoint newPoint12 = new StylusPoint
 				{
-					X = stylusPoint2.X + tmpx,
+					X = stylusPoint2.X + offsetX,
 					Y = stylusPoint2.Y,
 					PressureFactor = stylusPoint2.PressureFactor
 				};
@@ -837,36 +837,36 @@ namespace SoltaRix.Helpers.VP
 		/// <summary>
 		/// A line is a two-point stroke, and either end can be the top-left one. When the dragged
 		/// corner is an endpoint, that endpoint moves by both deltas. When it is one of the two
-		/// bounding-box corners that are not endpoints, one end takes tmpx and the other takes
-		/// tmpy. Lines with equal X or equal Y at both ends fall to the last branch.
+		/// bounding-box corners that are not endpoints, one end takes offsetX and the other takes
+		/// offsetY. Lines with equal X or equal Y at both ends fall to the last branch.
 		/// </summary>
-		public static void ResizeLienToLeftUp(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeLienToLeftUp(double offsetX, double offsetY, Stroke stroke)
 		{
 			if (stroke.StylusPoints[0].X < stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y < stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 			}
 			else if (stroke.StylusPoints[0].X > stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y > stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[1].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[1].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[1] = stylusPoint;
 			}
 			else if (stroke.StylusPoints[0].X < stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y > stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
 				stylusPoint.Y = stroke.StylusPoints[0].Y;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
 				stylusPoint2.X = stroke.StylusPoints[1].X;
-				stylusPoint2.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint2.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 				stroke.StylusPoints[1] = stylusPoint2;
@@ -874,12 +874,12 @@ namespace SoltaRix.Helpers.VP
 			else
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[1].X + tmpx;
+				stylusPoint.X = stroke.StylusPoints[1].X + offsetX;
 				stylusPoint.Y = stroke.StylusPoints[1].Y;
 				stylusPoint.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
 				stylusPoint2.X = stroke.StylusPoints[0].X;
-				stylusPoint2.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint2.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint2;
 				stroke.StylusPoints[1] = stylusPoint;
@@ -891,16 +891,16 @@ namespace SoltaRix.Helpers.VP
 		/// branches that corner is not an endpoint, so the X and Y changes are split across the two
 		/// ends.
 		/// </summary>
-		public static void ResizeLineToRightUp(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeLineToRightUp(double offsetX, double offsetY, Stroke stroke)
 		{
 			if (stroke.StylusPoints[0].X < stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y < stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
 				stylusPoint.X = stroke.StylusPoints[0].X;
-				stylusPoint.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
-				stylusPoint2.X = stroke.StylusPoints[1].X + tmpx;
+				stylusPoint2.X = stroke.StylusPoints[1].X + offsetX;
 				stylusPoint2.Y = stroke.StylusPoints[1].Y;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
@@ -909,12 +909,12 @@ namespace SoltaRix.Helpers.VP
 			else if (stroke.StylusPoints[0].X > stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y > stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
 				stylusPoint.Y = stroke.StylusPoints[0].Y;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
 				stylusPoint2.X = stroke.StylusPoints[1].X;
-				stylusPoint2.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint2.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 				stroke.StylusPoints[1] = stylusPoint2;
@@ -922,16 +922,16 @@ namespace SoltaRix.Helpers.VP
 			else if (stroke.StylusPoints[0].X < stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y > stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[1].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[1].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[1] = stylusPoint;
 			}
 			else
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 			}
@@ -941,21 +941,21 @@ namespace SoltaRix.Helpers.VP
 		/// The same scheme with the bottom-right corner. It is the lower-right endpoint in the
 		/// first two branches and a split corner otherwise.
 		/// </summary>
-		public static void ResizeLineToBottomRight(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeLineToBottomRight(double offsetX, double offsetY, Stroke stroke)
 		{
 			if (stroke.StylusPoints[0].X < stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y < stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[1].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[1].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[1] = stylusPoint;
 			}
 			else if (stroke.StylusPoints[0].X > stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y > stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 			}
@@ -963,10 +963,10 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint stylusPoint = new StylusPoint();
 				stylusPoint.X = stroke.StylusPoints[0].X;
-				stylusPoint.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
-				stylusPoint2.X = stroke.StylusPoints[1].X + tmpx;
+				stylusPoint2.X = stroke.StylusPoints[1].X + offsetX;
 				stylusPoint2.Y = stroke.StylusPoints[1].Y;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
@@ -975,12 +975,12 @@ namespace SoltaRix.Helpers.VP
 			else
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
 				stylusPoint.Y = stroke.StylusPoints[0].Y;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
 				stylusPoint2.X = stroke.StylusPoints[1].X;
-				stylusPoint2.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint2.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 				stroke.StylusPoints[1] = stylusPoint2;
@@ -991,17 +991,17 @@ namespace SoltaRix.Helpers.VP
 		/// The same scheme with the bottom-left corner. The last two branches move a single
 		/// endpoint.
 		/// </summary>
-		public static void ResizeLineToBottomLeft(double tmpx, double tmpy, Stroke stroke)
+		public static void ResizeLineToBottomLeft(double offsetX, double offsetY, Stroke stroke)
 		{
 			if (stroke.StylusPoints[0].X < stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y < stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
 				stylusPoint.Y = stroke.StylusPoints[0].Y;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
 				stylusPoint2.X = stroke.StylusPoints[1].X;
-				stylusPoint2.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint2.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 				stroke.StylusPoints[1] = stylusPoint2;
@@ -1010,10 +1010,10 @@ namespace SoltaRix.Helpers.VP
 			{
 				StylusPoint stylusPoint = new StylusPoint();
 				stylusPoint.X = stroke.StylusPoints[0].X;
-				stylusPoint.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				StylusPoint stylusPoint2 = new StylusPoint();
-				stylusPoint2.X = stroke.StylusPoints[1].X + tmpx;
+				stylusPoint2.X = stroke.StylusPoints[1].X + offsetX;
 				stylusPoint2.Y = stroke.StylusPoints[1].Y;
 				stylusPoint2.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
@@ -1022,16 +1022,16 @@ namespace SoltaRix.Helpers.VP
 			else if (stroke.StylusPoints[0].X < stroke.StylusPoints[1].X && stroke.StylusPoints[0].Y > stroke.StylusPoints[1].Y)
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[0].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[0].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[0].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[0].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[0].PressureFactor;
 				stroke.StylusPoints[0] = stylusPoint;
 			}
 			else
 			{
 				StylusPoint stylusPoint = new StylusPoint();
-				stylusPoint.X = stroke.StylusPoints[1].X + tmpx;
-				stylusPoint.Y = stroke.StylusPoints[1].Y + tmpy;
+				stylusPoint.X = stroke.StylusPoints[1].X + offsetX;
+				stylusPoint.Y = stroke.StylusPoints[1].Y + offsetY;
 				stylusPoint.PressureFactor = stroke.StylusPoints[1].PressureFactor;
 				stroke.StylusPoints[1] = stylusPoint;
 			}

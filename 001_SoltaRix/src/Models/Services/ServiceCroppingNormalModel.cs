@@ -88,8 +88,8 @@ namespace SoltaRix.Models.Services
                 PointHelper.RotatePoint(angle, ref mosaic.BottomRightX, ref mosaic.BottomRightY, w, h);
                 // Only the multiples 90, 180 and 270, positive or negative, remap mosaic corners.
                 // Any other angle leaves the rotated corners under their old names.
-                int _a = (int)angle;
-                switch (_a)
+                int wholeAngle = (int)angle;
+                switch (wholeAngle)
                 {
                     // After a quarter turn the old bottom-left corner becomes top-left and the old
                     // top-right becomes bottom-right. This keeps TopLeft and BottomRight as the

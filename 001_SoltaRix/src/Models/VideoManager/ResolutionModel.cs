@@ -13,29 +13,29 @@ namespace SoltaRix.Models.VideoManager
         {
             this.Width = width;
             this.Height = height;
-            string text = string.Empty;
-            Size key2 = new Size(this.Width, this.Height);
+            string label = string.Empty;
+            Size size = new Size(this.Width, this.Height);
             // Known sizes use the helper's label. Any other size gets a rounded megapixel label.
-            if (ResolutionHelper.ResolutionTranslate.ContainsKey(key2))
+            if (ResolutionHelper.ResolutionTranslate.ContainsKey(size))
             {
-                text = string.Format("({0})", ResolutionHelper.ResolutionTranslate[key2]);
+                label = string.Format("({0})", ResolutionHelper.ResolutionTranslate[size]);
             }
             else
             {
                 // Adding 0.5 and then flooring rounds to the nearest megapixel. For example,
                 // 1920x1080 gives 2.07+0.5, floored to 2, so the label is "(2MP)". The int product
                 // can overflow for very large dimensions.
-                double num = width * height / 1000000.0 + 0.5;
+                double megapixels = width * height / 1000000.0 + 0.5;
                 // Sizes that round below 1MP (for example 640x480 gives 0.81) get no label at all.
-                if (num > 1.0)
+                if (megapixels > 1.0)
                 {
-                    int num2 = Convert.ToInt32(Math.Floor(num));
-                    text = string.Format("({0})", num2 + "MP");
+                    int roundedMegapixels = Convert.ToInt32(Math.Floor(megapixels));
+                    label = string.Format("({0})", roundedMegapixels + "MP");
                 }
             }
             // The result looks like "1920X1080 (2MP)". When there is no label, a trailing space is
             // left.
-            this.Description = string.Format("{0}X{1} {2}", width, height, text);
+            this.Description = string.Format("{0}X{1} {2}", width, height, label);
             this.Format = format;
         }
 

@@ -849,14 +849,14 @@ namespace SoltaRix.ViewModels.NavigationBar
         {
             // Starts at 1, so with exposure detection off, or when the SDK call returns false, the
             // frame counts as exposed and capture goes ahead.
-            int num = 1;
+            int exposureState = 1;
             //获取自动模式时间,返回值为曝光是否稳定的状态
             //1:已经曝光(包含异常),2.曝光不稳定,0.出现异常
-            if (this.IsTurnOnExposureDetect && CamSDKHelper.camIsExposureStable(this.VideoManager.MainDeviceScene.CurrentDevice.Key, ref num))
+            if (this.IsTurnOnExposureDetect && CamSDKHelper.camIsExposureStable(this.VideoManager.MainDeviceScene.CurrentDevice.Key, ref exposureState))
             {
                 // For state 0 the one-second sleep runs on the thread that called DoCapture and
                 // delays this capture, and 0 is still returned.
-                if (num == 0)
+                if (exposureState == 0)
                 {
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
@@ -866,14 +866,14 @@ namespace SoltaRix.ViewModels.NavigationBar
                     Thread.Sleep(1000);
                     LogHelper.LogInfo("Get exposure sucess, but exposure not complate! Thread.Sleep 1S");
                 }
-                else if (num == 2)
+                else if (exposureState == 2)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(10, false);
                     }));
                 }
-                else if (num == 3)
+                else if (exposureState == 3)
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
@@ -881,7 +881,7 @@ namespace SoltaRix.ViewModels.NavigationBar
                     }));
                 }
             }
-            return num;
+            return exposureState;
         }
 
         /// <summary>

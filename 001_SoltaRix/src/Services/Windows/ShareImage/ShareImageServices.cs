@@ -58,14 +58,14 @@ namespace SoltaRix.Services.Windows.ShareImage
         {
 
             var sum = waitUploadImageList.Count;
-            var num = 0;
+            var processedCount = 0;
             List<string> checkMd5List = new List<string>();
             List<string> FailedUploadImageList = new List<string>();
 
 
             // Reporting 0 of sum first lets the progress display appear before any hashing or
             // network work.
-            EventAggregator<ShareImageProStatusEventArg>.Instance.Publish(null, new ShareImageProStatusEventArg(){Count = sum, ProcessedCount = num});
+            EventAggregator<ShareImageProStatusEventArg>.Instance.Publish(null, new ShareImageProStatusEventArg(){Count = sum, ProcessedCount = processedCount});
 
             foreach (var path in waitUploadImageList)
             {
@@ -87,8 +87,8 @@ namespace SoltaRix.Services.Windows.ShareImage
                 }
 
                 // Progress counts files that were either uploaded or already on the server.
-                num++;
-                EventAggregator<ShareImageProStatusEventArg>.Instance.Publish(null, new ShareImageProStatusEventArg(){Count = sum, ProcessedCount = num});
+                processedCount++;
+                EventAggregator<ShareImageProStatusEventArg>.Instance.Publish(null, new ShareImageProStatusEventArg(){Count = sum, ProcessedCount = processedCount});
                 checkMd5List.Add(md5OriImage);                
 
             }
