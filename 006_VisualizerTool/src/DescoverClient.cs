@@ -182,8 +182,8 @@ namespace VisualizerTool
         {
             string strBegin = string.Format("<{0}>", name);
             string strEnd = string.Format("</{0}>", name);
-            int iBegin = (int)msg.IndexOf(strBegin);
-            int iEnd = (int)msg.IndexOf(strEnd);
+            int iBegin = msg.IndexOf(strBegin);
+            int iEnd = msg.IndexOf(strEnd);
             // Takes the first opening and first closing tag; if the closing tag comes first or
             // either is missing, val is set to empty and false is returned.
             if ((iBegin >= 0) && (iEnd >= 0) && (iEnd > iBegin))

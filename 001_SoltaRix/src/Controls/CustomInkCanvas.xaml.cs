@@ -162,8 +162,8 @@ namespace SoltaRix.Controls
                             // A width of 0 leaves the previous pen size in place.
                             if (this.DrawWidth != 0)
                             {
-                                base.DefaultDrawingAttributes.Width = (double)this.DrawWidth;
-                                base.DefaultDrawingAttributes.Height = (double)this.DrawWidth;
+                                base.DefaultDrawingAttributes.Width = this.DrawWidth;
+                                base.DefaultDrawingAttributes.Height = this.DrawWidth;
                             }
                             this.SetTextBoxFocusable(false, System.Windows.Input.Cursors.Pen);
                             break;

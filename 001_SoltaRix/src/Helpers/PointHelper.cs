@@ -60,8 +60,8 @@ namespace SoltaRix.Helpers
                             else
                             {
                                 // The cast truncates toward zero, so 100.7 becomes 100.
-                                ar.Points[i].X = ((int) (((double) ar.Points[i].X) * scaleX));
-                                ar.Points[i].Y = ((int) (((double) ar.Points[i].Y) * scaleY));
+                                ar.Points[i].X = ((int) (ar.Points[i].X * scaleX));
+                                ar.Points[i].Y = ((int) (ar.Points[i].Y * scaleY));
                             }
                         }
                     }
@@ -120,8 +120,8 @@ namespace SoltaRix.Helpers
                             }
                             else
                             {
-                                ar.Points[i].X = ((int) (((double) ar.Points[i].X) * scaleX));
-                                ar.Points[i].Y = ((int) (((double) ar.Points[i].Y) * scaleY));
+                                ar.Points[i].X = ((int) (ar.Points[i].X * scaleX));
+                                ar.Points[i].Y = ((int) (ar.Points[i].Y * scaleY));
                             }
                         }
                     }
@@ -157,10 +157,10 @@ namespace SoltaRix.Helpers
         public static bool IsMoreMin(MRectR rect)
         {
             List<double> list = new List<double>();
-            list.Add(Calculate(0.0, 0.0, (double) rect.Points[0].X, (double) rect.Points[0].Y));
-            list.Add(Calculate(0.0, 0.0, (double) rect.Points[1].X, (double) rect.Points[1].Y));
-            list.Add(Calculate(0.0, 0.0, (double) rect.Points[2].X, (double) rect.Points[2].Y));
-            list.Add(Calculate(0.0, 0.0, (double) rect.Points[3].X, (double) rect.Points[3].Y));
+            list.Add(Calculate(0.0, 0.0, rect.Points[0].X, rect.Points[0].Y));
+            list.Add(Calculate(0.0, 0.0, rect.Points[1].X, rect.Points[1].Y));
+            list.Add(Calculate(0.0, 0.0, rect.Points[2].X, rect.Points[2].Y));
+            list.Add(Calculate(0.0, 0.0, rect.Points[3].X, rect.Points[3].Y));
             return ((list.Max() - list.Min()) < 10.0);
         }
 
@@ -223,8 +223,8 @@ namespace SoltaRix.Helpers
             double centerX = 0.5 * w;
             double centerY = 0.5 * h;
             // These are the rotated extents. For 90° with w=4 and h=2 they come out as 2×4.
-            double rotatedWidth = Math.Abs((double) (w * cos)) + Math.Abs((double) (h * sin));
-            double rotatedHeight = Math.Abs((double) (h * cos)) + Math.Abs((double) (w * sin));
+            double rotatedWidth = Math.Abs(w * cos) + Math.Abs(h * sin);
+            double rotatedHeight = Math.Abs(h * cos) + Math.Abs(w * sin);
             double rotatedX = ((x - centerX) * cos) + ((y - centerY) * sin);
             double rotatedY = ((y - centerY) * cos) - ((x - centerX) * sin);
             double halfRotatedWidth = 0.5 * rotatedWidth;

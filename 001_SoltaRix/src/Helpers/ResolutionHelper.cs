@@ -37,7 +37,7 @@ namespace SoltaRix.Helpers
                 {
                     try
                     {
-                        System.Windows.Size key = new System.Windows.Size((double) Convert.ToInt32(node.Attributes[0].Value), (double) Convert.ToInt32(node.Attributes[1].Value));
+                        System.Windows.Size key = new System.Windows.Size(Convert.ToInt32(node.Attributes[0].Value), Convert.ToInt32(node.Attributes[1].Value));
                         string displayName = node.Attributes[2].Value;
                         // A duplicate size throws, and that entry is logged and skipped, so the
                         // first name wins.

@@ -17,10 +17,10 @@ namespace SoltaRix.Helpers
         /// </summary>
         public static void ShowAutoCloseWindow(string errorString, string errorType, string errorEx)
         {
-            ApplicationHelper.BeginInvoke((Action)(() =>
+            ApplicationHelper.BeginInvoke(() =>
             {
                 ViewModelLocator.GetInstance().IAutoCloseFactory.CreateAutoCloseWindow(new string[] { errorType, errorString, errorEx }).ShowDialog();
-            }));
+            });
         }
 
         /// <summary>
@@ -33,10 +33,10 @@ namespace SoltaRix.Helpers
             string errorEx = LanleVel.MVVM.Framework.LanguageHelper.CurrentPackage["IDCARDFAILURETIPKEY"];
             // Invoke blocks the calling thread until the modal dialog closes, unlike
             // ShowAutoCloseWindow, which only queues it.
-            ApplicationHelper.Invoke((Action)(() =>
+            ApplicationHelper.Invoke(() =>
             {
                 ViewModelLocator.GetInstance().IAutoCloseFactory.CreateAutoCloseWindow(new string[] { errorType, errorString, errorEx }).ShowDialog();
-            }));
+            });
         }
 
         public static void ShowHotKeyWarn()
@@ -47,10 +47,10 @@ namespace SoltaRix.Helpers
             string errorType = LanleVel.MVVM.Framework.LanguageHelper.CurrentPackage["CLEARWARINGKEY"];
             string errorEx = LanleVel.MVVM.Framework.LanguageHelper.CurrentPackage["Key_HotKey_ClickWarn"];
 
-            ApplicationHelper.Invoke((Action)(() =>
+            ApplicationHelper.Invoke(() =>
             {
                 ViewModelLocator.GetInstance().IAutoCloseFactory.CreateAutoCloseWindow(new string[] { errorType, errorString, errorEx }).ShowDialog();
-            }));
+            });
         }
 
         public static void ShowHotKeyMaxWarn()
@@ -59,10 +59,10 @@ namespace SoltaRix.Helpers
             string errorType = LanleVel.MVVM.Framework.LanguageHelper.CurrentPackage["CLEARWARINGKEY"];
             string errorEx = LanleVel.MVVM.Framework.LanguageHelper.CurrentPackage["Key_HotKey_MaxCanUse"];
 
-            ApplicationHelper.Invoke((Action)(() =>
+            ApplicationHelper.Invoke(() =>
             {
                 ViewModelLocator.GetInstance().IAutoCloseFactory.CreateAutoCloseWindow(new string[] { errorType, errorString, errorEx }).ShowDialog();
-            }));
+            });
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ namespace SoltaRix.Helpers.Record
             int dwWidthStep = 2 * width;
             for (int i = 0; i < height; i++) //逐行操作
             {
-                int offBase = (int)i * (int)dwWidthStep; //每行的偏移
+                int offBase = i * dwWidthStep; //每行的偏移
                 for (int j = 0; j < dwWidthStep; j = j + 4)
                 {
                     int ps0 = j + offBase;
@@ -178,7 +178,7 @@ namespace SoltaRix.Helpers.Record
 
                     // Source byte offset / 2 = pixel index, times 3 for BGR. For example, ps0 = 8
                     // gives pixel 4, so destination byte 12.
-                    int pd0 = ((int)ps0 >> 1) * 3; //前2个字节为ps0对应像素
+                    int pd0 = (ps0 >> 1) * 3; //前2个字节为ps0对应像素
                     int pd1 = pd0 + 1;
                     int pd2 = pd0 + 2;
 
@@ -202,9 +202,9 @@ namespace SoltaRix.Helpers.Record
                     byte B1data = (byte)((B1 < 0) ? 0 : ((B1 > 255) ? 255 : B1));
 
                     //数组存放的颜色顺序是B G R，第一个像素的B,G,R分量放在数组的0,1,2个字节，第二个像素B,G,R分量放在数组中的的3,4,5个字节
-                    rgbData[pd0] = (byte)B1data;                                 //p0 B
-                    rgbData[pd1] = (byte)G1data;                                 //p0 G
-                    rgbData[pd2] = (byte)R1data;                                 //p0 R
+                    rgbData[pd0] = B1data;                                       //p0 B
+                    rgbData[pd1] = G1data;                                       //p0 G
+                    rgbData[pd2] = R1data;                                       //p0 R
                     pd0 = pd0 + 3;
 
                     int R2 = (int)(src[ps1] + (1.370705) * (src[ps3] - 128));
@@ -215,9 +215,9 @@ namespace SoltaRix.Helpers.Record
                     byte G2data = (byte)((G2 < 0) ? 0 : ((G2 > 255) ? 255 : G2));
                     byte B2data = (byte)((B2 < 0) ? 0 : ((B2 > 255) ? 255 : B2));
 
-                    rgbData[pd0] = (byte)B2data;                                 //p1 B
-                    rgbData[pd0 + 1] = (byte)G2data;                             //p1 G
-                    rgbData[pd0 + 2] = (byte)R2data;                             //p1 R
+                    rgbData[pd0] = B2data;                                       //p1 B
+                    rgbData[pd0 + 1] = G2data;                                   //p1 G
+                    rgbData[pd0 + 2] = R2data;                                   //p1 R
                 }
             }
         }

@@ -210,10 +210,10 @@ namespace SoltaRix.Helpers.VP
 				// Worked example: tail (0,0), new tip (100,0), pr 1. The angle is 0 and the sign
 				// is -1, so this barb lands at x = 100 - 100*cos(-15°) ≈ 3.4, y = 0 -
 				// 100*sin(-15°) ≈ 25.9. The other barb lands at (3.4, -25.9).
-				double x2 = x + (double)barbDirection * barbLength * Math.Cos(barbAngle1);
-				double y2 = y + (double)barbDirection * barbLength * Math.Sin(barbAngle1);
-				double x3 = x + (double)barbDirection * barbLength * Math.Cos(barbAngle2);
-				double y3 = y + (double)barbDirection * barbLength * Math.Sin(barbAngle2);
+				double x2 = x + barbDirection * barbLength * Math.Cos(barbAngle1);
+				double y2 = y + barbDirection * barbLength * Math.Sin(barbAngle1);
+				double x3 = x + barbDirection * barbLength * Math.Cos(barbAngle2);
+				double y3 = y + barbDirection * barbLength * Math.Sin(barbAngle2);
 				StylusPoint stylusPoint3 = new StylusPoint(x2, y2)
 				{
 					PressureFactor = stroke.StylusPoints[2].PressureFactor

@@ -99,7 +99,7 @@ namespace SoltaRix.Helpers.VideoManager
             // Ticks are milliseconds, hence the division by 1000. For example, 5,000,000 over
             // 10,000 ms gives 500,000 per second. A zero or negative total returns 0 instead of
             // dividing by zero.
-            return Math.Round((double)((double)m_nBit / ((double)m_nTotalTickCount / 1000)), 0);
+            return Math.Round((double)m_nBit / ((double)m_nTotalTickCount / 1000), 0);
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace SoltaRix.Helpers.VideoManager
                 return 0;
             // For example, 300 frames over 10,000 ms gives 30. The result is rounded to a whole
             // number.
-            return Math.Round((double)((double)m_nFrameCount / ((double)m_nTotalTickCount / 1000)), 0);            
+            return Math.Round((double)m_nFrameCount / ((double)m_nTotalTickCount / 1000), 0);            
         }
 
         /// <summary>

@@ -923,7 +923,7 @@ namespace SoltaRix.OCR.ViewModels
                 },
                 new MPoint()
                 {
-                    X= (int)(int)endPoint.X,Y= (int)endPoint.Y
+                    X= (int)endPoint.X,Y= (int)endPoint.Y
                 },
                 new MPoint()
                 {

@@ -393,7 +393,7 @@ namespace SoltaRix.ViewModels.FullWindows
         {
             // FitScreenVisibility shows the fit-screen button only in Original mode, so the fit and
             // original buttons alternate.
-            EventAggregator<VideoViewModeChangedEventArgs>.Instance.Publish((object)null, new VideoViewModeChangedEventArgs() { ViewMode = ViewMode.Optimal, });
+            EventAggregator<VideoViewModeChangedEventArgs>.Instance.Publish(null, new VideoViewModeChangedEventArgs() { ViewMode = ViewMode.Optimal, });
             this.FitScreenVisibility = Visibility.Collapsed;
         }
 
@@ -403,7 +403,7 @@ namespace SoltaRix.ViewModels.FullWindows
         /// <param name="obj"></param>
         private void Original(Object obj)
         {
-            EventAggregator<VideoViewModeChangedEventArgs>.Instance.Publish((object)null, new VideoViewModeChangedEventArgs() { ViewMode = ViewMode.Original, });
+            EventAggregator<VideoViewModeChangedEventArgs>.Instance.Publish(null, new VideoViewModeChangedEventArgs() { ViewMode = ViewMode.Original, });
             this.FitScreenVisibility = Visibility.Visible;
             
         }

@@ -723,20 +723,20 @@ namespace SoltaRix.ViewModels.NavigationBar
                     }).ContinueWith((task) =>
                     {
 
-                        Application.Current.Dispatcher.Invoke((Action)(() =>
+                        Application.Current.Dispatcher.Invoke(() =>
                         {
                             processWindow.Close();
                             EventAggregator<TempFileCollectionChangedEventArgs>.Instance.Publish(null, new TempFileCollectionChangedEventArgs() { Operation = Enums.FolderView.OperationType.DeleteAll });
-                        }));
+                        });
                         IsMerging = false;
                         if (task.Result)
                         {
                             srcPathList.Clear();
                             srcPathList.Add(mergePath);
-                            Application.Current.Dispatcher.Invoke((Action)(() =>
+                            Application.Current.Dispatcher.Invoke(() =>
                             {
                                 isSucess = ExportApplictionHelper.Instance.Export(srcPathList, serviceModel, isShowProcess, ViewModelLocator.GetInstance().VideoManagerViewModel, ViewModelLocator.MainViewInstance, App.SoftwareModel.IsUseSingleOCR, false, false);
-                            }));
+                            });
                         }
                     });
                     processWindow.Show();

@@ -80,7 +80,7 @@ namespace SoltaRix.ViewModels.Services
         {
             // Progress can be reported off the UI thread, so the view model is updated through the
             // dispatcher.
-            System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(() =>
             {
                 var videoVm = ViewModelLocator.GetInstance().VideoViewModel;
              
@@ -99,7 +99,7 @@ namespace SoltaRix.ViewModels.Services
                 {
                     HiddenTimingTimer(videoVm);
                 }
-            }));
+            });
         }
 
         // 当前摄像过改变事件处理方法
@@ -952,10 +952,10 @@ namespace SoltaRix.ViewModels.Services
             }
             // InvalidateRequerySuggested is routed through the UI dispatcher because focus events
             // may arrive on another thread.
-            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 CommandManager.InvalidateRequerySuggested();
-            }));
+            });
         }
         public static void ImageSettingChanged(object sender, ImageSettingChangedEventArg eventArg)
         {

@@ -517,7 +517,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                     {
                         RecogTheadSvc.Instance.DeleteOCRFileByName(Path.GetFileNameWithoutExtension(bookEditVm.CurrentPage.FileInfo.Path));
                     }
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         // The apply may finish after the user has moved to another page. The
                         // viewer is switched to the result only if the processed page is still the
@@ -529,7 +529,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                             LoadingImage(bookEditVm, false);
 
                         }
-                    }));
+                    });
                     // The progress window closes only after the UI update above has been
                     // dispatched and has returned.
                     CloseProcess(processView);
@@ -716,7 +716,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
 
         private static void RefreshUICropPoints(BookEditWindowViewModel bookEditVm, List<System.Windows.Point> topPointList, PointCollection topPoints, List<System.Windows.Point> bottomPointList, PointCollection bottomPoints, CroppingEnum crop)
         {
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 // The previous edges are cloned before they are replaced, so the undo operation
                 // holds its own copies.
@@ -745,7 +745,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                         operationBottom);
                 // Top and bottom edges are recorded as one step, so a single undo restores both.
                 OperationManager.SingletonInstance.Record(allOperation);
-            }));
+            });
         }
 
         /// <summary>
@@ -1342,12 +1342,12 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
             }
             // The preview and both processed paths are set on the UI thread before the images are
             // measured below.
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 bookEditVm.PreviewImage = bookEditVm.CurrentPage.DisplayPath;
                 bookEditVm.ProcessPath = bookEditVm.CurrentPage.FileInfo.Path;
                 bookEditVm.ProcessPathCopy = bookEditVm.CurrentPage.FileInfo.Path;
-            }));
+            });
             ChangedButtonStatus(bookEditVm);
             LoadingImage(bookEditVm, false);
             LoadingImage(bookEditVm, true);
@@ -2104,10 +2104,10 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
             #endregion
             Vm.ImageSettingOptionEnabled = true;
             Vm.RemoveFingerIsEnable = true;
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 AddOperation(Vm);
-            }));
+            });
         }
 
         private static void AddOperation(BookEditWindowViewModel Vm)
@@ -2350,7 +2350,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
         private static bool CloseProcess(Window messageDialog)
         {
             // Closing goes through the dispatcher, because worker tasks call this.
-            Application.Current.Dispatcher.Invoke((Action)(() => { messageDialog.Close(); }));
+            Application.Current.Dispatcher.Invoke(() => { messageDialog.Close(); });
             return true;
         }
 

@@ -92,7 +92,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
             // video manager reports a sub camera.
             if (App.SoftwareModel.IsShowSubCameraSet == 1)
             {
-                VideoManagerViewModel video = (VideoManagerViewModel)ViewModelLocator.GetInstance().VideoManagerViewModel;
+                VideoManagerViewModel video = ViewModelLocator.GetInstance().VideoManagerViewModel;
                 if (video != null && video.IsHaveSubCamera)
                     vm.SubCameraSetVisible = Visibility.Visible;
                 else
@@ -327,7 +327,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
 
         private static void SetForSubCamera()
         {
-            VideoManagerViewModel vmViewModel = (VideoManagerViewModel)ViewModelLocator.GetInstance().VideoManagerViewModel;
+            VideoManagerViewModel vmViewModel = ViewModelLocator.GetInstance().VideoManagerViewModel;
             var subvm = ViewModelLocator.GetInstance().SmallVideoSetViewModel;
             if (subvm.isHasOpenSubCamera == true)
             {
