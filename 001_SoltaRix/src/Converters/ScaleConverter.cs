@@ -14,8 +14,7 @@ namespace SoltaRix.Converters
             // parameter needs a "." decimal such as "0.5". With scale 0.5, 300 becomes 150.
             var inputNum = double.Parse(value.ToString(),System.Globalization.CultureInfo.InvariantCulture);
             var scale = double.Parse(parameter.ToString(),System.Globalization.CultureInfo.InvariantCulture);
-            var result = inputNum * scale;
-            return result;
+            return inputNum * scale;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -23,8 +22,7 @@ namespace SoltaRix.Converters
             var inputNum = double.Parse(value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
             var scale = double.Parse(parameter.ToString(), System.Globalization.CultureInfo.InvariantCulture);
             // Reverses Convert. A scale of 0 gives Infinity or NaN, not an exception.
-            var result = inputNum / scale;
-            return result;
+            return inputNum / scale;
         }
 
     }

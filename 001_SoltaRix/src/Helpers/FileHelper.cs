@@ -113,8 +113,7 @@ namespace SoltaRix.Helpers
         {
             // FileShare.ReadWrite lets this open succeed while another process still has the file
             // open for writing. The caller owns the returned stream and must dispose it.
-            FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            return file;
+            return new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         }
 
         public static void DeleteFile(string path)

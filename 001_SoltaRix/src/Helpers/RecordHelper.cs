@@ -74,9 +74,6 @@ namespace SoltaRix.Helpers
         {
             if (!VideoRecord.ScnLib_IsRecording())
             {
-                DateTime now = DateTime.Now;
-                // This timestamp string is built but never used below.
-                string str = string.Concat(new string[] { now.Year.ToString(), now.Month.ToString(), now.Day.ToString(), now.Hour.ToString(), now.Minute.ToString(), now.Second.ToString() });
                 if (!VideoRecord.ScnLib_Initialize())
                 {
                     byte[] buffer = new byte[ErrorPackSize];

@@ -526,8 +526,7 @@ namespace LanleVel.Controls.Transforms.Behaviors {
             Point pos = e.GetPosition(Container);
             // Canvas.GetLeft/GetTop return NaN until the element has been positioned, which makes
             // this result NaN as well.
-            Point pos2 = new Point(pos.X - Canvas.GetLeft(AssociatedObject), pos.Y - Canvas.GetTop(AssociatedObject));
-            return pos2;
+            return new Point(pos.X - Canvas.GetLeft(AssociatedObject), pos.Y - Canvas.GetTop(AssociatedObject));
         }
         #region 可操作区域判断
         /// <summary>

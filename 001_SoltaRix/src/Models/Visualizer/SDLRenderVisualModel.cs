@@ -156,8 +156,7 @@ namespace SoltaRix.Models.Visualizer
 
         public override System.Drawing.Rectangle GetVideoRect(int devKey, double orignalWidth, double orignalHeight)
         {
-            var rect = SDLRenderSvc.GetFirstDstRect(devKey, (int)orignalWidth, (int)orignalHeight);
-            return rect;
+            return SDLRenderSvc.GetFirstDstRect(devKey, (int)orignalWidth, (int)orignalHeight);
         }
 
         public override void OffsetView(bool isMain, ref double offsetX, ref double offsetY)

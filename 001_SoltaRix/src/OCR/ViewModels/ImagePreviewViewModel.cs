@@ -897,8 +897,7 @@ namespace SoltaRix.OCR.ViewModels
             dic.Add("appKey", key);
             dic.Add("salt", salt);
             dic.Add("sign", sign);
-            string result = UpdateService.Instance.PostData(url, dic);
-            return result;
+            return UpdateService.Instance.PostData(url, dic);
         }
         /// <summary>
         /// 通过拉框选择获取选中的矩形区域

@@ -339,9 +339,7 @@ namespace SoltaRix.ViewModels.VideoManager
         {
             if (dev == null || dev.Key < 0) return false;
 
-            bool result = _iVideoManagerService.CaptureM(dev, srcPath);
-
-            return result;
+            return _iVideoManagerService.CaptureM(dev, srcPath);
         }
 
         /// <summary>
@@ -395,8 +393,7 @@ namespace SoltaRix.ViewModels.VideoManager
         public bool VisualSubCamCapture(string path, DeviceModel SubDev)
         {
             if (SubDev == null || SubDev.Key < 0) return false;
-            bool Result = _iVideoManagerService.Capture(SubDev, path);
-            return Result;
+            return _iVideoManagerService.Capture(SubDev, path);
         }
         /// <summary>
         /// 设置图像自动识别裁剪区域
@@ -762,8 +759,7 @@ namespace SoltaRix.ViewModels.VideoManager
         public bool PauseSubDevice(bool bPause)
         {
             if (SubDevice == null || SubDevice.CurrentDevice.Key < 0 || SubDevice.VideoFrame == null) return false;
-            bool Result = _iVideoManagerService.PauseSubDevice(SubDevice.CurrentDevice, bPause);
-            return Result;
+            return _iVideoManagerService.PauseSubDevice(SubDevice.CurrentDevice, bPause);
         }
 
         //获取当前相机的维数

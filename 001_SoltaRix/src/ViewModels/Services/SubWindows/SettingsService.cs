@@ -340,8 +340,7 @@ namespace SoltaRix.ViewModels.Services.SubWindows
         {
             var workArea = SystemParameters.WorkArea;
             // Example: a 1920-wide work area gives (1920 - 360) / 4 - 150 = 240.
-            var maxWidth = (workArea.Width - 360) / 4 - 150;
-            return maxWidth;
+            return (workArea.Width - 360) / 4 - 150;
         }
 
         public static void Cancel(EventCommandParameter parameter)
