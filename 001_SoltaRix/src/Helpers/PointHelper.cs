@@ -217,7 +217,7 @@ namespace SoltaRix.Helpers
         /// </summary>
         public static void RotatePoint(double angle, ref double x, ref double y, double w, double h)
         {
-            double radians = -angle * 3.1415926535897931 / 180.0;
+            double radians = -angle * Math.PI / 180.0;
             double cos = Math.Cos(radians);
             double sin = Math.Sin(radians);
             double centerX = 0.5 * w;

@@ -187,7 +187,7 @@ namespace SoltaRix.Helpers.VP
 				// barbs, and [4] repeating the tip so the stroke runs tail, tip, barb, barb, tip.
 				// The barb half-angle is 15 degrees, in radians here, and each barb is 100 * pr
 				// units long.
-				double barbHalfAngle = 15.0 * 3.1415926535897931 / 180.0;
+				double barbHalfAngle = 15.0 * Math.PI / 180.0;
 				double barbLength = 100.0 * pr;
 				StylusPoint stylusPoint = stroke.StylusPoints[1];
 				StylusPoint stylusPoint2 = new StylusPoint(stylusPoint.X + offsetX, stylusPoint.Y + offsetY)

@@ -51,7 +51,7 @@ namespace SoltaRix.Services.Windows
 
                 model._tempImageMemory = Marshal.AllocHGlobal(size);
 
-                return _drawYUV.CreateD3DSource(width, height, 0);
+                return _drawYUV.CreateD3DSource(width, height, (int)DrawModeEnum.YUY2);
             }
             catch (Exception ex)
             {
@@ -64,13 +64,13 @@ namespace SoltaRix.Services.Windows
             FrameModel model)
         {
             // The rendered image replaces the WriteableBitmap created in InitFrame.
-            ImageSource imageSource = _drawYUV.Draw(src, width, height, size, 0);
+            ImageSource imageSource = _drawYUV.Draw(src, width, height, size, (int)DrawModeEnum.YUY2);
             model._videoFrame = imageSource;
         }
 
         public ImageSource DrawImage(IntPtr src, int width, int height, int size)
         {
-            return _drawYUV.Draw(src, width, height, size, 0);
+            return _drawYUV.Draw(src, width, height, size, (int)DrawModeEnum.YUY2);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace SoltaRix.Services.Windows
         {
             try
             {
-                bool available = new DrawYUV().CreateD3DSource(4032, 3024, 0);
+                bool available = new DrawYUV().CreateD3DSource(4032, 3024, (int)DrawModeEnum.YUY2);
                 LogHelper.LogError("LanleVel.Controls.Draw.DrawYUV - " + available);
 
                 return available;

@@ -46,7 +46,7 @@ namespace SoltaRix.Services.Windows
                 model._tempImageMemory = Marshal.AllocHGlobal(size);
 
                 // Format code 1 must match the code passed to Draw for this instance.
-                return _drawYUV.CreateD3DSource(width, height, 1);
+                return _drawYUV.CreateD3DSource(width, height, (int)DrawModeEnum.I420);
             }
             catch (Exception ex)
             {
@@ -58,13 +58,13 @@ namespace SoltaRix.Services.Windows
         public void DrawFrame(IntPtr src, int width, int height, int size,
             FrameModel model)
         {
-            var imageSource = _drawYUV.Draw(src, width, height, size, 1);
+            var imageSource = _drawYUV.Draw(src, width, height, size, (int)DrawModeEnum.I420);
             model._videoFrame = imageSource;
         }
 
         public ImageSource DrawImage(IntPtr src, int width, int height, int size)
         {
-            return _drawYUV.Draw(src, width, height, size, 1);
+            return _drawYUV.Draw(src, width, height, size, (int)DrawModeEnum.I420);
         }
     
         /// <summary>
@@ -75,7 +75,7 @@ namespace SoltaRix.Services.Windows
         {
             try
             {
-                bool available = new DrawYUV().CreateD3DSource(4032, 3024, 1);
+                bool available = new DrawYUV().CreateD3DSource(4032, 3024, (int)DrawModeEnum.I420);
                 LogHelper.LogError("LanleVel.Controls.Draw.DrawYUVI420 - " + available);
 
                 return available;

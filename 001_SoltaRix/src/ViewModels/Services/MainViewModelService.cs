@@ -1090,7 +1090,7 @@ namespace SoltaRix.ViewModels.Services
         {
             // Timing mode 0 takes a single capture at once. Every other mode starts the timed
             // capture.
-            if ((int)baseNavigation.NavigationParameter.Timing.TimingMode == 0)//Single
+            if (baseNavigation.NavigationParameter.Timing.TimingMode == TimingEnum.Manual)//Single
             {
                 mainVm.SelectedNavigation?.ExcuteAction(baseNavigation.Navigation,
                     baseNavigation.NavigationParameter,
