@@ -754,8 +754,8 @@ namespace SoltaRix.ViewModels.Visualizer
                         return;
                     }
                     DeviceListOps.Instance.SetRGBDrawStatus(subDevice.CurrentDevice.Key, true);
-                    // Sized as the first commit sizes the sub camera: a quarter of the main
-                    // picture's height at 4:3, at its bottom-right corner.
+                    // The sub camera gets a quarter of the main picture's height, at 4:3, in the
+                    // picture's bottom-right corner.
                     var mainDevice = GetDeviceByKey(mainKey) ?? subDevice;
                     var resolution = mainDevice.CurrentPreviewResolution ?? mainDevice.CurrentResolution;
                     if (resolution != null)
