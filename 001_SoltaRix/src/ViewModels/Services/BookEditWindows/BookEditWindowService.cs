@@ -159,7 +159,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
 
         #region 缩放事件
         /// <summary>
-        ///  缩小
+        ///  放大 (the program's ZoomOut enlarges, as the toolbar's does)
         /// </summary>
         public static void ZoomOut(LanleVel.MVVM.Framework.EventCommandParameter obj)
         {
@@ -168,7 +168,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
 
 
         /// <summary>
-        ///  扩大
+        ///  缩小
         /// </summary>
         public static void ZoomIn(LanleVel.MVVM.Framework.EventCommandParameter obj)
         {
@@ -398,10 +398,10 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                         bottomPoints.Add(new Point(pageModel.LeftBottomPointX, pageModel.LeftBottomPointY));
 
                         // The previous-apply corners are read back from the two-element copies by
-                        // index. Both copies must therefore already hold at least two points when
-                        // this mode runs.
-                        topPointsOld.Add(new System.Windows.Point(pageModel.TopPointsCopy[1].X, pageModel.TopPointsCopy[1].Y));
+                        // index, in the order the copies hold them, which is the order above. Both
+                        // copies must therefore already hold at least two points when this mode runs.
                         topPointsOld.Add(new System.Windows.Point(pageModel.TopPointsCopy[0].X, pageModel.TopPointsCopy[0].Y));
+                        topPointsOld.Add(new System.Windows.Point(pageModel.TopPointsCopy[1].X, pageModel.TopPointsCopy[1].Y));
                         bottomPointsOld.Add(new System.Windows.Point(pageModel.BottomPointsCopy[0].X, pageModel.BottomPointsCopy[0].Y));
                         bottomPointsOld.Add(new System.Windows.Point(pageModel.BottomPointsCopy[1].X, pageModel.BottomPointsCopy[1].Y));
                     }
@@ -414,8 +414,8 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
 
                         topPointsOld.Add(new System.Windows.Point(pageModel.TopPointsCopy[0].X, pageModel.TopPointsCopy[0].Y));
                         topPointsOld.Add(new System.Windows.Point(pageModel.TopPointsCopy[1].X, pageModel.TopPointsCopy[1].Y));
-                        bottomPointsOld.Add(new System.Windows.Point(pageModel.BottomPointsCopy[1].X, pageModel.BottomPointsCopy[1].Y));
                         bottomPointsOld.Add(new System.Windows.Point(pageModel.BottomPointsCopy[0].X, pageModel.BottomPointsCopy[0].Y));
+                        bottomPointsOld.Add(new System.Windows.Point(pageModel.BottomPointsCopy[1].X, pageModel.BottomPointsCopy[1].Y));
                     }
                     break;
 
@@ -515,7 +515,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                     // already running.
                     if (!bookEditVm.IsTextProcessing)
                     {
-                        RecogTheadSvc.Instance.DeleteOCRFileByName(Path.GetFileNameWithoutExtension(bookEditVm.CurrentPage.FileInfo.Path));
+                        RecogTheadSvc.Instance.DeleteOCRFileByName(Path.GetFileNameWithoutExtension(pageModel.FileInfo.Path));
                     }
                     Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -551,6 +551,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                 catch (Exception e)
                 {
                     LogHelper.LogError(e);
+                    CloseProcess(processView);
                 }
             });
         }
@@ -1051,12 +1052,14 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
         #region 保存的方法
         /// <summary>
         /// Saves first and only then may close the window, so the file is copied before the window
-        /// goes away.
+        /// goes away. A failed save leaves the window open with the edits.
         /// </summary>
         private static void SaveAndExit(BookEditWindowViewModel bookEditVm, BasePageModel pageModel, string processPath)
         {
-            Save(bookEditVm, pageModel, processPath);
-            ExitEditWindow(bookEditVm);
+            if (Save(bookEditVm, pageModel, processPath))
+            {
+                ExitEditWindow(bookEditVm);
+            }
         }
 
         private static void ExitEditWindow(BookEditWindowViewModel bookEditVm)
@@ -1073,7 +1076,7 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
             }
         }
 
-        private static void Save(BookEditWindowViewModel bookEditVm, BasePageModel pageModel, string processPath)
+        private static bool Save(BookEditWindowViewModel bookEditVm, BasePageModel pageModel, string processPath)
         {
             try
             {
@@ -1098,10 +1101,12 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
                 // Document pages and book pages are written through different recovery records. A
                 // book record pairs the left and right pages that share a page index.
                 WritePageToLocalFiles(bookEditVm, pageModel);
+                return true;
             }
             catch (Exception ex)
             {
-                LogHelper.LogInfo(ex.Message);
+                LogHelper.LogError(ex);
+                return false;
             }
         }
         #endregion
@@ -1352,22 +1357,24 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
             LoadingImage(bookEditVm, false);
             LoadingImage(bookEditVm, true);
             // Magazine pages whose right-bottom corner is still (0,0) get their four corners
-            // seeded from the two-point edge lists. Index 1 is used for the left side and index 0
-            // for the right, which matches the left-page order built in ImageProcess.
+            // seeded from the two-point edge lists, in the page-side order built in ImageProcess:
+            // a left page lists its right corner first, a right page its left corner.
             if (bookEditVm.WindowEditType == EditType.StraightFitting)
             {
                 ApplicationHelper.Invoke(new Action((() =>
                 {
                     if (bookEditVm.CurrentPage.TopPoints.Count > 0 && bookEditVm.CurrentPage.RightBottomPointX == 0.0 && bookEditVm.CurrentPage.RightBottomPointY == 0.0)
                     {
-                        bookEditVm.CurrentPage.LeftTopPointX = bookEditVm.CurrentPage.TopPoints[1].X;
-                        bookEditVm.CurrentPage.LeftTopPointY = bookEditVm.CurrentPage.TopPoints[1].Y;
-                        bookEditVm.CurrentPage.RightTopPointX = bookEditVm.CurrentPage.TopPoints[0].X;
-                        bookEditVm.CurrentPage.RightTopPointY = bookEditVm.CurrentPage.TopPoints[0].Y;
-                        bookEditVm.CurrentPage.LeftBottomPointX = bookEditVm.CurrentPage.BottomPoints[1].X;
-                        bookEditVm.CurrentPage.LeftBottomPointY = bookEditVm.CurrentPage.BottomPoints[1].Y;
-                        bookEditVm.CurrentPage.RightBottomPointX = bookEditVm.CurrentPage.BottomPoints[0].X;
-                        bookEditVm.CurrentPage.RightBottomPointY = bookEditVm.CurrentPage.BottomPoints[0].Y;
+                        int left = bookEditVm.CurrentPage.PageType == BookPageType.Left ? 1 : 0;
+                        int right = 1 - left;
+                        bookEditVm.CurrentPage.LeftTopPointX = bookEditVm.CurrentPage.TopPoints[left].X;
+                        bookEditVm.CurrentPage.LeftTopPointY = bookEditVm.CurrentPage.TopPoints[left].Y;
+                        bookEditVm.CurrentPage.RightTopPointX = bookEditVm.CurrentPage.TopPoints[right].X;
+                        bookEditVm.CurrentPage.RightTopPointY = bookEditVm.CurrentPage.TopPoints[right].Y;
+                        bookEditVm.CurrentPage.LeftBottomPointX = bookEditVm.CurrentPage.BottomPoints[left].X;
+                        bookEditVm.CurrentPage.LeftBottomPointY = bookEditVm.CurrentPage.BottomPoints[left].Y;
+                        bookEditVm.CurrentPage.RightBottomPointX = bookEditVm.CurrentPage.BottomPoints[right].X;
+                        bookEditVm.CurrentPage.RightBottomPointY = bookEditVm.CurrentPage.BottomPoints[right].Y;
                     }
                 })));
                 bookEditVm.ManualCropingVisibility = Visibility.Visible;
@@ -2281,17 +2288,14 @@ namespace SoltaRix.ViewModels.Services.BookEditWindows
             {
                 bookEditVm._backupBottom = singlePage.BottomPoints.Clone();
             }
-            // The four corners are backed up only when the left-bottom corner is (0,0). Otherwise
-            // the earlier _backupNormal is kept.
-            if (singlePage.LeftBottomPointY == 0 && singlePage.LeftBottomPointX == 0)
-            {
-                var points = new PointCollection();
-                points.Add(new Point(singlePage.LeftTopPointX, singlePage.LeftTopPointY));
-                points.Add(new Point(singlePage.RightTopPointX, singlePage.RightTopPointY));
-                points.Add(new Point(singlePage.RightBottomPointX, singlePage.RightBottomPointY));
-                points.Add(new Point(singlePage.LeftBottomPointX, singlePage.LeftBottomPointY));
-                bookEditVm._backupNormal = points;
-            }
+            // The four corners are backed up for every page, so Revert never writes another
+            // page's corners onto this one.
+            var points = new PointCollection();
+            points.Add(new Point(singlePage.LeftTopPointX, singlePage.LeftTopPointY));
+            points.Add(new Point(singlePage.RightTopPointX, singlePage.RightTopPointY));
+            points.Add(new Point(singlePage.RightBottomPointX, singlePage.RightBottomPointY));
+            points.Add(new Point(singlePage.LeftBottomPointX, singlePage.LeftBottomPointY));
+            bookEditVm._backupNormal = points;
             if (singlePage.ServiceDataContext != null)
             {
                 bookEditVm._cropping = singlePage.ServiceDataContext.CroppingModel.Cropping;
