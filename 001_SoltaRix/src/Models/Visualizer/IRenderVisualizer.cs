@@ -7,8 +7,9 @@ namespace SoltaRix.Models.Visualizer
         void Flip(int devKey);
         void RefreshView(System.Windows.Media.ImageSource imageSource);
         /// <summary>
-        /// currentScale is read and written back through ref. The return value is the resulting
-        /// scale.
+        /// currentScale is read and written back through ref, and holds the resulting scale. The
+        /// return value is the change the zoom applied: a factor for the SDL renderer, an added
+        /// amount for the WPF one.
         /// </summary>
         double SoftZoom(int type, int devKey,ref double currentScale);
         System.Drawing.Rectangle GetVideoRect(int devKey, double orignalWidth, double orignalHeight);

@@ -173,24 +173,24 @@ namespace SoltaRix.Models.Visualizer
         }
 
         /// <summary>
-        /// Mirror is a vertical negation (ScaleY = -1) with rotation cleared; GetCurrentAngleByKey
-        /// maps this pair back to Flip.
+        /// Mirror negates X (ScaleX = -1) with rotation cleared; GetCurrentAngleByKey maps this
+        /// pair back to Mirror.
         /// </summary>
         public override void Mirror(int devKey)
         {
             Rotate = 0;
-            VideoScaleX = 1;
-            VideoScaleY = -1;
+            VideoScaleX = -1;
+            VideoScaleY = 1;
         }
 
         /// <summary>
-        /// Flip negates X (ScaleX = -1); GetCurrentAngleByKey reports this pair as Mirror.
+        /// Flip is a vertical negation (ScaleY = -1); GetCurrentAngleByKey reports this pair as Flip.
         /// </summary>
         public override void Flip(int devKey)
         {
             Rotate = 0;
-            VideoScaleX = -1;
-            VideoScaleY = 1;
+            VideoScaleX = 1;
+            VideoScaleY = -1;
         }
 
         public override void RefreshView(ImageSource imageSource)

@@ -109,12 +109,12 @@ namespace SoltaRix.Models.Visualizer
 
         public override void Mirror(int devKey)
         {
-            SDLRenderSvc.SDL2_Rotate(devKey, 0, SDL.SDL_RendererFlip.SDL_FLIP_VERTICAL);
+            SDLRenderSvc.SDL2_Rotate(devKey, 0, SDL.SDL_RendererFlip.SDL_FLIP_HORIZONTAL);
         }
 
         public override void Flip(int devKey)
         {
-            SDLRenderSvc.SDL2_Rotate(devKey, 0, SDL.SDL_RendererFlip.SDL_FLIP_HORIZONTAL);
+            SDLRenderSvc.SDL2_Rotate(devKey, 0, SDL.SDL_RendererFlip.SDL_FLIP_VERTICAL);
         }
 
         public override void RefreshView(ImageSource imageSource)

@@ -1248,19 +1248,18 @@ namespace SoltaRix.ViewModels.Visualizer
         }
 
         /// <summary>
-        /// Applies a rotation or a mirroring to the frame. The models name them the other way
-        /// round: Flip mirrors left-right and reads back as Mirror, Mirror turns upside down and
-        /// reads back as Flip.
+        /// Applies a rotation or a mirroring to the frame: Mirror turns it left-right, Flip upside
+        /// down.
         /// </summary>
         private void ApplyRotate(VisualizerModel item, P4WRateEnum rate)
         {
             switch (rate)
             {
                 case P4WRateEnum.Mirror:
-                    item.Flip(item.Key);
+                    item.Mirror(item.Key);
                     break;
                 case P4WRateEnum.Flip:
-                    item.Mirror(item.Key);
+                    item.Flip(item.Key);
                     break;
                 default:
                     item.SetAngle(item.Key, GetAngle(rate));
