@@ -1,12 +1,14 @@
 namespace SoltaRix.Enums
 {
     /// <summary>
-    /// Twin of OCRScaleEnum for None, ScaleOneHundred and ScaleFifteenHundred.
+    /// Twin of OCRScaleEnum.
     /// </summary>
     public enum ScaleEnum
     {
         None = 0,
         ScaleOneHundred = 1,
-        ScaleFifteenHundred = 2
+        ScaleFifteenHundred = 2,
+        ScaleTwoHundred,
+        ScaleThreeHundred
     }
 }

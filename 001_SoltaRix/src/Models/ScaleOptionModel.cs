@@ -33,8 +33,8 @@ namespace SoltaRix.Models
             {
                 new ScaleOptionModel(){ScaleMode = ScaleEnum.ScaleOneHundred, DisplayName = "100%"},
                 new ScaleOptionModel(){ScaleMode = ScaleEnum.ScaleFifteenHundred, DisplayName = "150%"},
-                new ScaleOptionModel(){ScaleMode = ScaleEnum.ScaleOneHundred, DisplayName = "200%"},
-                new ScaleOptionModel(){ScaleMode = ScaleEnum.ScaleOneHundred, DisplayName = "300%"},
+                new ScaleOptionModel(){ScaleMode = ScaleEnum.ScaleTwoHundred, DisplayName = "200%"},
+                new ScaleOptionModel(){ScaleMode = ScaleEnum.ScaleThreeHundred, DisplayName = "300%"},
             };
         }
     }

@@ -50,12 +50,12 @@ namespace SoltaRix.OCR.Models.StatusBar
                 },
                 new OCRScaleOptionModel()
                 {
-                    ScaleMode = OCRScaleEnum.ScaleOneHundred,
+                    ScaleMode = OCRScaleEnum.ScaleTwoHundred,
                     DisplayName = "200%"
                 },
                 new OCRScaleOptionModel()
                 {
-                    ScaleMode = OCRScaleEnum.ScaleOneHundred,
+                    ScaleMode = OCRScaleEnum.ScaleThreeHundred,
                     DisplayName = "300%"
                 }
             };
