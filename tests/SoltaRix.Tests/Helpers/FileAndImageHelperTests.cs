@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using SoltaRix.Helpers;
 using SoltaRix.Helpers.ImageManager;
+using SoltaRix.Helpers.Record;
 using Xunit;
 
 namespace SoltaRix.Tests.Helpers
@@ -96,6 +97,15 @@ namespace SoltaRix.Tests.Helpers
             PointHelper.RotatePoint(30, ref x, ref y, 100, 50);
             Assert.Equal(55, x);
             Assert.Equal(46, y);
+        }
+
+        [Fact]
+        public void I420FrameComesOutRedGreenBlueLikeTheOtherFormats()
+        {
+            // 2x2 I420: four Y of 128, then one U of 128 and one V of 228, a reddish grey.
+            byte[] frame = { 128, 128, 128, 128, 128, 228 };
+            int[] rgb = YuvToRGB.I420ToRGB(frame, 2, 2);
+            Assert.Equal(new[] { 255, 56, 128 }, new[] { rgb[0], rgb[1], rgb[2] });
         }
     }
 }

@@ -18,8 +18,7 @@ namespace SoltaRix.Helpers.Record
         private static int R = 0, G = 1, B = 2;
 
         /// <summary>
-        /// Planar I420: Y plane, then U at frameSize and V at frameSize*5/4. Here the red value is
-        /// written to offset 2 and blue to offset 0.
+        /// Planar I420: Y plane, then U at frameSize and V at frameSize*5/4.
         /// </summary>
         public static int[] I420ToRGB(byte[] src, int width, int height)
         {
@@ -51,14 +50,14 @@ namespace SoltaRix.Helpers.Record
 
                     rgbIndex = yp * 3;
                     r = (int)((src[yp] & 0xFF) + 1.4075 * ((src[vp] & 0xFF) - 128));
-                    rgb[rgbIndex + B] = (r < 0 ? 0 : (r > 255 ? 255 : r));
+                    rgb[rgbIndex + R] = (r < 0 ? 0 : (r > 255 ? 255 : r));
 
                     g = (int)((src[yp] & 0xFF) - 0.3455 * ((src[up] & 0xFF) - 128)
                         - 0.7169 * ((src[vp] & 0xFF) - 128));
                     rgb[rgbIndex + G] = (g < 0 ? 0 : (g > 255 ? 255 : g));
 
                     b = (int)((src[yp] & 0xFF) + 1.779 * ((src[up] & 0xFF) - 128));
-                    rgb[rgbIndex + R] = (b < 0 ? 0 : (b > 255 ? 255 : b));
+                    rgb[rgbIndex + B] = (b < 0 ? 0 : (b > 255 ? 255 : b));
 
                 }
             }
