@@ -574,14 +574,18 @@ namespace SoltaRix.ViewModels.NavigationBar
             this.OutPutLanguageChangedCommand = new DelegateCommand<EventCommandParameter>(BookNavigtionViewModelService.OutPutLanguageChanged);
             // These handlers go on static aggregator instances, and the lambdas capture this. The
             // view model stays reachable for as long as the aggregator holds the handler. Each
-            // construction adds another set of handlers, none of which are removed here.
+            // construction adds another pair of these two lambdas, none of which are removed here.
             EventAggregator<BookCroppingIsEnabledChangedEventArg>.Instance.Event += (s, e) => { this.CroppingIsEnabled = e.CroppingIsEnabled; };
             // Any change of the video auto-capture timing state stops book timing. The event
             // arguments are not inspected.
             EventAggregator<VideoAutoCaptureTimingStateChangedEventArg>.Instance.Event += (s, e) => { BookNavigtionViewModelService.StopTiming(); };
             // Export type and capture mode changes arrive as events and go straight to the service
-            // rather than through commands.
+            // rather than through commands. The service works on the locator's view model, so
+            // these handlers are attached once however many instances are built (hotkey presets
+            // build their own).
+            EventAggregator<BookExportTypeEventArg>.Instance.Event -= BookNavigtionViewModelService.BookExport;
             EventAggregator<BookExportTypeEventArg>.Instance.Event += BookNavigtionViewModelService.BookExport;
+            EventAggregator<BookCaptureModeChangedEventArg>.Instance.Event -= BookNavigtionViewModelService.BookCaptureMode;
             EventAggregator<BookCaptureModeChangedEventArg>.Instance.Event += BookNavigtionViewModelService.BookCaptureMode;
         }
         /// <summary>

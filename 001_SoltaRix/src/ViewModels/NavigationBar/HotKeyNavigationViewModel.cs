@@ -60,8 +60,10 @@ namespace SoltaRix.ViewModels.NavigationBar
         /// Native image handle of the last accepted AI frame, used only for duplicate comparison.
         /// It is owned here and must be released with mcvReleaseImage before it is replaced or
         /// cleared. IntPtr.Zero means "no reference yet", so the next frame is always accepted.
+        /// The timer thread and a cancel on the UI thread both use it, under previousCaptureLock.
         /// </summary>
         private IntPtr previousCaptureImage = IntPtr.Zero;
+        private readonly object previousCaptureLock = new object();
         /// <summary>
         /// Temp file written by DoBeforeCapture one tick ahead of DoCapture. DoCapture consumes it
         /// and resets it to empty, so each file is processed at most once. An empty value means
@@ -463,8 +465,11 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                 // This releases the native duplicate reference. Resetting it to Zero stops a later
                 // release of the same handle and makes the next session begin with no reference.
-                CmImageHelper.mcvReleaseImage(previousCaptureImage);
-                previousCaptureImage = IntPtr.Zero;
+                lock (previousCaptureLock)
+                {
+                    CmImageHelper.mcvReleaseImage(previousCaptureImage);
+                    previousCaptureImage = IntPtr.Zero;
+                }
             }
             catch (Exception ex)
             {
@@ -576,22 +581,25 @@ namespace SoltaRix.ViewModels.NavigationBar
                 return false;
             }
             int result = 0;
-            if (previousCaptureImage == IntPtr.Zero)
+            lock (previousCaptureLock)
             {
+                if (previousCaptureImage == IntPtr.Zero)
+                {
+                    previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
+                    return false;
+                }
+                CmImageHelper.mcvCompare1(srcImagePtr, previousCaptureImage, ref result);
+                if (result == 1)
+                {
+                    LogHelper.LogInfo("image same not exec....");
+                    ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(-1, false);
+                    return true;
+                }
+                LogHelper.LogInfo("is new image , exec iamge process");
+                CmImageHelper.mcvReleaseImage(previousCaptureImage);
                 previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
                 return false;
             }
-            CmImageHelper.mcvCompare1(srcImagePtr, previousCaptureImage, ref result);
-            if (result == 1)
-            {
-                LogHelper.LogInfo("image same not exec....");
-                ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(-1, false);
-                return true;
-            }
-            LogHelper.LogInfo("is new image , exec iamge process");
-            CmImageHelper.mcvReleaseImage(previousCaptureImage);
-            previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
-            return false;
         }
 
         /// <summary>
@@ -724,8 +732,11 @@ namespace SoltaRix.ViewModels.NavigationBar
             // the same page, once repositioned, is not skipped as a duplicate.
             if (IsOpenBoundryDetect && aiResult.IsBoundary)
             {
-                CmImageHelper.mcvReleaseImage(previousCaptureImage);
-                previousCaptureImage = IntPtr.Zero;
+                lock (previousCaptureLock)
+                {
+                    CmImageHelper.mcvReleaseImage(previousCaptureImage);
+                    previousCaptureImage = IntPtr.Zero;
+                }
                 ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(9, aiResult.IsTextEnhancement);
                 return;
             }
