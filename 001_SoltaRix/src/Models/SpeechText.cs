@@ -375,15 +375,24 @@ namespace SoltaRix.Models
                 using (FileStream stream = File.Open(path, FileMode.Create))
                 {
                     this.synth.SetOutputToWaveStream(stream);
-                    this.synth.Speak(content);
-                    // Restores speaker output while the stream is still open, so later SpeakAsync
-                    // calls are audible instead of targeting a closed stream.
-                    this.synth.SetOutputToDefaultAudioDevice();
+                    try
+                    {
+                        this.synth.Speak(content);
+                    }
+                    finally
+                    {
+                        // Restores speaker output while the stream is still open, also when
+                        // speaking failed, so later SpeakAsync calls are audible instead of
+                        // targeting a closed stream.
+                        this.synth.SetOutputToDefaultAudioDevice();
+                    }
                 }
             }
             catch (Exception ex)
             {
+                // The caller is told the file was not written.
                 LogHelper.LogError("SetOutputToWaveStream error:" + ex.StackTrace);
+                throw;
             }
         }
 

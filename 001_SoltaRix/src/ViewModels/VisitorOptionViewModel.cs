@@ -590,9 +590,9 @@ namespace SoltaRix.ViewModels
                             workBook.Close();
                             return;
                         }
-                        // The sheet's first row is a header, so the visitor at position index in
-                        // AllRecogModels lives on sheet row index + 1; column 2 holds the name.
-                        NPOI.SS.UserModel.IRow row = sheet.GetRow(index + 1);
+                        // The visitor at position index in AllRecogModels lives on the row that
+                        // SheetRowOf finds; column 2 holds the name.
+                        NPOI.SS.UserModel.IRow row = sheet.GetRow(SheetRowOf(sheet, index));
                         if (row != null)
                         {
                             row.GetCell(2).SetCellValue(nameStr);
@@ -705,12 +705,12 @@ namespace SoltaRix.ViewModels
                 workBook.Close();
                 return;
             }
-            // Empty or missing rows are dropped first so that LastRowNum, captured below, reflects
-            // only rows that carry data.
+            // Empty rows are dropped first, as missing ones already are, so that LastRowNum,
+            // captured below, reflects only rows that carry data.
             for (int i = 1; i <= sheet.LastRowNum; i++)
             {
                 NPOI.SS.UserModel.IRow row = sheet.GetRow(i);
-                if (row == null || row.Cells.Count == 0)
+                if (row != null && row.Cells.Count == 0)
                 {
                     sheet.RemoveRow(row);
                 }
@@ -770,6 +770,24 @@ namespace SoltaRix.ViewModels
             return cell == null ? null : cell.ToString();
         }
 
+        /// <summary>
+        /// Sheet row of the visitor at position index in AllRecogModels. Row 0 is the header, and
+        /// LoadExcelData lists no missing or empty row, so they are passed over here too. With no
+        /// such visitor it gives the row after the last, which holds nothing.
+        /// </summary>
+        private static int SheetRowOf(NPOI.SS.UserModel.ISheet sheet, int index)
+        {
+            for (int i = 1; i <= sheet.LastRowNum; i++)
+            {
+                NPOI.SS.UserModel.IRow row = sheet.GetRow(i);
+                if (row != null && row.Cells.Count > 0 && index-- == 0)
+                {
+                    return i;
+                }
+            }
+            return sheet.LastRowNum + 1;
+        }
+
         private void DeleteOne(object parameter)
         {
             //删除Excel数据
@@ -817,13 +835,14 @@ namespace SoltaRix.ViewModels
                 // changes at once even though the file write comes later.
                 Task.Factory.StartNew(() =>
                 {
-                    // Sheet row is index + 1 because row 0 of the sheet is the header;
-                    // AllRecogModels position 0 maps to sheet row 1.
-                    DeleteOneByExcel(index + 1);
+                    DeleteOneByExcel(index);
                 });
             }
         }
 
+        /// <summary>
+        /// Removes the sheet row of the visitor at position index in AllRecogModels.
+        /// </summary>
         private void DeleteOneByExcel(int index)
         {
             HSSFWorkbook workBook = new HSSFWorkbook();
@@ -840,6 +859,7 @@ namespace SoltaRix.ViewModels
                     workBook.Close();
                     return;
                 }
+                index = SheetRowOf(sheet, index);
                 NPOI.SS.UserModel.IRow needDeleteRow = sheet.GetRow(index);
                 if (needDeleteRow != null)
                 {

@@ -54,9 +54,9 @@ namespace SoltaRix.OCR.Controls
             set { SetValue(HoverSourceProperty, value); }
         }
 
-        public SolidColorBrush PressSource
+        public ImageSource PressSource
         {
-            get { return (SolidColorBrush)GetValue(PressSourceProperty); }
+            get { return (ImageSource)GetValue(PressSourceProperty); }
             set { SetValue(PressSourceProperty, value); }
         }
 

@@ -17,12 +17,12 @@ namespace SoltaRix.OCR.Helpers
         /// </summary>
         public static void KeyBordAllSelect()
         {
-            // Presses Ctrl and A, releases Ctrl, then sends a key-down for Enter. The events reach
-            // whichever window has input focus at that moment.
+            // Presses Ctrl and A, then releases both. The events reach whichever window has input
+            // focus at that moment.
             keybd_event(Keys.ControlKey, 0, KEYEVENTF_KEYDOWN, 0);
             keybd_event(Keys.A, 0, KEYEVENTF_KEYDOWN, 0);   
             keybd_event(Keys.ControlKey, 0, KEYEVENTF_KEYUP, 0);
-            keybd_event(Keys.Enter, 0, KEYEVENTF_KEYDOWN, 0);
+            keybd_event(Keys.A, 0, KEYEVENTF_KEYUP, 0);
         } 
     }
 }

@@ -126,6 +126,12 @@ namespace SoltaRix.Services.Windows
                             // scan2.wav.
                             var filepath =voicePathDir+"\\"+ System.IO.Path.GetFileNameWithoutExtension(itemList.FirstOrDefault())+i.ToString()+".wav";
                             wavFilePathList.Add(filepath);
+                            // Reset before waking the speech worker, so a signal left over from an
+                            // earlier page cannot release the wait early, and the worker's own
+                            // signal for this page, however quick, is not cleared; each page
+                            // finishes speaking before the next starts, keeping the list order
+                            // equal to page order.
+                            RecogTheadSvc.Instance.ExportResetEvent.Reset();
                             RecogTheadSvc.Instance.WakeUp(
                             OutputFormatEnum.Text, itemList,
                             compressionType,
@@ -133,10 +139,6 @@ namespace SoltaRix.Services.Windows
                             filepath
                             , 0, txtPath);
 
-                            // Reset before waiting so a signal left over from an earlier page
-                            // cannot release this wait early; each page finishes speaking before
-                            // the next starts, keeping the list order equal to page order.
-                            RecogTheadSvc.Instance.ExportResetEvent.Reset();
                             RecogTheadSvc.Instance.ExportResetEvent.WaitOne();
 
                             if (outputFormat == OutputFormatEnum.Mp3)

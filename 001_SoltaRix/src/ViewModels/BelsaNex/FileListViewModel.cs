@@ -417,13 +417,13 @@ namespace SoltaRix.ViewModels.BelsaNex
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        if (fileList == null || fileList.Count() <= 0)
-                        {
-                            return;
-                        }
                         if (FileCollection != null && FileCollection.Count > 0)
                         {
                             FileCollection.Clear();
+                        }
+                        if (fileList == null || fileList.Count() <= 0)
+                        {
+                            return;
                         }
                         foreach (var item in fileList)
                         {

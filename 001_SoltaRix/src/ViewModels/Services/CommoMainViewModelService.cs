@@ -90,6 +90,12 @@ namespace SoltaRix.ViewModels.Services
                     }
 
                     e.Effects = DragDropEffects.Copy;
+                    // Dragging over the window only shows the copy cursor; the image is taken
+                    // when it is dropped.
+                    if (e.RoutedEvent != DragDrop.DropEvent)
+                    {
+                        return;
+                    }
                     // DropImage takes a queue, so the single path is wrapped in one.
                     Queue<string> q = new Queue<string>();
                     q.Enqueue(path);
