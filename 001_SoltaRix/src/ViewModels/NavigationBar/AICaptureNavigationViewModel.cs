@@ -255,8 +255,10 @@ namespace SoltaRix.ViewModels.NavigationBar
         public ICommand ManualScanCommand { get; set; }
         /// <summary>
         /// 上一次捕获的图像
+        /// The timer thread and a cancel on the UI thread both use it, under previousCaptureLock.
         /// </summary>
         private IntPtr previousCaptureImage = IntPtr.Zero;
+        private readonly object previousCaptureLock = new object();
         /// <summary>
         /// 已经捕获的第一张图片的路径
         /// </summary>
@@ -810,8 +812,11 @@ namespace SoltaRix.ViewModels.NavigationBar
 
                 // Releasing and zeroing the reference makes the next run treat its first page as
                 // new, instead of comparing it with the last page of this run.
-                CmImageHelper.mcvReleaseImage(this.previousCaptureImage);
-                this.previousCaptureImage = IntPtr.Zero;
+                lock (previousCaptureLock)
+                {
+                    CmImageHelper.mcvReleaseImage(this.previousCaptureImage);
+                    this.previousCaptureImage = IntPtr.Zero;
+                }
             }
             catch (Exception ex)
             {
@@ -921,27 +926,30 @@ namespace SoltaRix.ViewModels.NavigationBar
             int result = 2;
             // The first frame after start, or after CancelAICapture reset the reference, becomes
             // the reference and is never a duplicate.
-            if (previousCaptureImage == IntPtr.Zero)
+            lock (previousCaptureLock)
             {
-                previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
+                if (previousCaptureImage == IntPtr.Zero)
+                {
+                    previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
+                    return false;
+                }
+                CmImageHelper.mcvCompare1(srcImagePtr, previousCaptureImage, ref result);
+                if (result == 1)
+                {
+                    LogHelper.LogInfo("image same not exec....");
+                    ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(-1, false);
+                    return true;
+                }
+                // Only a confirmed new page (0) replaces the reference. Any other code keeps the
+                // old reference and lets the frame through as not duplicate.
+                if (result == 0)
+                {
+                    LogHelper.LogInfo("is new image , exec iamge process");
+                    CmImageHelper.mcvReleaseImage(previousCaptureImage);
+                    previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
+                }
                 return false;
             }
-            CmImageHelper.mcvCompare1(srcImagePtr, previousCaptureImage, ref result);
-            if (result == 1)
-            {
-                LogHelper.LogInfo("image same not exec....");
-                ViewModelLocator.GetInstance().VideoViewModel.ShowImageSettingTipText(-1, false);
-                return true;
-            }
-            // Only a confirmed new page (0) replaces the reference. Any other code keeps the old
-            // reference and lets the frame through as not duplicate.
-            if (result == 0)
-            {
-                LogHelper.LogInfo("is new image , exec iamge process");
-                CmImageHelper.mcvReleaseImage(previousCaptureImage);
-                previousCaptureImage = CmImageHelper.mcvClone(srcImagePtr);
-            }
-            return false;
         }
         /// <summary>
         /// 自动倒计时回调
