@@ -390,8 +390,13 @@ namespace SoltaRix.Models
             }
             catch (Exception ex)
             {
-                // The caller is told the file was not written.
+                // The caller is told the file was not written, and a partly written file is
+                // removed, so it is not reused later as a finished one.
                 LogHelper.LogError("SetOutputToWaveStream error:" + ex.StackTrace);
+                if (File.Exists(path))
+                {
+                    File.Delete(path);
+                }
                 throw;
             }
         }

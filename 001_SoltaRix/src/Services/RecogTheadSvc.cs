@@ -182,6 +182,7 @@ namespace SoltaRix.Services
                 // leak into the next.
                 destTxts.Clear();
                 // 判断是否已经导出
+                bool isSuccess = true;
                 try
                 {
                 if (File.Exists(destTxTPath))
@@ -214,6 +215,7 @@ namespace SoltaRix.Services
                 catch (Exception ex)
                 {
                     LogHelper.LogError(ex);
+                    isSuccess = false;
                     ExportResetEvent.Set();
                 }
                 // Type 1 is the text-view mode: the UI overlay is closed with the text file name.
@@ -224,7 +226,7 @@ namespace SoltaRix.Services
                 }
                 // 通知toolbar已经转换完毕了(如果是异常也发通知)
                 EventAggregator<SoltaRix.EventHandlers.TempFile.TempFileVoiceStateChangedEventArg>.Instance.Publish(null,
-                                new SoltaRix.EventHandlers.TempFile.TempFileVoiceStateChangedEventArg() { IsSuccess = true, Paths = paths });
+                                new SoltaRix.EventHandlers.TempFile.TempFileVoiceStateChangedEventArg() { IsSuccess = isSuccess, Paths = paths });
             }
 
         }
